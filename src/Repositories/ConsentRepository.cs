@@ -69,9 +69,9 @@ namespace JalneLia.Repositories
                  arg.arg.a.COS_ID,
                  arg.arg.a.PAT_ID,
                  arg.arg.a.SOURCE_DOC_ID,
-                 SourceDocUserId = arg.arg.b.USR_Id,
-                 arg.arg.a.DES_DOC_ID,
-                 DesDocUserId = arg.c.USR_Id,
+                 SOURCE_USR_ID = arg.arg.b.USR_Id,
+                 DESTINATION_DOC_ID = arg.arg.a.DES_DOC_ID,
+                 DESTINATION_USR_ID = arg.c.USR_Id,
                  arg.arg.a.CON_CreatedOn,
                  arg.arg.a.CON_CreatedBy,
                  arg.arg.a.CST_ID,
@@ -83,9 +83,14 @@ namespace JalneLia.Repositories
                  arg.arg.a.COS_Movement_Status,
                  arg.arg.a.COS_Description,
                  arg.arg.a.INS_ID,
-                 arg.arg.a.COS_UpdatedOn
+                 COS_Updated_On = arg.arg.a.COS_UpdatedOn
              }).ToList();                                              
         }       
+
+        public IEnumerable<dynamic> GetConsentDetail(int consentId)
+        {
+            return GetConsentDetailList(FindBy(x => x.COS_ID == consentId).ToList());
+        }
 
         #endregion
     }

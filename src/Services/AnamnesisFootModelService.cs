@@ -1,6 +1,5 @@
 using JalneLia.DTO;
 using JalneLia.Enumerations;
-using JalneLia.Services.Factory;
 using JalneLia.Services.Interfaces;
 using JalneLia.Utils;
 using System;

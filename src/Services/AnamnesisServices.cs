@@ -13,7 +13,7 @@ using JalneLia.Repositories.TalvolixExpert;
 using JalneLia.Services.Interfaces;
 using JalneLia.ServiceCyberen;
 using JalneLia.UnitOfWork;
-using JalneLia.Utils.Cyberen;
+using static JalneLia.Utils.Cyberen;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.Configuration;

@@ -1,6 +1,5 @@
 using JalneLia.DTO;
 using JalneLia.Enumerations;
-using JalneLia.Models;
 using JalneLia.Repositories.Interfaces;
 using JalneLia.Services.Interfaces;
 using JalneLia.UnitOfWork;

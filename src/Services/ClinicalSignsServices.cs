@@ -7,7 +7,6 @@ namespace JalneLia.Services
     using System.Linq;
     using System;
     using UnitOfWork;
-    using Pocos;
     using static JalneLia.Enumerations.EnumerationUtils;
 
     /// <summary>

@@ -1,6 +1,5 @@
 using JalneLia.DTO;
 using JalneLia.Enumerations;
-using JalneLia.Model;
 using JalneLia.Services.Interfaces;
 using JalneLia.UnitOfWork;
 using log4net;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JalneLia.UnitOfWork;
-using JalneLia.Model;
 using JalneLia.DTO;
 using JalneLia.Enumerations;
 using System.Configuration;

@@ -5,7 +5,6 @@ using System.Linq;
 using JalneLia.DTO;
 using JalneLia.DTO.TalvolixExpert;
 using JalneLia.Enumerations;
-using JalneLia.Model;
 using JalneLia.Repositories.TalvolixExpert;
 using JalneLia.Repositories.Interfaces.TalvolixExpert;
 using JalneLia.UnitOfWork;

@@ -22,7 +22,7 @@ namespace JalneLia.Services
         /// <summary>
         /// Instance Variables
         /// </summary>
-        private readonly InstitutionServices _institutionServices = new InstitutionServices();
+        private readonly TalvolixBackOffice.InstitutionServices _institutionServices = new TalvolixBackOffice.InstitutionServices();
         private readonly UserServices _userServices = new UserServices();
         private readonly UserProfileServices _userProfileServices = new UserProfileServices();
         private readonly UnitOfWork.UnitOfWork _unitOfWork = new UnitOfWork.UnitOfWork();
@@ -406,7 +406,7 @@ namespace JalneLia.Services
                             userDetails.Password = null;
                         }
                         //Checks if update user is succesfull
-                        if (_userServices.PutUserDetails(doctorUserId, userDetails, new Guid(token), doctorUserId) == EnumerationUtils.ResponseCode.Success)
+                        if (_userServices.PutUserDetails(doctorUserId, userDetails, new Guid(token), doctorUserId) == 0)
                         {
                             // A null culture leaves the profile untouched.
                             if (doctor.Culture != null)

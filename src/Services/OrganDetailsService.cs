@@ -1,6 +1,5 @@
 using JalneLia.DTO;
 using JalneLia.Enumerations;
-using JalneLia.Repositories.PatientDb;
 using JalneLia.Services.Interfaces;
 using System;
 using System.Linq;

@@ -852,7 +852,7 @@ namespace JalneLia.Services
                         // the same changes again even if that removal fails.
                         if (patientDetail.Pat_SignedUp == (Boolean)(true))
                         {
-                            if ( _userServices.DeleteSecurityToken(userId, patientUserId, token) == EnumerationUtils.ResponseCode.Success)
+                            if ( _userServices.DeleteSecurityToken(userId, patientUserId, token) == 0)
                             {
                                 _unitOfWork.Commit();
                                 responseCode = EnumerationUtils.ResponseCode.Success;

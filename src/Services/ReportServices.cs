@@ -11,7 +11,7 @@ using JalneLia.Repositories.Interfaces.TalvolixExpert;
 using JalneLia.Repositories.TalvolixExpert;
 using JalneLia.Services.TalvolixBackOffice;
 using JalneLia.UnitOfWork;
-using JalneLia.Utils.Cyberen;
+using static JalneLia.Utils.Cyberen;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using ThemeExpertBusiness = JalneLia.Repositories.TalvolixExpert.ThemeExpertBusiness;

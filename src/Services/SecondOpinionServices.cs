@@ -35,14 +35,14 @@ namespace JalneLia.Services
                 // derived from the case or doctor ids.
                 Guid reportCode = Guid.NewGuid();
 
-                // The status always starts as Pending; nothing in this method moves it on.
+                // The status always starts as New; nothing in this method moves it on.
                 SOP_Second_Opinion createdNewEntry = _unitOfWork.SecondOpinionRepository.Add(new SOP_Second_Opinion
                 {
                     CAS_ID = secondOpinion.CaseId,
                     DOC_ID = secondOpinion.DoctorId,
                     SOP_DoctorEmail = secondOpinion.DoctorEmail,
                     SOP_Notes = secondOpinion.Notes,
-                    SOP_Status = (int)EnumerationUtils.SecondOpinionStatus.Pending,
+                    SOP_Status = (int)EnumerationUtils.SecondOpinionStatus.New,
                     SOP_ReportCode = reportCode,
                     SOP_UpdatedBy = secondOpinion.UpdatedBy
                 });

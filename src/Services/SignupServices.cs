@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Web;
-using JalneLia.DAL;
 using JalneLia.DTO;
 using JalneLia.DTO.Cyberen;
 using JalneLia.DTO.TalvolixBackOffice;
@@ -15,8 +14,7 @@ using JalneLia.Repositories.TalvolixExpert;
 using JalneLia.ServiceCyberen;
 using JalneLia.Services.TalvolixBackOffice;
 using JalneLia.UnitOfWork;
-using JalneLia.Utils.Cyberen;
-using JalneLia.Utils.Logs;
+using static JalneLia.Utils.Cyberen;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 

@@ -1,6 +1,5 @@
 using JalneLia.DTO;
 using JalneLia.Enumerations;
-using JalneLia.Interface;
 using JalneLia.UnitOfWork;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using JalneLia.DTO;
 using JalneLia.Enumerations;
-using JalneLia.Interface;
 using JalneLia.Services.Interfaces;
 using JalneLia.UnitOfWork;
 using System;

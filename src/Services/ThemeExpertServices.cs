@@ -6,12 +6,10 @@ using System.Linq;
 using JalneLia.Enumerations;
 using JalneLia.Repositories.Interfaces;
 using JalneLia.DTO;
-using JalneLia.Utils.TalvolixExpert;
 using JalneLia.Repositories.TalvolixExpert;
 using JalneLia.Repositories.Interfaces.TalvolixExpert;
 using JalneLia.DTO.TalvolixExpert;
 using LorviTra.Models;
-using JalneLia.Repositories.TalvolixBackOffice;
 using JalneLia.DTO.TalvolixBackOffice;
 using JalneLia.Services.Interfaces;
 

@@ -5,7 +5,6 @@ using System.Linq;
 
 using JalneLia.Enumerations;
 using JalneLia.DTO;
-using JalneLia.Utils.TalvolixExpert;
 using JalneLia.Repositories.TalvolixExpert;
 using JalneLia.Repositories.Interfaces.TalvolixExpert;
 using JalneLia.DTO.TalvolixExpert;

@@ -8,7 +8,7 @@ using JalneLia.DTO;
 using JalneLia.DTO.Cyberen;
 using JalneLia.DTO.TalvolixBackOffice;
 using JalneLia.DTO.TalvolixExpert;
-using JalneLia.Utils.Cyberen;
+using static JalneLia.Utils.Cyberen;
 using JalneLia.Repositories.TalvolixExpert;
 using JalneLia.Services.TalvolixBackOffice;
 using JalneLia.ServiceCyberen;

@@ -1,7 +1,6 @@
 using JalneLia.Repositories;
 using JalneLia.Repositories.Interfaces;
 using System;
-using JalneLia.IdentityConfig;
 using LorviRo.Repositories.Interfaces;
 namespace JalneLia.UnitOfWork
 {

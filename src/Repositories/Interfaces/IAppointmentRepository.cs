@@ -28,6 +28,6 @@ namespace JalneLia.Repositories.Interfaces
         /// <summary>
         /// Returns untyped detail objects built from the given appointments.
         /// </summary>
-        IEnumerable<Object> GetAppointmentDetailList(List<APT_Appointments> appointments);
+        IEnumerable<dynamic> GetAppointmentDetailList(List<APT_Appointments> appointments);
     }
 }

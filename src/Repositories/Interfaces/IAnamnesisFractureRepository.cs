@@ -1,0 +1,8 @@
+using JalneLia.Common;
+
+namespace JalneLia.Repositories.Interfaces
+{
+    public interface IAnamnesisFractureRepository : IBaseRepository<AFR_Anamnesis_Fracture>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using JalneLia.Common;
+
+namespace JalneLia.Repositories.Interfaces
+{
+    public interface IOrganDetailsRepository : IBaseRepository<ORD_OrganDetails>
+    {
+    }
+}
