@@ -146,10 +146,8 @@ namespace JalneLia.Services.TalvolixBackOffice
                 RestRequest RR = new RestRequest("api/Institution/Exists/{institutionId}/{userId}", Method.GET);
 
                 RR.AddHeader("Token", token.ToString());
-                // Both values go through AddParameter, so the {institutionId}/{userId}
-                // placeholders are not filled by these calls.
-                RR.AddParameter("institutionId", insId);
-                RR.AddParameter("userId", usrId);
+                RR.AddUrlSegment("institutionId", insId.ToString());
+                RR.AddUrlSegment("userId", usrId.ToString());
 
                 IRestResponse Response = RC.Execute(RR);
 

@@ -72,7 +72,7 @@ namespace JalneLia.Services.TalvolixBackOffice
             try
             {
                 RestClient RC = new RestClient(ConfigurationManager.AppSettings["BackOfficeAPI"]);
-                RestRequest RR = new RestRequest("api/Users/", Method.POST);
+                RestRequest RR = new RestRequest("api/User/", Method.POST);
 
                 RR.AddHeader("Token", token.ToString());
                 RR.AddJsonBody(usr);
@@ -217,9 +217,7 @@ namespace JalneLia.Services.TalvolixBackOffice
             {
                 RestClient RC = new RestClient(ConfigurationManager.AppSettings["BackOfficeAPI"]);
                 RestRequest RR = new RestRequest("api/User/GetUser/{userId}", Method.GET);
-                // AddParameter makes userId a query-string value rather than filling the {userId}
-                // segment.
-                RR.AddParameter("userId", usrId);
+                RR.AddUrlSegment("userId", usrId.ToString());
 
                 IRestResponse Response = RC.Execute(RR);
                 if (Response.StatusCode == HttpStatusCode.OK)
