@@ -1,0 +1,29 @@
+using System.Data.Common;
+using System.Data.Entity;
+using System.Data.Entity.Infrastructure;
+using System.Data.SQLite;
+
+namespace JalneLia
+{
+    /// <summary>
+    /// EF6 provider wiring for SQLite, found by EF in the context's assembly. The SQLite package's
+    /// connection reports no provider factory, so the EF6 one is named for it here.
+    /// </summary>
+    public class SQLiteConfiguration : DbConfiguration
+    {
+        public SQLiteConfiguration()
+        {
+            SetProviderFactoryResolver(new SQLiteProviderFactoryResolver());
+        }
+
+        private class SQLiteProviderFactoryResolver : IDbProviderFactoryResolver
+        {
+            public DbProviderFactory ResolveProviderFactory(DbConnection connection)
+            {
+                return connection is SQLiteConnection
+                    ? System.Data.SQLite.EF6.SQLiteProviderFactory.Instance
+                    : DbProviderFactories.GetFactory(connection);
+            }
+        }
+    }
+}
