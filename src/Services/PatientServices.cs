@@ -676,6 +676,8 @@ namespace JalneLia.Services
                         {
                             PAT_ShareId = cyberenPatientId,
                             USR_ID = patientUserId,
+                            GEN_Id = patient.Gender,
+                            CNT_Id = patient.Country,
                             PAT_Occupation = patient.Occupation,
                             PAT_UpdatedDate = patient.UpdatedDate,
                             PAT_UpdatedBy = patient.UpdatedBy,

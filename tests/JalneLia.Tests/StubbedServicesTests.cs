@@ -41,7 +41,7 @@ namespace JalneLia.Tests
         {
             TestHost.Init();
             Guid token = Guid.NewGuid();
-            var patient = new PatientModel { FirstName = "Marie", LastName = "Dupont " + token.ToString("N").Substring(0, 8), DateOfBirth = new DateTime(1980, 11, 3), Gender = -1, Country = -1, UpdatedBy = new Guid(Doctor), UpdatedDate = DateTime.UtcNow };
+            var patient = new PatientModel { FirstName = "Marie", LastName = "Dupont " + token.ToString("N").Substring(0, 8), DateOfBirth = new DateTime(1980, 11, 3), Gender = 2, Country = 1, UpdatedBy = new Guid(Doctor), UpdatedDate = DateTime.UtcNow };
             Assert.Equal(ResponseCode.Success, new PatientServices().AddPatient(1, token, patient, out int patientId, out Guid userId));
             Assert.Equal(ResponseCode.Success, new PatientServices().GetPatientByPatientId(patientId, out PatientModel stored));
             Assert.Equal((patient.LastName, patient.DateOfBirth), (stored.LastName, stored.DateOfBirth));
