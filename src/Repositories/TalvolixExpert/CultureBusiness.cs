@@ -111,10 +111,8 @@ namespace JalneLia.Repositories.TalvolixExpert
         public LorviTra.Models.LanguageModel GetByCulture(string culture)
         {
             var rClient = new RestClient(this._Talvolix_WebAPI);
-            // The path still contains the "{culture}" token, and the value is added as a query
-            // parameter below.
             var rRequest = new RestRequest("api/Language/ByCulture/{culture}", Method.GET);
-            rRequest.AddQueryParameter("culture", culture);
+            rRequest.AddUrlSegment("culture", culture);
             rRequest.AddHeader("Token", this._userToken);
             IRestResponse rResponse = rClient.Execute(rRequest);
             LorviTra.Models.LanguageModel changedValue = new LorviTra.Models.LanguageModel();
