@@ -284,9 +284,8 @@ namespace JalneLia.Services
         }
 
         /// <summary>
-        /// Always returns DataNotFound, because nothing in the loop sets the response code.
-        /// Consents, patients or remote lookups that are missing or unsuccessful are skipped
-        /// without error.
+        /// Returns Success once a mail has been sent. Consents, patients or remote lookups that
+        /// are missing or unsuccessful are skipped without error.
         /// </summary>
         public EnumerationUtils.ResponseCode SendConsentMail(string sourceDoctorName, string destinationDoctorName, string institutionName, List<int> consentIdList)
         {
@@ -342,6 +341,7 @@ namespace JalneLia.Services
                                     // The "??" binds to the whole concatenated string, which is
                                     // never null, so it has no effect.
                                     _mailService.SendEmail(emailBody.ToString(), cyberenPatient.EmailAddress, "Approval needed fo transferring your data to Dr " + destinationDoctorName ?? "");
+                                    responseCode = EnumerationUtils.ResponseCode.Success;
                                 }
                             }
                         }
