@@ -112,5 +112,27 @@ namespace JalneLia.Tests
             Assert.Equal(ResponseCode.DataNotFound, services.AddConsent(AnneMartin, PaulDurand, 99, AnneMartin, out ids));
             Assert.Empty(ids);
         }
+
+        [Fact]
+        public void J24_SecondOpinionMailsTheReportLinkThatOnlyItsDoctorOpens()
+        {
+            var patient = Patient();
+            int caseId = Case(patient.Id, Doctor(PaulDurand), 1);
+            var model = new SecondOpinionModel { CaseId = caseId, DoctorId = Doctor(AnneMartin), DoctorEmail = "anne.martin@example.org", Notes = "Pain <since> May", UpdatedBy = patient.UserId };
+            var services = new SecondOpinionServices();
+            Assert.Equal(ResponseCode.Success, services.CreateSecondOpinion(model, out int id));
+            var row = new UnitOfWork.UnitOfWork().SecondOpinionRepository.GetBySecondOpinionId(id);
+            Assert.Equal((int)SecondOpinionStatus.New, row.SOP_Status);
+            string mail = Mail("/view_report/" + row.SOP_ReportCode);
+            Assert.Contains("To: anne.martin@example.org", mail);
+            Assert.Contains("Pain &lt;since&gt; May", mail);
+
+            Assert.Equal(ResponseCode.Success, services.ValidateReportCode(row.SOP_ReportCode, AnneMartin, out int opened));
+            Assert.Equal(caseId, opened);
+            Assert.Equal(ResponseCode.DataNotFound, services.ValidateReportCode(row.SOP_ReportCode, PaulDurand, out opened));
+            Assert.Equal(ResponseCode.DataNotFound, services.ValidateReportCode(row.SOP_ReportCode, patient.UserId, out opened));
+            Assert.Equal(ResponseCode.DataNotFound, services.ValidateReportCode(Guid.NewGuid(), AnneMartin, out opened));
+            Assert.Equal(0, opened);
+        }
     }
 }
