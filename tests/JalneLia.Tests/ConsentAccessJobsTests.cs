@@ -134,5 +134,43 @@ namespace JalneLia.Tests
             Assert.Equal(ResponseCode.DataNotFound, services.ValidateReportCode(Guid.NewGuid(), AnneMartin, out opened));
             Assert.Equal(0, opened);
         }
+
+        [Fact]
+        public void J25_AccessChecksGrantTheOwnerAndRefuseAStranger()
+        {
+            var owner = Patient();
+            var stranger = Patient();
+            int paul = Doctor(PaulDurand), anne = Doctor(AnneMartin);
+            int caseId = Case(owner.Id, paul, 1);
+            var unitOfWork = new UnitOfWork.UnitOfWork();
+            var consent = unitOfWork.ConsentRepository.Add(new COS_Consent { PAT_ID = owner.Id, SOURCE_DOC_ID = paul, DES_DOC_ID = anne, CST_ID = 1, INS_ID = 1 });
+            unitOfWork.Commit();
+            var check = new ValidationServices();
+            bool Verdict(ResponseCode code, bool verdict) { Assert.Equal(ResponseCode.Success, code); return verdict; }
+
+            Assert.True(Verdict(check.ValidateCaseListForPatient(owner.Id, owner.UserId, out bool ok), ok));
+            Assert.True(Verdict(check.ValidateCaseListForPatient(owner.Id, PaulDurand, out ok), ok));
+            Assert.False(Verdict(check.ValidateCaseListForPatient(owner.Id, stranger.UserId, out ok), ok));
+            Assert.False(Verdict(check.ValidateCaseListForPatient(owner.Id, AnneMartin, out ok), ok));
+
+            Assert.True(Verdict(check.ValidateCaseDetail(caseId, owner.UserId, 0, out ok), ok));
+            Assert.True(Verdict(check.ValidateCaseDetail(caseId, PaulDurand, 0, out ok), ok));
+            Assert.True(Verdict(check.ValidateCaseDetail(caseId, PaulDurand, owner.Id, out ok), ok));
+            Assert.False(Verdict(check.ValidateCaseDetail(caseId, PaulDurand, stranger.Id, out ok), ok));
+            Assert.False(Verdict(check.ValidateCaseDetail(caseId, stranger.UserId, owner.Id, out ok), ok));
+            Assert.False(Verdict(check.ValidateCaseDetail(caseId, AnneMartin, 0, out ok), ok));
+
+            // A consent is open to its patient, its destination doctor, and to a back office user of its institution.
+            Assert.True(Verdict(check.ValidateConsentDetailForPatient(consent.COS_ID, owner.UserId, 2, Token, out ok), ok));
+            Assert.True(Verdict(check.ValidateConsentDetailForPatient(consent.COS_ID, AnneMartin, 2, Token, out ok), ok));
+            Assert.True(Verdict(check.ValidateConsentDetailForPatient(consent.COS_ID, Guid.NewGuid(), 1, Token, out ok), ok));
+            Assert.False(Verdict(check.ValidateConsentDetailForPatient(consent.COS_ID, Guid.NewGuid(), 2, Token, out ok), ok));
+            Assert.False(Verdict(check.ValidateConsentDetailForPatient(consent.COS_ID, PaulDurand, 1, Token, out ok), ok));
+            Assert.False(Verdict(check.ValidateConsentDetailForPatient(consent.COS_ID, stranger.UserId, 1, Token, out ok), ok));
+
+            Assert.True(Verdict(check.ValidateDiagnose(caseId, PaulDurand, owner.Id, out ok), ok));
+            Assert.False(Verdict(check.ValidateDiagnose(caseId, owner.UserId, owner.Id, out ok), ok));
+            Assert.False(Verdict(check.ValidateDiagnose(caseId, AnneMartin, owner.Id, out ok), ok));
+        }
     }
 }
