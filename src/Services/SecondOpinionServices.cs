@@ -51,7 +51,7 @@ namespace JalneLia.Services
                 _unitOfWork.Commit();
                 secondOpinionId = createdNewEntry.SOP_ID;
                 // Mail is sent after the commit, so a mail failure throws to the caller while the
-                // row already exists with Pending status.
+                // row already exists with New status.
                 SendSecondOpinionMail(reportCode, secondOpinion.DoctorEmail, secondOpinion.Notes);
                 return EnumerationUtils.ResponseCode.Success;
             }
