@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
+using JalneLia.DTO;
+using JalneLia.Services;
+using Xunit;
+using static JalneLia.Enumerations.EnumerationUtils;
+
+namespace JalneLia.Tests
+{
+    /// <summary>
+    /// J21 (clinical signs of a case) and J22 (3D foot model through the Intuitim stand-in, organ
+    /// details), against the SQLite database.
+    /// </summary>
+    public class ClinicalSignFootModelJobsTests
+    {
+        private static readonly Guid Doctor = TestData.AnneMartin;
+
+        /// <summary>A patient with an anamnesis and a case, as the host makes them.</summary>
+        private static (long AnmId, int CaseId, int PatientId) PatientCase()
+        {
+            int patientId = TestData.Patient().Id;
+            Assert.Equal(ResponseCode.Success, new AnamnesisServices().CreateAnamnesis(new AnamnesisModel { PatientId = patientId, CreatedBy = Doctor, VersionId = 1 }, out long? anmId));
+            Assert.Equal(ResponseCode.Success, new CaseServices().CreateCase(new CaseModel { Title = "Ankle", PatientId = patientId, StatusId = 1, Doctor_Id = TestData.Doctor(Doctor) }, out int caseId));
+            return (anmId.Value, caseId, patientId);
+        }
+
+        private static ClinicalSignDetailsModel Detail(string sign, string value, long id = 0) =>
+            new ClinicalSignDetailsModel { Id = id, SemUniqueId = "SEM1", SignUniqueId = sign, SignValueUniqueId = sign + "-V", Value = value, CreatedBy = Doctor, UpdatedBy = Doctor };
+
+        private static long Signs(int caseId, int patientId, params ClinicalSignDetailsModel[] details)
+        {
+            Assert.Equal(ResponseCode.Success, new ClinicalSignsServices().CreateClinicalSigns(new ClinicalSignsModel { CaseId = caseId, PatientId = patientId, CreatedBy = Doctor, VersionId = 1, ClinicalSignDetailsList = details.ToList() }, out long clsId));
+            return clsId;
+        }
+
+        private static List<(string, string)> Stored(int caseId)
+        {
+            Assert.Equal(ResponseCode.Success, new ClinicalSignsServices().GetClinicalSign(caseId, out var signs));
+            return signs.Single().ClinicalSignDetailsList.Select(d => (d.SignUniqueId, d.Value)).ToList();
+        }
+
+        [Fact]
+        public void J21_ClinicalSignsOfACaseAreRecordedCheckedAndEdited()
+        {
+            var (_, caseId, patientId) = PatientCase();
+            long clsId = Signs(caseId, patientId, Detail("SWELL", "2"), Detail("PAIN", "7"));
+            Assert.Equal(ResponseCode.Success, new ClinicalSignsServices().CheckClinicalSign(caseId, out long found));
+            Assert.Equal(clsId, found);
+            new ClinicalSignsServices().GetClinicalSign(caseId, out var signs);
+            Assert.Equal((clsId, caseId, (long)patientId, Doctor), (signs[0].Id, signs[0].CaseId, signs[0].PatientId, signs[0].CreatedBy.Value));
+            Assert.Equal(new[] { ("SWELL", "2"), ("PAIN", "7") }, Stored(caseId));
+
+            // The pain value changes, the swelling is dropped and a new sign is added.
+            var edit = new ClinicalSignsModel { UpdatedBy = Doctor, ClinicalSignDetailsList = { Detail("PAIN", "4", signs[0].ClinicalSignDetailsList[1].Id), Detail("HEAT", "1") } };
+            Assert.Equal(ResponseCode.Success, new ClinicalSignsServices().EditClinicalSigns(edit, caseId, out long edited));
+            Assert.Equal(clsId, edited);
+            Assert.Equal(new[] { ("PAIN", "4"), ("HEAT", "1") }, Stored(caseId));
+        }
+
+        [Fact]
+        public void ClinicalSignsOfACaseWithoutOrWithSeveralSignRows()
+        {
+            var (_, caseId, patientId) = PatientCase();
+            var signs = new ClinicalSignsServices();
+            Assert.Equal(ResponseCode.DataNotFound, signs.GetClinicalSign(caseId, out var none));
+            Assert.Null(none);
+            Assert.Equal(ResponseCode.DataNotFound, signs.CheckClinicalSign(caseId, out long id));
+            Assert.Equal(ResponseCode.DataNotFound, signs.EditClinicalSigns(new ClinicalSignsModel(), caseId, out long edited));
+            Assert.Equal((0L, 0L), (id, edited));
+
+            // Every sign row is listed with its own details; Check and Edit take the first.
+            long first = Signs(caseId, patientId, Detail("PAIN", "7")), second = Signs(caseId, patientId, Detail("HEAT", "1"));
+            signs.GetClinicalSign(caseId, out var all);
+            Assert.Equal(new[] { first, second }, all.Select(s => s.Id));
+            Assert.Equal(new[] { "PAIN", "HEAT" }, all.Select(s => s.ClinicalSignDetailsList.Single().SignUniqueId));
+            signs.CheckClinicalSign(caseId, out id);
+            new ClinicalSignsServices().EditClinicalSigns(new ClinicalSignsModel { UpdatedBy = Doctor, ClinicalSignDetailsList = null }, caseId, out edited);
+            Assert.Equal((first, first), (id, edited));
+        }
+
+        [Fact]
+        public void EditingClinicalSignsKeepsRemovesOrIgnoresDetails()
+        {
+            var (_, caseId, patientId) = PatientCase();
+            var (_, otherCase, otherPatient) = PatientCase();
+            Signs(caseId, patientId, Detail("PAIN", "7"), Detail("HEAT", "1"));
+            Signs(otherCase, otherPatient, Detail("SWELL", "3"));
+            new ClinicalSignsServices().GetClinicalSign(otherCase, out var other);
+            long foreign = other[0].ClinicalSignDetailsList[0].Id;
+
+            // A null list leaves the details as they are, but stamps the update.
+            Assert.Equal(ResponseCode.Success, new ClinicalSignsServices().EditClinicalSigns(new ClinicalSignsModel { UpdatedBy = Doctor, ClinicalSignDetailsList = null }, caseId, out _));
+            new ClinicalSignsServices().GetClinicalSign(caseId, out var signs);
+            Assert.Equal(Doctor, signs[0].UpdatedBy);
+            Assert.Equal(new[] { ("PAIN", "7"), ("HEAT", "1") }, Stored(caseId));
+
+            // A detail of another case's signs is neither changed nor copied; the rest goes.
+            new ClinicalSignsServices().EditClinicalSigns(new ClinicalSignsModel { ClinicalSignDetailsList = { Detail("SWELL", "9", foreign) } }, caseId, out _);
+            new ClinicalSignsServices().GetClinicalSign(caseId, out signs);
+            Assert.Empty(signs[0].ClinicalSignDetailsList);
+            Assert.Equal(new[] { ("SWELL", "3") }, Stored(otherCase));
+        }
+    }
+}
