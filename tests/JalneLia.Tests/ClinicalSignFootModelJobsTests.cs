@@ -60,6 +60,46 @@ namespace JalneLia.Tests
         }
 
         [Fact]
+        public void J22_FootModelsThroughIntuitimGiveTheOrgansNearTheDrawing()
+        {
+            var (anmId, caseId, patientId) = PatientCase();
+            long clsId = Signs(caseId, patientId);
+            string viewer = ConfigurationManager.AppSettings["IntuitimClientUrl"];
+
+            // Patient side: the anamnesis' foot model.
+            var anamnesisModels = new AnamnesisFootModelService();
+            Assert.Equal(ResponseCode.Success, anamnesisModels.CreateFootModelIntuitim(new AnamnesisFootModel { AnmId = anmId, Type = "pain", CreatedBy = Doctor }, out long afmId));
+            Assert.True(afmId > 0);
+            Assert.Equal(ResponseCode.Success, anamnesisModels.CreateIntuitimURL(anmId, "pain", out string url));
+            Assert.StartsWith(viewer + "patient?case=", url);
+            Assert.Equal(ResponseCode.Success, anamnesisModels.ModifiedFootModelIntuitim(new AnamnesisFootModel { AnmId = anmId, Type = "pain", UpdatedBy = Doctor }));
+            Assert.Equal(ResponseCode.Success, anamnesisModels.GetOrganDetails(anmId, "pain", out OrganNames organs));
+            Assert.Equal(new[] { "ATFL", "CFL" }, organs.Organs);
+
+            // Doctor side: the clinical signs' foot model.
+            var signModels = new ClinicalSignFootModelService();
+            Assert.Equal(ResponseCode.Success, signModels.CreateFootModelIntuitim(new ClinicalSignsFootModel { ClsId = clsId, Type = "pain", CreatedBy = Doctor }, out long cfmId));
+            Assert.True(cfmId > 0);
+            Assert.Equal(ResponseCode.Success, signModels.CreateIntuitimAddress(clsId, "pain", out url));
+            Assert.StartsWith(viewer + "doctor?case=", url);
+            Assert.Equal(ResponseCode.Success, signModels.ModifiedFootModelIntuitim(new ClinicalSignsFootModel { ClsId = clsId, Type = "pain", UpdatedBy = Doctor }));
+            Assert.Equal(ResponseCode.Success, signModels.GetOrganDetails(clsId, "pain", out organs));
+            Assert.Equal(new[] { "ATFL", "CFL" }, organs.Organs);
+
+            // The organs both sides chose are kept against the anamnesis and the clinical signs.
+            var chosen = new OrganDetailsModel
+            {
+                AnamnesisId = anmId, ClinicalSignId = clsId,
+                DoctorOrganDetails = new List<Orga> { new Orga { ThesaurusId = 11, ByWhom = "doctor", Type = "ATFL", CreatedBy = Doctor }, new Orga { ThesaurusId = 12, ByWhom = "doctor", Type = "CFL", CreatedBy = Doctor } },
+                PatientOrganDetails = new List<Orga> { new Orga { ThesaurusId = 11, ByWhom = "patient", Type = "ATFL" } }
+            };
+            Assert.Equal(ResponseCode.Success, new OrganDetailsService().SaveOrganDetails(chosen));
+            Assert.Equal(ResponseCode.Success, new OrganDetailsService().GetOrganDetails(anmId, clsId, out var saved));
+            Assert.Equal(new[] { "ATFL", "CFL" }, saved.DoctorOrganDetails.Select(o => o.Type));
+            Assert.Equal(new[] { 11L }, saved.PatientOrganDetails.Select(o => o.ThesaurusId));
+        }
+    
+        [Fact]
         public void ClinicalSignsOfACaseWithoutOrWithSeveralSignRows()
         {
             var (_, caseId, patientId) = PatientCase();
@@ -102,5 +142,76 @@ namespace JalneLia.Tests
             Assert.Empty(signs[0].ClinicalSignDetailsList);
             Assert.Equal(new[] { ("SWELL", "3") }, Stored(otherCase));
         }
-    }
+
+        [Fact]
+        public void AnamnesisFootModelIsOnePerTypeWhileTreatmentsGoById()
+        {
+            var (anmId, _, _) = PatientCase();
+            var models = new AnamnesisFootModelService();
+            var pain = new AnamnesisFootModel { AnmId = anmId, Type = "pain", CreatedBy = Doctor };
+            models.CreateFootModelIntuitim(pain, out long first);
+            Assert.Equal(ResponseCode.DataAlreadyExists, models.CreateFootModelIntuitim(pain, out long again));
+            Assert.Equal(0, again);
+            Assert.Equal(ResponseCode.DataAlreadyExists, models.isExistingUniqueId(anmId, "pain"));
+            Assert.Equal(ResponseCode.Success, models.isExistingUniqueId(anmId, "swelling"));
+            Assert.Equal(ResponseCode.DataNotFound, models.GetOrganDetails(anmId, "pain", out _));
+
+            // A treatment model of the same type is added anyway, and is then reached by its id.
+            Assert.Equal(ResponseCode.Success, models.CreateTreatmentIntuitim(pain, out long treatment));
+            Assert.Equal(ResponseCode.Success, models.ModifiedConservativeFootModelIntuitim(new AnamnesisFootModel { Id = treatment, UpdatedBy = Doctor }));
+            var row = new UnitOfWork.UnitOfWork().AnamnesisFootModelRepository.FindBy(e => e.AFM_ID == treatment).Single();
+            Assert.Contains("\"token\":\"" + row.AFM_IntuitimComputed + "\"", row.AFM_IntuitimOutput);
+            Assert.Equal(ResponseCode.Success, models.CreateIntuitimURL(treatment, out string url));
+            Assert.Contains("patient?case=" + row.AFM_IntuitimComputed + "&", url);
+
+            Assert.Equal(ResponseCode.Success, models.DeleteFootModel(treatment));
+            Assert.Equal(ResponseCode.Success, models.isExistingUniqueId(treatment));
+            Assert.Equal(ResponseCode.DataAlreadyExists, models.isExistingUniqueId(first));
+            Assert.Equal(ResponseCode.Success, models.DeleteAnamnesisFootModel(anmId, "pain"));
+            Assert.Equal(ResponseCode.DataNotFound, models.CreateIntuitimURL(anmId, "pain", out url));
+            Assert.Equal(ResponseCode.DataNotFound, models.ModifiedFootModelIntuitim(pain));
+            Assert.Equal(ResponseCode.DataNotFound, models.ModifiedConservativeFootModelIntuitim(new AnamnesisFootModel { Id = treatment }));
+        }
+
+        [Fact]
+        public void ClinicalSignFootModelIsOnePerTypeWhileTreatmentsGoById()
+        {
+            var (_, caseId, patientId) = PatientCase();
+            long clsId = Signs(caseId, patientId);
+            var models = new ClinicalSignFootModelService();
+            var pain = new ClinicalSignsFootModel { ClsId = clsId, Type = "pain", CreatedBy = Doctor };
+            models.CreateFootModelIntuitim(pain, out long first);
+            Assert.Equal(ResponseCode.DataAlreadyExists, models.CreateFootModelIntuitim(pain, out long again));
+            Assert.Equal(0, again);
+            Assert.Equal(ResponseCode.Success, models.IsExistingUniqueId(clsId, "swelling"));
+            Assert.Equal(ResponseCode.DataNotFound, models.GetOrganDetails(clsId, "pain", out _));
+
+            Assert.Equal(ResponseCode.Success, models.CreateTreatmentIntuitim(pain, out long treatment));
+            Assert.Equal(ResponseCode.Success, models.ModifiedConservativeFootModelIntuitim(new ClinicalSignsFootModel { Id = treatment, UpdatedBy = Doctor }));
+            var row = new UnitOfWork.UnitOfWork().ClinicalSignsFootModelRepository.FindBy(e => e.CFM_ID == treatment).Single();
+            Assert.Contains("\"token\":\"" + row.CFM_IntuitimComputed + "\"", row.CFM_IntuitimOutput);
+            Assert.Equal(ResponseCode.Success, models.CreateIntuitimAddress(treatment, out string url));
+            Assert.Contains("doctor?case=" + row.CFM_IntuitimComputed + "&", url);
+
+            Assert.Equal(ResponseCode.Success, models.DeleteFootModel(treatment));
+            Assert.Equal(ResponseCode.DataNotFound, models.CreateIntuitimAddress(treatment, out url));
+            Assert.Equal(ResponseCode.Success, models.CreateIntuitimAddress(first, out url));
+            Assert.Equal(ResponseCode.Success, models.DeleteClinicalSignFootModel(clsId, "pain"));
+            Assert.Equal(ResponseCode.DataNotFound, models.CreateIntuitimAddress(clsId, "pain", out url));
+            Assert.Equal(ResponseCode.DataNotFound, models.ModifiedFootModelIntuitim(pain));
+        }
+
+        [Fact]
+        public void OrganDetailsBelongToOneAnamnesisAndClinicalSignsPair()
+        {
+            var (anmId, caseId, patientId) = PatientCase();
+            long clsId = Signs(caseId, patientId), later = Signs(caseId, patientId);
+            Assert.Equal(ResponseCode.DataNotFound, new OrganDetailsService().GetOrganDetails(anmId, clsId, out var none));
+            Assert.Empty(none.DoctorOrganDetails);
+            new OrganDetailsService().SaveOrganDetails(new OrganDetailsModel { AnamnesisId = anmId, ClinicalSignId = later, DoctorOrganDetails = new List<Orga>(), PatientOrganDetails = new List<Orga> { new Orga { ThesaurusId = 5, ByWhom = "patient", Type = "MORTON" } } });
+            Assert.Equal(ResponseCode.DataNotFound, new OrganDetailsService().GetOrganDetails(anmId, clsId, out _));
+            Assert.Equal(ResponseCode.Success, new OrganDetailsService().GetOrganDetails(anmId, later, out var saved));
+            Assert.Equal((0, "MORTON"), (saved.DoctorOrganDetails.Count, saved.PatientOrganDetails.Single().Type));
+        }
+}
 }
