@@ -67,9 +67,7 @@ namespace JalneLia.Services.TalvolixBackOffice
                 RestRequest RR = new RestRequest("api/Institution/GetInstitutionsByUserId/{userId}", Method.GET);
 
                 RR.AddHeader("Token", token.ToString());
-                // AddParameter on a GET adds userId as a query-string value and does not fill the
-                // {userId} segment. AddUrlSegment is what fills a template placeholder.
-                RR.AddParameter("userId", usrId);
+                RR.AddUrlSegment("userId", usrId.ToString());
 
                 IRestResponse Response = RC.Execute(RR);
 
@@ -223,9 +221,7 @@ namespace JalneLia.Services.TalvolixBackOffice
 
                 RR.AddHeader("Token", token.ToString());
 
-                // institutionId is passed through AddParameter, as in GetInstitutionByUserId, not
-                // through AddUrlSegment.
-                RR.AddParameter("institutionId", institutionId);
+                RR.AddUrlSegment("institutionId", institutionId.ToString());
 
                 IRestResponse Response = RC.Execute(RR);
 
@@ -257,7 +253,7 @@ namespace JalneLia.Services.TalvolixBackOffice
 
                 RR.AddHeader("Token", token.ToString());
 
-                RR.AddParameter("institutionId", institutionId);
+                RR.AddUrlSegment("institutionId", institutionId.ToString());
 
                 IRestResponse Response = RC.Execute(RR);
 
@@ -330,7 +326,7 @@ namespace JalneLia.Services.TalvolixBackOffice
                 RestRequest RR = new RestRequest("api/Institution/GetById/{institutionId}", Method.GET);
 
                 RR.AddHeader("Token", token.ToString());
-                RR.AddParameter("institutionId", id);
+                RR.AddUrlSegment("institutionId", id.ToString());
 
                 IRestResponse Response = RC.Execute(RR);
 
