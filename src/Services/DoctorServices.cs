@@ -415,6 +415,7 @@ namespace JalneLia.Services
                                 //Edit Culture
                                 userprofile.USR_Culture = doctor.Culture;
                                 _unitOfWork.UserProfileRepository.Edit(userprofile);
+                                _unitOfWork.Commit();
                             }
                         }
                     }

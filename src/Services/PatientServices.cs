@@ -233,14 +233,11 @@ namespace JalneLia.Services
                 // The birth date is passed as DateTime.ToString text, so its format follows the
                 // current thread culture.
                 CyberenReturn cyberenPatientsObject = JsonConvert.DeserializeObject<CyberenReturn>(cyberenService.GetPatients(login, pwd, defaultInstitutionId, search.Lastname, search.Firstname, null, search.Birth.ToString(), null, search.Country));
-                // Sets ServiceUnavailable, but the Code check below still runs. When Code is not
-                // 204, Message is parsed anyway, and if parsing succeeds the code is overwritten
-                // with Success.
                 if (!cyberenPatientsObject.success)
                 {
                     responseCode = EnumerationUtils.ResponseCode.ServiceUnavailable;
                 }
-                if (cyberenPatientsObject.Code != (int)HttpStatusCode.NoContent)
+                else if (cyberenPatientsObject.Code != (int)HttpStatusCode.NoContent)
                 {
                     List<CyberenPatient> cyberenPatientList = JsonConvert.DeserializeObject<List<CyberenPatient>>(cyberenPatientsObject.Message, new IsoDateTimeConverter { DateTimeFormat = "dd/MM/yyyy" }).Where((pat)=> patientDictionary.ContainsKey(pat.IdPatient)).ToList();
                     patientList = cyberenPatientList.Select(e => new PatientModel(e, _unitOfWork.GenderRepository, _unitOfWork.CountryRepository, patientDictionary[e.IdPatient])).ToList();
@@ -276,11 +273,9 @@ namespace JalneLia.Services
                     string pwd = ConfigurationManager.AppSettings["CyberenPwd"];
                     FendeLixWsSoapClient cyberenService = new FendeLixWsSoapClient();
                     CyberenReturn cyberenPatientObject = JsonConvert.DeserializeObject<CyberenReturn>(cyberenService.GetPatientById(login, pwd, talvolixPatient.PAT_ShareId));
-                    // ServiceUnavailable is set here, but Message is parsed and the code later
-                    // becomes Success whether or not the remote call worked.
                     if (!cyberenPatientObject.success)
                     {
-                        responseCode = EnumerationUtils.ResponseCode.ServiceUnavailable;
+                        return EnumerationUtils.ResponseCode.ServiceUnavailable;
                     }
                     CyberenPatient cyberenPatient = JsonConvert.DeserializeObject<CyberenPatient>(cyberenPatientObject.Message, new IsoDateTimeConverter { DateTimeFormat = "dd/MM/yyyy" });
 
@@ -331,7 +326,7 @@ namespace JalneLia.Services
                     CyberenReturn cyberenPatientObject = JsonConvert.DeserializeObject<CyberenReturn>(cyberenService.GetPatientById(login, pwd, talvolixPatient.PAT_ShareId));
                     if (!cyberenPatientObject.success)
                     {
-                        responseCode = EnumerationUtils.ResponseCode.ServiceUnavailable;
+                        return EnumerationUtils.ResponseCode.ServiceUnavailable;
                     }
                     CyberenPatient cyberenPatient = JsonConvert.DeserializeObject<CyberenPatient>(cyberenPatientObject.Message, new IsoDateTimeConverter { DateTimeFormat = "dd/MM/yyyy" });
 
@@ -637,11 +632,6 @@ namespace JalneLia.Services
                 if (cyberenServiceObject.Code == (int)HttpStatusCode.NoContent)
                 {
                     CyberenReturn cyberenPatientCreationResult = JsonConvert.DeserializeObject<CyberenReturn>(cyberenService.CreatePatient(login, pwd, JsonConvert.SerializeObject(cyberenPatient)));
-                    // This parse uses "mm/dd/yyyy", where "mm" means minutes, not the day-first
-                    // month format used when reading elsewhere. The id is also read before success
-                    // is checked, so a failure message that is not JSON throws here.
-                    CyberenPatient cyberenPatientRecord = JsonConvert.DeserializeObject<CyberenPatient>(cyberenPatientCreationResult.Message, new IsoDateTimeConverter { DateTimeFormat = "mm/dd/yyyy" });
-                    cyberenPatientId = cyberenPatientRecord.IdPatient;
                     // Leaving at this point means nothing has been written locally. The built
                     // message is discarded.
                     if (!cyberenPatientCreationResult.success)
@@ -649,6 +639,8 @@ namespace JalneLia.Services
                         stringBuilder.AppendLine(JalneLia.Utils.Cyberen.GetCodeMessage(cyberenPatientCreationResult.Code).Message);
                         return EnumerationUtils.ResponseCode.ServiceUnavailable;
                     }
+                    CyberenPatient cyberenPatientRecord = JsonConvert.DeserializeObject<CyberenPatient>(cyberenPatientCreationResult.Message, new IsoDateTimeConverter { DateTimeFormat = "dd/MM/yyyy" });
+                    cyberenPatientId = cyberenPatientRecord.IdPatient;
                     List<int> defaultInstitution = new List<int>();
                     defaultInstitution.Add(instituteId);
                     // The account is created blank, with role value 4 and membership of
@@ -812,7 +804,7 @@ namespace JalneLia.Services
                     }
 
                     // Local patient, medical and culture changes are saved only when the account
-                    // update succeeded. The method returns Success either way.
+                    // update succeeded.
                     if (talvolixUserSaveResult == (int)EnumerationUtils.ResponseCode.Success)
                     {
                         patient.PAT_UpdatedDate = DateTime.UtcNow;
@@ -862,8 +854,8 @@ namespace JalneLia.Services
                         }
 
                         _unitOfWork.Commit();
+                        responseCode = EnumerationUtils.ResponseCode.Success;
                     }
-                    responseCode = EnumerationUtils.ResponseCode.Success;
                 }
                 return responseCode;
             }
@@ -903,6 +895,8 @@ namespace JalneLia.Services
                         patient.PAT_City = (patientDetail.City != null) ? patientDetail.City : (String)null;
                         // Country has no -1 guard here. An id with no row throws.
                         patient.PAT_Country = (_unitOfWork.CountryRepository.GetById(patientDetail.Country)).CNT_Name;
+                        patient.CNT_Id = patientDetail.Country;
+                        if (patientDetail.Gender != -1) patient.GEN_Id = patientDetail.Gender;
                         patient.PAT_DateOfBirth = (patientDetail.DateOfBirth != null) ? patientDetail.DateOfBirth : (DateTime?)null;
                         patient.PAT_Email = (patientDetail.Email != null) ? patientDetail.Email : (String)null;
                         patient.PAT_FirstName = (patientDetail.FirstName != null) ? patientDetail.FirstName : (String)null;
