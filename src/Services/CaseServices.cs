@@ -122,9 +122,9 @@ namespace JalneLia.Services
                 ConsultationServices consultationServices = new ConsultationServices();
                 // Each filter is skipped when its value is zero or null, so an empty search model
                 // matches every case. FromDate and ToDate are inclusive bounds on CAS_UpdatedDate.
-                Expression<Func<CAS_Case, bool>> searchQuery = c => (searchDetails.PatientId == 0 || (searchDetails.PatientId > 0 && c.PAT_Id == searchDetails.PatientId))
-                    && (searchDetails.DoctorId == 0 || (searchDetails.DoctorId > 0 && c.DOC_Id == searchDetails.DoctorId))
-                    && (searchDetails.InstitutionId == 0 || (searchDetails.InstitutionId > 0 && c.INS_Id == searchDetails.InstitutionId))
+                Expression<Func<CAS_Case, bool>> searchQuery = c => ((searchDetails.PatientId ?? 0) == 0 || (searchDetails.PatientId > 0 && c.PAT_Id == searchDetails.PatientId))
+                    && ((searchDetails.DoctorId ?? 0) == 0 || (searchDetails.DoctorId > 0 && c.DOC_Id == searchDetails.DoctorId))
+                    && ((searchDetails.InstitutionId ?? 0) == 0 || (searchDetails.InstitutionId > 0 && c.INS_Id == searchDetails.InstitutionId))
                     && (searchDetails.FromDate == null || (searchDetails.FromDate != null && c.CAS_UpdatedDate >= searchDetails.FromDate))
                     && (searchDetails.ToDate == null || (searchDetails.ToDate != null && c.CAS_UpdatedDate <= searchDetails.ToDate));
 
