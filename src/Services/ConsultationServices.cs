@@ -181,9 +181,8 @@ namespace JalneLia.Services
                 CON_Consultation newConsultation = _unitOfWork.ConsultationRepository.Add(consultationObj);
                 _unitOfWork.Commit();
 
-                // lastConsultation is dereferenced here; a case with no prior consultation makes
-                // this line fail after the new consultation has already been committed.
-                List<COA_ConsultationAttribute> consultationAttr = _unitOfWork.ConsultationAttributeRepository.FindBy(c => c.CON_Id == lastConsultation.CON_Id).ToList();
+                // A case with no prior consultation has no attributes to copy.
+                List<COA_ConsultationAttribute> consultationAttr = lastConsultation == null ? null : _unitOfWork.ConsultationAttributeRepository.FindBy(c => c.CON_Id == lastConsultation.CON_Id).ToList();
 
                 if (consultationAttr != null)
                 {
