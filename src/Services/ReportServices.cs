@@ -108,10 +108,9 @@ namespace JalneLia.Services
 
                     if (caseDetailsModel.NumConsultations > 0)
                     {
-                        // The second OrderByDescending replaces the first rather than refining it,
-                        // so the last consultation is the one with the highest CON_Id. Its expert
-                        // version then drives the diagnostic and attribute lookups.
-                        var LastConsultation = caseConsultations.OrderByDescending(d => d.CON_UpdatedDate).OrderByDescending(e => e.CON_Id).FirstOrDefault();
+                        // The last consultation is the latest updated one, the highest CON_Id on a
+                        // tie. Its expert version then drives the diagnostic and attribute lookups.
+                        var LastConsultation = caseConsultations.OrderByDescending(d => d.CON_UpdatedDate).ThenByDescending(e => e.CON_Id).FirstOrDefault();
                         caseDetailsModel.LastConsultationDate = LastConsultation.CON_UpdatedDate;
                         Eversion = LastConsultation.CON_ExpertVersion;
                         // This cast throws if the chosen consultation has no update date.
