@@ -46,12 +46,11 @@ namespace JalneLia.Utils
                         char charLetter = strToken.Substring(0, 1).ToCharArray()[0];
                         string strNumber = strToken.Substring(1, strToken.Length - 1);
                         // After 99999 the letter advances and the number restarts: A99999 becomes
-                        // B00000. This branch returns only the 6-character suffix, with no date
-                        // prefix.
+                        // B00000.
                         if (Convert.ToInt32(strNumber) == 99999)
                         {
                             charLetter = Convert.ToChar(charLetter + 1);
-                            strToken = charLetter.ToString() + "00000";
+                            strToken = strDate + "_" + charLetter.ToString() + "00000";
                         }
                         else
                         {

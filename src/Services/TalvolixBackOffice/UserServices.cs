@@ -190,7 +190,7 @@ namespace JalneLia.Services.TalvolixBackOffice
                 RestRequest RR = new RestRequest("api/User/GetUser/{userId}", Method.GET);
                 RR.AddHeader("Token", token.ToString());
 
-                RR.AddParameter("userId", usrId);
+                RR.AddUrlSegment("userId", usrId.ToString());
                 
                 IRestResponse Response = RC.Execute(RR);
                 if (Response.StatusCode == HttpStatusCode.OK)

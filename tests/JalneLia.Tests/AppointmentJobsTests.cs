@@ -1,0 +1,88 @@
+using System;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using JalneLia.DTO;
+using JalneLia.Services;
+using Xunit;
+using static JalneLia.Enumerations.EnumerationUtils;
+using Status = JalneLia.Enumerations.Appointment.Status;
+
+namespace JalneLia.Tests
+{
+    /// <summary>
+    /// Appointment jobs (J9 to J11) through AppointmentServices, against SQLite and the stand-ins
+    /// (doctors and institutions of stubs/backoffice.json). Each test books on its own day.
+    /// </summary>
+    public class AppointmentJobsTests
+    {
+        [Fact]
+        public void BookingStoresTheDailyTokenAndAnamnesisAndMailsThePatient()
+        {
+            var patient = TestData.Patient("Booked");
+            var start = DateTime.UtcNow.AddSeconds(-1);
+            int id = Book(TestData.Doctor(TestData.AnneMartin), patient.Id, new DateTime(2031, 3, 4, 10, 0, 0), out long anamnesisId);
+            using (var uow = new UnitOfWork.UnitOfWork())
+            {
+                var row = uow.AppointmentRepository.GetByAppointmentId(id);
+                Assert.Equal(("20310304_A00000", anamnesisId, (int)Status.Pending), (row.APT_TOKEN, row.ANM_ID, row.APT_Status));
+                Assert.Equal(patient.Id, uow.AnamnesisRepository.FindBy(a => a.ANM_ID == anamnesisId).Single().PAT_ID);
+            }
+            string mail = Directory.GetFiles(ConfigurationManager.AppSettings["StubMailFolder"])
+                .Where(f => File.GetLastWriteTimeUtc(f) >= start).Select(File.ReadAllText)
+                .Single(m => m.Contains("04-03-2031 10:00:00 AM"));
+            Assert.Contains("To: patient@example.org", mail);
+            Assert.Contains("Subject: Appointment proposal from Doctor Martin", mail);
+        }
+
+        [Fact]
+        public void OnlyALiveOverlappingBookingOfTheSameDoctorBlocksTheSlot()
+        {
+            int patient = TestData.Patient().Id, anne = TestData.Doctor(TestData.AnneMartin), paul = TestData.Doctor(TestData.PaulDurand);
+            var ten = new DateTime(2032, 5, 6, 10, 0, 0);
+            int first = Book(anne, patient, ten, out _);
+            var services = new AppointmentServices();
+            Assert.Equal(ResponseCode.DataAlreadyExists, services.CreateAppointment(Model(anne, patient, ten.AddMinutes(15), 20), Guid.NewGuid(), out _, out _));
+            Assert.Equal(ResponseCode.DataAlreadyExists, services.CreateAppointment(Model(anne, patient, ten.AddMinutes(-10), 11), Guid.NewGuid(), out _, out _));
+            // Touching ends, another doctor: booked, and the day's token counts on.
+            int touching = Book(anne, patient, ten.AddMinutes(30), out _);
+            Book(paul, patient, ten, out _);
+            // A cancelled or completed booking frees its slot.
+            Assert.Equal(ResponseCode.Success, services.ConfirmAppointment(first, TestData.AnneMartin));
+            Assert.Equal(ResponseCode.Success, services.CancelAppointment(first, "ill", TestData.AnneMartin));
+            Assert.Equal(ResponseCode.Success, services.ConfirmAppointment(touching, TestData.AnneMartin));
+            Assert.Equal(ResponseCode.Success, services.CompleteAppointment(touching, TestData.AnneMartin));
+            Book(anne, patient, ten.AddMinutes(5), out _);
+            using (var uow = new UnitOfWork.UnitOfWork())
+                Assert.Equal(new[] { "20320506_A00000", "20320506_A00001", "20320506_A00002", "20320506_A00003" },
+                    uow.AppointmentRepository.FindBy(a => a.PAT_ID == patient).OrderBy(a => a.APT_ID).Select(a => a.APT_TOKEN).ToArray());
+        }
+
+        [Fact]
+        public void DailyTokenMovesToTheNextLetterAfter99999()
+        {
+            int patient = TestData.Patient().Id, anne = TestData.Doctor(TestData.AnneMartin);
+            var day = new DateTime(2035, 1, 2, 8, 0, 0);
+            using (var uow = new UnitOfWork.UnitOfWork())
+            {
+                uow.AppointmentRepository.Add(new APT_Appointments { APT_TOKEN = "20350102_A99999", INS_ID = 1, DOC_ID = anne, PAT_ID = patient,
+                    APT_Updated_By = TestData.AnneMartin, APT_Date = day, APT_UpdatedOn = DateTime.UtcNow, APT_Status = (int)Status.Cancel, APT_Duration = 30 });
+                uow.Commit();
+            }
+            int b0 = Book(anne, patient, day.AddHours(1), out _), b1 = Book(anne, patient, day.AddHours(2), out _);
+            using (var uow = new UnitOfWork.UnitOfWork())
+                Assert.Equal(new[] { "20350102_B00000", "20350102_B00001" },
+                    new[] { b0, b1 }.Select(id => uow.AppointmentRepository.GetByAppointmentId(id).APT_TOKEN));
+        }
+
+        private static int Book(int doctor, int patient, DateTime date, out long anamnesisId)
+        {
+            Assert.Equal(ResponseCode.Success, new AppointmentServices().CreateAppointment(Model(doctor, patient, date), Guid.NewGuid(), out int id, out anamnesisId));
+            return id;
+        }
+
+        private static AppointmentModel Model(int doctor, int patient, DateTime date, int duration = 30, Status status = Status.Pending) =>
+            new AppointmentModel { DoctorId = doctor, PatientId = patient, InstitutionId = 1, AppointmentDate = date, Duration = duration,
+                Status = (int)status, UpdatedBy = TestData.AnneMartin, AppointmentNotes = "first visit" };
+    }
+}
