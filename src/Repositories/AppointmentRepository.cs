@@ -121,8 +121,8 @@ namespace JalneLia.Repositories
                         a.APT_CancelReason,
                         a.APT_Duration,
                         a.APT_Notes,
-                        b.USR_Id,
-                        c.AST_StatusText,
+                        Doc_UserId = b.USR_Id,
+                        APT_Status_Text = c.AST_StatusText,
                         d.USR_ID
                     }
                     ).ToList();

@@ -132,14 +132,14 @@ namespace JalneLia.Services
             {
                 var dateFrom = Convert.ToDateTime(searchAppointment.FromDate).Date;
                 var dateTo = Convert.ToDateTime(searchAppointment.ToDate).Date;
-                // A zero id or status and a null date each switch that filter off. The date bounds
-                // are inclusive and compare full date-times.
-                System.Linq.Expressions.Expression<Func<APT_Appointments, bool>> searchConditions = c => ((searchAppointment.PatientId == 0 || (searchAppointment.PatientId > 0 && c.PAT_ID == searchAppointment.PatientId))
-                                                        && (searchAppointment.DoctorId == 0 || (searchAppointment.DoctorId > 0 && c.DOC_ID == searchAppointment.DoctorId))
-                                                        &&(searchAppointment.InstitutionId == 0 || (searchAppointment.InstitutionId > 0 && c.INS_ID == searchAppointment.InstitutionId))
+                // A null or zero id or status and a null date each switch that filter off. The date
+                // bounds are inclusive and compare full date-times.
+                System.Linq.Expressions.Expression<Func<APT_Appointments, bool>> searchConditions = c => (((searchAppointment.PatientId ?? 0) == 0 || (searchAppointment.PatientId > 0 && c.PAT_ID == searchAppointment.PatientId))
+                                                        && ((searchAppointment.DoctorId ?? 0) == 0 || (searchAppointment.DoctorId > 0 && c.DOC_ID == searchAppointment.DoctorId))
+                                                        &&((searchAppointment.InstitutionId ?? 0) == 0 || (searchAppointment.InstitutionId > 0 && c.INS_ID == searchAppointment.InstitutionId))
                                                         && (searchAppointment.FromDate == null || (searchAppointment.FromDate != null && c.APT_Date >= searchAppointment.FromDate))
                                                         && (searchAppointment.ToDate == null || (searchAppointment.ToDate != null && c.APT_Date <= searchAppointment.ToDate))
-                                                        && (searchAppointment.Status == 0 || (searchAppointment.Status > 0 && c.APT_Status == searchAppointment.Status)));
+                                                        && ((searchAppointment.Status ?? 0) == 0 || (searchAppointment.Status > 0 && c.APT_Status == searchAppointment.Status)));
                 appointmentDetailList = new List<AppointmentModel>();
                 var appointmentList = _unitOfWork.AppointmentRepository.FindBy(searchConditions).ToList();
                 // The detail rows are sorted newest first in memory after the repository call.

@@ -75,6 +75,26 @@ namespace JalneLia.Tests
                     new[] { b0, b1 }.Select(id => uow.AppointmentRepository.GetByAppointmentId(id).APT_TOKEN));
         }
 
+        [Fact]
+        public void AppointmentsAreListedAndViewedWithTheirNames()
+        {
+            var patient = TestData.Patient("Listed");
+            int paul = TestData.Doctor(TestData.PaulDurand);
+            var day = new DateTime(2033, 7, 8);
+            int id = Book(paul, patient.Id, day.AddHours(9), out _);
+            var services = new AppointmentServices();
+            // Criteria left null are not applied; the others all hold.
+            Assert.Equal(ResponseCode.Success, services.FilterAppointment(new SearchModel { PatientId = patient.Id, DoctorId = paul, FromDate = day, ToDate = day.AddDays(1) }, Guid.NewGuid(), out var filtered));
+            services.FilterAppointment(new SearchModel { PatientId = patient.Id, Status = (int)Status.Cancel }, Guid.NewGuid(), out var cancelled);
+            services.FilterAppointment(new SearchModel { PatientId = patient.Id, FromDate = day.AddHours(10) }, Guid.NewGuid(), out var later);
+            Assert.Empty(cancelled.Concat(later));
+            Assert.Equal(ResponseCode.Success, services.GetAppointmentDetails(id, Guid.NewGuid(), out var viewed));
+            Assert.Equal(ResponseCode.Success, services.GetAppointmentDetailsByPatientIdInstitutionId(patient.Id, 1, Guid.NewGuid(), out var byPatient));
+            foreach (var appointment in new[] { filtered.Single(), viewed, byPatient.Single() })
+                Assert.Equal((id, "Paul Durand", "Listed " + patient.Model.LastName, "Foot and Ankle Clinic", "New", "first visit"),
+                    (appointment.Id, appointment.DoctorName, appointment.PatientName, appointment.InstitutionName, appointment.StatusName, appointment.AppointmentNotes));
+        }
+
         private static int Book(int doctor, int patient, DateTime date, out long anamnesisId)
         {
             Assert.Equal(ResponseCode.Success, new AppointmentServices().CreateAppointment(Model(doctor, patient, date), Guid.NewGuid(), out int id, out anamnesisId));
