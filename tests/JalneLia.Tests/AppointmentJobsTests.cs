@@ -95,10 +95,47 @@ namespace JalneLia.Tests
                     (appointment.Id, appointment.DoctorName, appointment.PatientName, appointment.InstitutionName, appointment.StatusName, appointment.AppointmentNotes));
         }
 
+        [Fact]
+        public void AppointmentIsConfirmedRescheduledEditedCompletedAndDeleted()
+        {
+            int patient = TestData.Patient().Id, anne = TestData.Doctor(TestData.AnneMartin);
+            var nine = new DateTime(2034, 9, 10, 9, 0, 0);
+            int id = Book(anne, patient, nine, out _), other = Book(anne, patient, nine.AddHours(2), out _);
+            var services = new AppointmentServices();
+            Guid user = TestData.AnneMartin;
+            Assert.Equal(ResponseCode.DataNotFound, services.CompleteAppointment(id, user));
+            Assert.Equal(ResponseCode.DataNotFound, services.CancelAppointment(id, "pending", user));
+            Assert.Equal(ResponseCode.Success, services.ConfirmAppointment(id, user));
+            Assert.Equal(ResponseCode.DataNotFound, services.ConfirmAppointment(id, user));
+            // Rescheduling does not look at other bookings and asks for a confirmation again.
+            Assert.Equal(ResponseCode.Success, services.RescheduleAppointment(id, Model(anne, patient, nine.AddHours(2), 45)));
+            Assert.Equal(((int)Status.Pending, nine.AddHours(2), 45), Stored(id));
+            // Editing does, and keeps the given status while date and duration stay the same.
+            Assert.Equal(ResponseCode.DataAlreadyExists, services.EditAppointment(id, Model(anne, patient, nine.AddHours(2), 45)));
+            Assert.Equal(ResponseCode.Success, services.EditAppointment(id, Model(anne, patient, nine, 45)));
+            Assert.Equal(ResponseCode.Success, services.EditAppointment(id, Model(anne, patient, nine, 45, Status.New)));
+            Assert.Equal(((int)Status.New, nine, 45), Stored(id));
+            Assert.Equal(ResponseCode.Success, services.CompleteAppointment(id, user));
+            Assert.Equal(ResponseCode.DataNotFound, services.CancelAppointment(id, "done", user));
+            Assert.Equal(ResponseCode.DataNotFound, services.RescheduleAppointment(id, Model(anne, patient, nine, 30)));
+            Assert.Equal(ResponseCode.Success, services.DeleteAppointment(other));
+            using (var uow = new UnitOfWork.UnitOfWork())
+                Assert.Null(uow.AppointmentRepository.GetByAppointmentId(other));
+        }
+
         private static int Book(int doctor, int patient, DateTime date, out long anamnesisId)
         {
             Assert.Equal(ResponseCode.Success, new AppointmentServices().CreateAppointment(Model(doctor, patient, date), Guid.NewGuid(), out int id, out anamnesisId));
             return id;
+        }
+
+        private static (int, DateTime, int?) Stored(int id)
+        {
+            using (var uow = new UnitOfWork.UnitOfWork())
+            {
+                var row = uow.AppointmentRepository.GetByAppointmentId(id);
+                return (row.APT_Status, row.APT_Date, row.APT_Duration);
+            }
         }
 
         private static AppointmentModel Model(int doctor, int patient, DateTime date, int duration = 30, Status status = Status.Pending) =>
