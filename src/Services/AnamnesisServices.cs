@@ -1613,7 +1613,7 @@ namespace JalneLia.Services
                 _unitOfWork.AnamnesisProstheticRepository.DeleteWhere(e => e.APR_ID == anmProstheticId);
                 _unitOfWork.Commit();
 
-                _surgeryServices.DeleteSurgery(prosthId);
+                _prostheticServices.DeleteProsthetic(prosthId);
 
             }
         }

@@ -190,24 +190,23 @@ namespace JalneLia.Services
         }
 
         /// <summary>
-        /// Despite the name, this removes the fracture rows and their fracture details, not
-        /// conservative treatments; details go first for the same ordering reason as in
-        /// DeleteTreatment.
+        /// Removes the fracture's treatments and their details; details go first for the same
+        /// ordering reason as in DeleteTreatment.
         /// </summary>
         public EnumerationUtils.ResponseCode DeleteTreatmentByfracture(long fractureId)
         {
             var rc = EnumerationUtils.ResponseCode.DataNotFound;
-            var fractures = _unitOfWork.FractureRepository.FindBy(e => e.FRA_ID == fractureId).ToList();
-            if (fractures == null || fractures.Count == 0)
+            var treatments = _unitOfWork.ConservativeTreatmentRepository.FindBy(e => e.TRE_FractureEventID == fractureId).ToList();
+            if (treatments == null || treatments.Count == 0)
             {
                 return rc;
             }
 
-            foreach (var fra in fractures)
+            foreach (var tre in treatments)
             {
-                _unitOfWork.FractureDetailsRepository.DeleteWhere(e => e.FRA_ID == fra.FRA_ID);
+                _unitOfWork.ConservativeTreatmentDetailsRepository.DeleteWhere(e => e.TRE_ID == tre.TRE_ID);
                 _unitOfWork.Commit();
-                _unitOfWork.FractureRepository.DeleteWhere(e => e.FRA_ID == fra.FRA_ID);
+                _unitOfWork.ConservativeTreatmentRepository.DeleteWhere(e => e.TRE_ID == tre.TRE_ID);
                 _unitOfWork.Commit();
             }
             rc = EnumerationUtils.ResponseCode.Success;

@@ -360,7 +360,7 @@ namespace JalneLia.Services
             response = EnumerationUtils.ResponseCode.DataNotFound;
             if (sprainId != null && treatmentId != null)
             {
-                response = _treatServices.DeleteSingleTreatmentInSprain(sprainId.Value, sprainId.Value);
+                response = _treatServices.DeleteSingleTreatmentInSprain(treatmentId.Value, sprainId.Value);
                 return;
             }
 

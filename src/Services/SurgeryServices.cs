@@ -238,15 +238,15 @@ namespace JalneLia.Services
         /// <returns></returns>
         public EnumerationUtils.ResponseCode DeleteSurgeryByfracture(long fractureId)
         {
-            var fractures = _unitOfWork.FractureRepository.FindBy(e => e.FRA_ID == fractureId).ToList();
-            if (fractures == null || fractures.Count == 0)
+            var surgeries = _unitOfWork.SurgeryRepository.FindBy(e => e.SUR_FractureEventID == fractureId).ToList();
+            if (surgeries != null && surgeries.Count > 0)
             {
-                foreach (var fracture in fractures)
+                foreach (var surgery in surgeries)
                 {
-                    _unitOfWork.FractureDetailsRepository.DeleteWhere(e => e.FRA_ID == fracture.FRA_ID);
+                    _unitOfWork.SurgeryDetailsRepository.DeleteWhere(e => e.SUR_ID == surgery.SUR_ID);
                     _unitOfWork.Commit();
 
-                    _unitOfWork.FractureRepository.DeleteWhere(e => e.FRA_ID == fracture.FRA_ID);
+                    _unitOfWork.SurgeryRepository.DeleteWhere(e => e.SUR_ID == surgery.SUR_ID);
                     _unitOfWork.Commit();
                 }
             }

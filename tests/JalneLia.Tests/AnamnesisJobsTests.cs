@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Threading;
+using System.Web;
+using System.Web.Hosting;
+using JalneLia.DTO;
+using JalneLia.Services;
+using Xunit;
+using static JalneLia.Enumerations.EnumerationUtils;
+
+namespace JalneLia.Tests
+{
+    /// <summary>
+    /// Anamnesis jobs (J18-J20): histories, attachments under App_Data, report data and the
+    /// questionnaire scores of stubs/expert.py.
+    /// </summary>
+    public class AnamnesisJobsTests
+    {
+        private static readonly Guid Doctor = TestData.AnneMartin;
+        private static AnamnesisServices S => new AnamnesisServices();
+
+        private static AnamnesisDetailsModel D(string sig, string sva = "", string value = "") =>
+            new AnamnesisDetailsModel { SignUniqueId = sig, SignValueUniqueId = sva, Value = value, SemUniqueId = "", CreatedBy = Doctor, UpdatedBy = Doctor };
+
+        private static SurgeryModel Surgery(string sva) => new SurgeryModel { SignUniqueId = "SIG_UNIQUEID_SURGERY", FractureId = 0, SprainId = 0, CreatedBy = Doctor,
+            SurgeryDetails = new List<SurgeryDetailsModel> { new SurgeryDetailsModel { SignUniqueId = "SIG_UNIQUEID_SWELLING", SurgeryValueUniqueId = sva, SurgeryValue = "" } } };
+
+        private static ConservativeTreatmentModel Treatment() => new ConservativeTreatmentModel { SignUniqueId = "SIG_UNIQUEID_TREATMENT", CreatedBy = Doctor,
+            TreatmentDetails = new List<ConservativeTreatmentDetailsModel> { new ConservativeTreatmentDetailsModel { SignUniqueId = "SIG_UNIQUEID_WEEKS", TreatmentValueUniqueId = "", TreatmentValue = "6" } } };
+
+        /// <summary>An anamnesis with one history of each kind; fractures and sprains carry a surgery and a treatment.</summary>
+        private static AnamnesisModel Full(int patientId) => new AnamnesisModel
+        {
+            PatientId = patientId, CreatedBy = Doctor, VersionId = 1,
+            AnamnesisDetails = { D("SIG_UNIQUEID_HEIGHT", value: "180"), D("SIG_UNIQUEID_WEIGHT", value: "75") },
+            AnamnesisSurgery = { new AnamnesisSurgeryModel { ParentEventId = 0, CreatedBy = Doctor, Surgery = Surgery("SVA_UNIQUEID_SWELLING_MILD") } },
+            AnamnesisTreatment = { new AnamnesisTreatmentModel { CreatedBy = Doctor, ConservativeTreatment = Treatment() } },
+            AnamnesisProsthetics = { new AnamnesisProstheticModel { CreatedBy = Doctor, Prosthetic = new ProstheticModel { SignUniqueId = "SIG_UNIQUEID_PROSTHESIS", CreatedBy = Doctor,
+                ProstheticDetails = new List<ProstheticDetailsModel> { new ProstheticDetailsModel { SignUniqueId = "SIG_UNIQUEID_SIDE", SignValueUniqueId = "", ProstheticValue = "left" } } } } },
+            AnamnesisFracture = { new AnamnesisFractureModel { CreatedBy = Doctor, Fracture = new FractureModel { SignUniqueId = "SIG_UNIQUEID_FRACTURE", CreatedBy = Doctor,
+                FractureDetails = new List<FractureDetailsModel> { new FractureDetailsModel { SignUniqueId = "SIG_UNIQUEID_YEAR", SignValueUniqueId = "", FractureValue = "2015" } },
+                Surgery = new List<SurgeryModel> { Surgery("") }, ConservativeTreatment = new List<ConservativeTreatmentModel> { Treatment() } } } },
+            AnamnesisSprain = { new AnamnesisSprainModel { CreatedBy = Doctor, Sprain = new SprainModel { SignUniqueId = "SIG_UNIQUEID_SPRAIN", CreatedBy = Doctor,
+                SprainDetails = new List<SprainDetailsModel> { new SprainDetailsModel { SignUniqueId = "SIG_UNIQUEID_YEAR", SignValueUniqueId = "", SprainValue = "2019" } },
+                Surgery = new List<SurgeryModel> { Surgery("") }, ConservativeTreatment = new List<ConservativeTreatmentModel> { Treatment(), Treatment() } } } }
+        };
+
+        [Fact]
+        public void AnamnesisWithItsHistoriesIsRecordedReadAndEdited()
+        {
+            var patient = TestData.Patient();
+            Assert.Equal(ResponseCode.Success, S.CreateAnamnesis(Full(patient.Id), out long? id));
+            Assert.Equal(ResponseCode.Success, S.GetAnamnesis(id, null, out var read));
+            var a = Assert.Single(read);
+            Assert.Equal(new[] { "180", "75" }, a.AnamnesisDetails.Select(d => d.Value));
+            Assert.Equal("SVA_UNIQUEID_SWELLING_MILD", Assert.Single(a.AnamnesisSurgery).Surgery.SurgeryDetails.Single().SurgeryValueUniqueId);
+            Assert.Equal("6", Assert.Single(a.AnamnesisTreatment).ConservativeTreatment.TreatmentDetails.Single().TreatmentValue);
+            Assert.Equal("left", Assert.Single(a.AnamnesisProsthetics).Prosthetic.ProstheticDetails.Single().ProstheticValue);
+            var fracture = Assert.Single(a.AnamnesisFracture).Fracture;
+            var sprain = Assert.Single(a.AnamnesisSprain).Sprain;
+            Assert.Equal((1, 1, 1, 1, 1, 2), (fracture.FractureDetails.Count, fracture.Surgery.Count, fracture.ConservativeTreatment.Count,
+                sprain.SprainDetails.Count, sprain.Surgery.Count, sprain.ConservativeTreatment.Count));
+
+            Assert.Equal(ResponseCode.Success, S.CheckAnamnesis(patient.Id, out long? found));
+            Assert.Equal(id, found);
+            Assert.Equal(ResponseCode.Success, S.CheckAnamnesisByAnmId(patient.Id, id.Value));
+            Assert.Equal(ResponseCode.DataNotFound, S.CheckAnamnesisByAnmId(patient.Id + 1000, id.Value));
+
+            // Edit: one detail changed, one removed, one added (id 0).
+            a.AnamnesisDetails[0].Value = "181";
+            a.AnamnesisDetails.RemoveAt(1);
+            a.AnamnesisDetails.Add(D("SIG_UNIQUEID_PAIN_INTENSITY", value: "4"));
+            Assert.Equal(ResponseCode.Success, S.EditAnamnesis(a, id.Value));
+            S.GetAnamnesis(null, patient.Id, out read);
+            Assert.Equal(new[] { ("SIG_UNIQUEID_HEIGHT", "181"), ("SIG_UNIQUEID_PAIN_INTENSITY", "4") },
+                Assert.Single(read).AnamnesisDetails.Select(d => (d.SignUniqueId, d.Value)));
+
+            // The patient's own form, then the list with the authors' names.
+            Assert.True(S.CreateAnamnesis(patient.Id, Guid.NewGuid(), patient.UserId) > id);
+            Assert.Equal(ResponseCode.Success, S.GetAnamnesisListForConsultationMapping(null, patient.Id, out var list));
+            Assert.Equal(new[] { "Dr. Anne Martin", patient.Model.FirstName + " " + patient.Model.LastName }, list.OrderBy(x => x.Id).Select(x => x.UpdatedByName));
+        }
+
+        [Fact]
+        public void RemovedHistoriesTakeTheirOwnRowsAndNoOthers()
+        {
+            var patient = TestData.Patient();
+            S.CreateAnamnesis(Full(patient.Id), out long? id);
+            S.GetAnamnesis(id, null, out var read);
+            var a = read.Single();
+            long surgeryId = a.AnamnesisSurgery[0].SurgeryId, prostheticId = a.AnamnesisProsthetics[0].ProstheticId;
+            long fractureId = a.AnamnesisFracture[0].FractureId, sprainId = a.AnamnesisSprain[0].SprainId;
+            a.AnamnesisProsthetics.Clear();
+            a.AnamnesisFracture.Clear();
+            a.AnamnesisSprain.Clear();
+            Assert.Equal(ResponseCode.Success, S.EditAnamnesis(a, id.Value));
+
+            S.GetAnamnesis(id, null, out read);
+            a = read.Single();
+            Assert.Equal((1, 1, 0, 0, 0), (a.AnamnesisSurgery.Count, a.AnamnesisTreatment.Count, a.AnamnesisProsthetics.Count, a.AnamnesisFracture.Count, a.AnamnesisSprain.Count));
+            var db = new UnitOfWork.UnitOfWork();
+            Assert.Empty(db.ProstheticRepository.FindBy(p => p.PRO_ID == prostheticId));
+            Assert.Empty(db.FractureRepository.FindBy(f => f.FRA_ID == fractureId));
+            Assert.Empty(db.SprainRepository.FindBy(s => s.SPR_ID == sprainId));
+            Assert.Empty(db.SurgeryRepository.FindBy(s => s.SUR_FractureEventID == fractureId || s.SUR_SprainEventID == sprainId));
+            Assert.Empty(db.ConservativeTreatmentRepository.FindBy(t => t.TRE_FractureEventID == fractureId || t.TRE_SprainEventID == sprainId));
+            Assert.Single(db.SurgeryDetailsRepository.FindBy(d => d.SUR_ID == surgeryId));
+        }
+
+        [Fact]
+        public void OneTreatmentOfASprainIsRemovedByItsOwnId()
+        {
+            TestHost.Init();
+            var sprain = new SprainModel { SignUniqueId = "SIG_UNIQUEID_SPRAIN", SprainDetails = new List<SprainDetailsModel>(), ConservativeTreatment = new List<ConservativeTreatmentModel> { Treatment(), Treatment() } };
+            new SprainServices().CreateSprain(sprain, out long sprainId);
+            new SprainServices().GetSprainTreatments(sprainId, out var treatments);
+            Assert.Equal(ResponseCode.DataNotFound, new SprainServices().DeleteSprainTreatments(sprainId + 1, treatments[1].Id));
+            Assert.Equal(ResponseCode.Success, new SprainServices().DeleteSprainTreatments(sprainId, treatments[1].Id));
+            new SprainServices().GetSprainTreatments(sprainId, out var left);
+            Assert.Equal(treatments[0].Id, Assert.Single(left).Id);
+        }
+
+    }
+}
