@@ -1017,8 +1017,7 @@ namespace JalneLia.Services
             {
 
                 ISignValueParameterBusiness objSvaParam = new SignValueParameterBusiness(Talvolix_ExpertAPI, token);
-                // The second argument 1092 is passed through to the score service as it stands.
-                result = objSvaParam.GetSF12Score(signValueUniqueIds, 1092);
+                result = objSvaParam.GetSF12Score(signValueUniqueIds, anamVersionId);
                 retVal = EnumerationUtils.ResponseCode.Success;
             }
             return retVal;
@@ -1047,7 +1046,7 @@ namespace JalneLia.Services
             } else
             {
                     ISignValueParameterBusiness objSvaParam = new SignValueParameterBusiness(Talvolix_ExpertAPI, token);
-                result = objSvaParam.GetFAOSPainScore(signValueUniqueIds, 1092);
+                result = objSvaParam.GetFAOSPainScore(signValueUniqueIds, anamVersionId);
                 retVal = EnumerationUtils.ResponseCode.Success;
             }
 
@@ -1077,7 +1076,7 @@ namespace JalneLia.Services
             else
             {
                 ISignValueParameterBusiness objSvaParam = new SignValueParameterBusiness(Talvolix_ExpertAPI, token);
-                result = objSvaParam.GetFAOSDailyScore(signValueUniqueIds, 1092);
+                result = objSvaParam.GetFAOSDailyScore(signValueUniqueIds, anamVersionId);
                 retVal = EnumerationUtils.ResponseCode.Success;
             }
 
@@ -1106,7 +1105,7 @@ namespace JalneLia.Services
             else
             {
                 ISignValueParameterBusiness objSvaParam = new SignValueParameterBusiness(Talvolix_ExpertAPI, token);
-                result = objSvaParam.GetFAOSSportsScore(signValueUniqueIds, 1092);
+                result = objSvaParam.GetFAOSSportsScore(signValueUniqueIds, anamVersionId);
                 retVal = EnumerationUtils.ResponseCode.Success;
             }
 
@@ -1135,7 +1134,7 @@ namespace JalneLia.Services
             else
             {
                 ISignValueParameterBusiness objSvaParam = new SignValueParameterBusiness(Talvolix_ExpertAPI, token);
-                result = objSvaParam.GetFAOSQualityScore(signValueUniqueIds, 1092);
+                result = objSvaParam.GetFAOSQualityScore(signValueUniqueIds, anamVersionId);
                 retVal = EnumerationUtils.ResponseCode.Success;
             }
 
@@ -1165,7 +1164,7 @@ namespace JalneLia.Services
             else
             {
                 ISignValueParameterBusiness objSvaParam = new SignValueParameterBusiness(Talvolix_ExpertAPI, token);
-                result = objSvaParam.GetFAOSOtherScore(signValueUniqueIds, 1092);
+                result = objSvaParam.GetFAOSOtherScore(signValueUniqueIds, anamVersionId);
                 retVal = EnumerationUtils.ResponseCode.Success;
             }
 

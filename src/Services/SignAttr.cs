@@ -13,8 +13,8 @@ namespace JalneLia.Services
         }
 
         public override string ToString() {
-            // Null parts become empty text, so a null SVA_ID with SIG_ID "A" gives "@A".
-            return SVA_ID+"@"+SIG_ID;
+            // Null parts become empty text, so a null SVA_ID with SIG_ID "A" gives "A@".
+            return SIG_ID+"@"+SVA_ID;
         }
 
     }

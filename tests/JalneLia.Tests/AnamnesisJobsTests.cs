@@ -50,6 +50,16 @@ namespace JalneLia.Tests
                 Surgery = new List<SurgeryModel> { Surgery("") }, ConservativeTreatment = new List<ConservativeTreatmentModel> { Treatment(), Treatment() } } } }
         };
 
+        /// <summary>One answer per SF12 and FAOS sign (expert.json scales): SF12 physical 50, mental 83.33; FAOS 75, 50, 25, 100, 0.</summary>
+        private static List<AnamnesisDetailsModel> Answers()
+        {
+            var sf12 = Enum.GetNames(typeof(SF12Signs)).Select((s, i) => D(s, "SVA_UNIQUEID_SF12_" + (i == 1 || i == 2 ? "LIMITED_A_LITTLE" : i < 8 ? "GOOD" : "EXCELLENT")));
+            var faos = new[] { (typeof(FAOSPainSigns), "MILD"), (typeof(FAOSDailyLifeSigns), "MODERATE"), (typeof(FAOSSportsSigns), "SEVERE"),
+                (typeof(FAOSQualitySigns), "NONE"), (typeof(FAOSOtherSymptomsSigns), "EXTREME") }
+                .SelectMany(f => Enum.GetNames(f.Item1).Select(s => D(s, "SVA_UNIQUEID_FAOS_" + f.Item2)));
+            return sf12.Concat(faos).ToList();
+        }
+
         [Fact]
         public void AnamnesisWithItsHistoriesIsRecordedReadAndEdited()
         {
@@ -125,5 +135,54 @@ namespace JalneLia.Tests
             Assert.Equal(treatments[0].Id, Assert.Single(left).Id);
         }
 
+        [Fact]
+        public void ReportDataAndQuestionnaireScores()
+        {
+            var patient = TestData.Patient("Lea");
+            new UserProfileServices().CreateUserProfile(new UserProfileModel { UserId = patient.UserId, Culture = "fr_FR" }, Guid.NewGuid(), out _);
+            var model = new AnamnesisModel { PatientId = patient.Id, CreatedBy = Doctor, VersionId = 1, AnamnesisDetails = Answers() };
+            model.AnamnesisDetails.AddRange(new[] { D("SIG_UNIQUEID_HEIGHT", value: "170"), D("SIG_UNIQUEID_WEIGHT", value: "60"), D("SIG_UNIQUEID_PAIN_LOCATION", "SVA_UNIQUEID_LOCATION_LATERAL") });
+            model.AnamnesisSurgery.Add(new AnamnesisSurgeryModel { ParentEventId = 0, Surgery = Surgery("SVA_UNIQUEID_SWELLING_MILD") });
+            model.AnamnesisSurgery.Add(new AnamnesisSurgeryModel { ParentEventId = 1, Surgery = Surgery("SVA_UNIQUEID_SWELLING_NONE") });
+            S.CreateAnamnesis(model, out long? id);
+            string token = Guid.NewGuid().ToString();
+
+            var report = S.GetReportData(id.Value, token, "en_GB");
+            string V(string key) => report.data.Single(kv => kv.Key.ToString() == key).Value;
+            Assert.Equal((patient.Model.LastName, "Lea", (DateTime.Now.Year - 1980).ToString(), "170", "60"),
+                (V("Name@Name"), V("Forname@Forname"), V("Age@Age"), V("SIG_UNIQUEID_HEIGHT@SIG_UNIQUEID_HEIGHT"), V("SIG_UNIQUEID_WEIGHT@SIG_UNIQUEID_WEIGHT")));
+            // Labels are keyed as the label service keys them: sign@value.
+            Assert.Equal("Lateral", V("SIG_UNIQUEID_PAIN_LOCATION@SVA_UNIQUEID_LOCATION_LATERAL"));
+            Assert.Equal("Excellent / none of the time", V("SIG_UNIQUEID_HEALTH_CALM@SVA_UNIQUEID_SF12_EXCELLENT"));
+            Assert.Equal("Mild", Assert.Single(report.SurgicalTreatments).Values.Single());
+            Assert.Equal("None", Assert.Single(report.SurgicalPreviousTreatments).Values.Single());
+            Assert.Null(S.GetReportData(-1, token, "en_GB"));
+
+            Assert.Equal(ResponseCode.Success, S.GetSF12Scores(id.Value, token, out var sf12));
+            Assert.Equal((50, 83.33), (sf12["PhysicalScore"], sf12["MentalScore"]));
+            Assert.Equal(ResponseCode.Success, S.GetFAOSQualityLifeScore(id.Value, token, out var quality));
+            Assert.Equal(100, quality["QualityScore"]);
+            Assert.Equal(ResponseCode.Success, S.GetFAOSScore(id.Value, token, out var faos));
+            Assert.Equal(50, faos["FaosScore"]);
+        }
+
+        [Fact]
+        public void ScoresNeedExactlyOneAnswerPerSign()
+        {
+            var patient = TestData.Patient();
+            var answers = Answers();
+            answers.RemoveAll(d => d.SignUniqueId == "SIG_UNIQUEID_PAIN_STANDING");
+            answers.Add(D("SIG_UNIQUEID_FAOS_ACTIVITY_RUNNING", "SVA_UNIQUEID_FAOS_NONE"));
+            S.CreateAnamnesis(new AnamnesisModel { PatientId = patient.Id, CreatedBy = Doctor, VersionId = 1, AnamnesisDetails = answers }, out long? id);
+            string token = Guid.NewGuid().ToString();
+            Assert.Equal(ResponseCode.MinimumScoreNotAchieved, S.GetFAOSPainScore(id.Value, token, out _));
+            Assert.Equal(ResponseCode.MaximumScoreExceeded, S.GetFAOSSportsScore(id.Value, token, out _));
+            Assert.Equal(ResponseCode.Success, S.GetFAOSDailyLifeScore(id.Value, token, out var daily));
+            Assert.Equal(50, daily["DailyLifeScore"]);
+            Assert.Equal(ResponseCode.Success, S.GetFAOSOtherSymptomsScore(id.Value, token, out var other));
+            Assert.Equal(0, other["OtherScore"]);
+            Assert.Equal(ResponseCode.DataNotFound, S.GetFAOSScore(id.Value, token, out var none));
+            Assert.Empty(none);
+        }
     }
 }

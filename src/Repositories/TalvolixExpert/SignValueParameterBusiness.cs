@@ -43,7 +43,7 @@ namespace JalneLia.Repositories.TalvolixExpert
             request.RequestFormat = DataFormat.Json;
             // The dictionary is serialized to a JSON string first and then passed to AddBody,
             // which serializes the body again.
-            request.AddBody(request.JsonSerializer.Serialize(dictionary));
+            request.AddBody(JsonConvert.SerializeObject(dictionary));
             IRestResponse response = client.Execute(request);
             // Only 200 counts as success; other 2xx codes such as 201 or 204 throw here.
             if (response.StatusCode == HttpStatusCode.OK)
@@ -70,7 +70,7 @@ namespace JalneLia.Repositories.TalvolixExpert
             request.AddHeader("Token", _userToken);
             request.AddHeader("Accept", "application/json;version=" + version + "");
             request.RequestFormat = DataFormat.Json;
-            request.AddBody(request.JsonSerializer.Serialize(dictionary));
+            request.AddBody(JsonConvert.SerializeObject(dictionary));
             IRestResponse response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
@@ -97,7 +97,7 @@ namespace JalneLia.Repositories.TalvolixExpert
             // Setup the accepted content type             
             request.AddHeader("Accept", "application/json;version=" + version + "");
             request.RequestFormat = DataFormat.Json;
-            request.AddBody(request.JsonSerializer.Serialize(dictionary));
+            request.AddBody(JsonConvert.SerializeObject(dictionary));
             IRestResponse response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
@@ -123,7 +123,7 @@ namespace JalneLia.Repositories.TalvolixExpert
             // Setup the accepted content type            
             request.AddHeader("Accept", "application/json;version=" + version + "");
             request.RequestFormat = DataFormat.Json;
-            request.AddBody(request.JsonSerializer.Serialize(dictionary));
+            request.AddBody(JsonConvert.SerializeObject(dictionary));
             IRestResponse response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
@@ -149,7 +149,7 @@ namespace JalneLia.Repositories.TalvolixExpert
             // Setup the accepted content type      
             request.AddHeader("Accept", "application/json;version=" + version + "");
             request.RequestFormat = DataFormat.Json;
-            request.AddBody(request.JsonSerializer.Serialize(dictionary));
+            request.AddBody(JsonConvert.SerializeObject(dictionary));
             IRestResponse response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
@@ -175,7 +175,7 @@ namespace JalneLia.Repositories.TalvolixExpert
             // Setup the accepted content type               
             request.AddHeader("Accept", "application/json;version=" + version + "");
             request.RequestFormat = DataFormat.Json;
-            request.AddBody(request.JsonSerializer.Serialize(dictionary));
+            request.AddBody(JsonConvert.SerializeObject(dictionary));
             IRestResponse response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
