@@ -66,7 +66,7 @@ namespace JalneLia.Services
         {
             // Only the last path segment of the provider's file is kept, and it is rebuilt under
             // the same root.
-            string[] nameList = oldName.Split('\\');
+            string[] nameList = oldName.Split('\\', '/');
             int nameCount = nameList.Length;
             string rootFolder = System.Web.HttpContext.Current.Server.MapPath("~/App_Data");
             string fileLocalFolder = rootFolder +"\\" + nameList[nameCount - 1];

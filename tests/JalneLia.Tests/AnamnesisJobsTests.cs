@@ -135,6 +135,71 @@ namespace JalneLia.Tests
             Assert.Equal(treatments[0].Id, Assert.Single(left).Id);
         }
 
+        /// <summary>As an ASP.NET host does, continuations after an await see the request's HttpContext.</summary>
+        private class HostContext : SynchronizationContext
+        {
+            private readonly HttpContext _http = HttpContext.Current;
+            public override void Post(SendOrPostCallback d, object state) => base.Post(s => { HttpContext.Current = _http; d(s); }, state);
+        }
+
+        /// <summary>
+        /// Posts the file as a browser does, in a domain of its own: once an HttpContext exists, Mono reads
+        /// settings from the web configuration, which the other tests must not see.
+        /// </summary>
+        private static void UploadAsAHostWould()
+        {
+            var domain = AppDomain.CurrentDomain;
+            var services = new AnamnesisServices();
+            services.CheckAnamnesis(0, out _); // settings and database are opened before the web configuration takes over
+            domain.SetData(".appPath", domain.GetData("site"));
+            domain.SetData(".appVPath", "/");
+            HttpContext.Current = new HttpContext(new SimpleWorkerRequest("default.aspx", "", new StringWriter()));
+            SynchronizationContext.SetSynchronizationContext(new HostContext());
+            var part = new ByteArrayContent((byte[])domain.GetData("bytes"));
+            part.Headers.ContentDisposition = ContentDispositionHeaderValue.Parse("form-data; name=\"file\"; filename=\"scan.pdf\"");
+            var request = new HttpRequestMessage { Content = new MultipartFormDataContent { part } };
+            using (ExecutionContext.SuppressFlow()) // the continuations keep the HttpContext that HostContext gives them
+                domain.SetData("result", services.FileUploadInAnamnesis(request, (long)domain.GetData("anmId"), 2, "SIG_UNIQUEID_XRAY").Result);
+        }
+
+        [Fact]
+        public void AttachmentGoesToThePatientsFolderIsDownloadedAndDeleted()
+        {
+            var patient = TestData.Patient();
+            long anmId = S.CreateAnamnesis(patient.Id, Guid.NewGuid(), patient.UserId);
+            string site = Path.Combine(Path.GetTempPath(), "jalnelia-site-" + Guid.NewGuid().ToString("N")), root = Path.Combine(site, "App_Data");
+            Directory.CreateDirectory(root);
+            byte[] bytes = Encoding.ASCII.GetBytes("%PDF-1.4 scan");
+            var host = AppDomain.CreateDomain("web host", null, AppDomain.CurrentDomain.SetupInformation);
+            host.SetData("DataDirectory", TestHost.BaseDirectory);
+            host.SetData("site", site);
+            host.SetData("anmId", anmId);
+            host.SetData("bytes", bytes);
+            host.DoCallBack(UploadAsAHostWould);
+            Assert.Equal(ResponseCode.Success, (ResponseCode)host.GetData("result"));
+            AppDomain.Unload(host);
+            string stored = Assert.Single(Directory.GetFiles(Path.Combine(root, patient.Id.ToString())));
+            Assert.EndsWith(".pdf", stored);
+            Assert.Equal(bytes, File.ReadAllBytes(stored));
+
+            string note = Path.Combine(root, patient.Id.ToString(), "note.txt");
+            File.WriteAllText(note, "note");
+            Assert.Equal(ResponseCode.Success, S.SaveAnamnesisBlobDetails(new AnamnesisBlobDetails { AnmId = anmId, BlobPath = note, BlobType = 3, SignUniqueId = "SIG_UNIQUEID_NOTE" }));
+
+            Assert.Equal(ResponseCode.Success, S.DownloadFile(patient.Id, null, 2, out var file));
+            var scan = Assert.Single(file.AnamnesisBlobDetailsList);
+            Assert.Equal(bytes, file.ByteList[scan.Id]);
+            Assert.Equal(ResponseCode.Success, S.DownloadFile(null, anmId, 0, 0, out file));
+            Assert.Equal((2, 0), (file.AnamnesisBlobDetailsList.Count, file.ByteList.Count));
+            S.DownloadFile(null, anmId, 3, 1, out file);
+            Assert.Equal("note", Encoding.ASCII.GetString(file.ByteList.Single().Value));
+
+            Assert.Equal(ResponseCode.Success, S.DeleteBlob((int)scan.Id, (int)anmId));
+            Assert.False(File.Exists(stored));
+            Assert.Equal(ResponseCode.DataNotFound, S.DownloadFile(patient.Id, null, 2, out _));
+            Directory.Delete(site, true);
+        }
+
         [Fact]
         public void ReportDataAndQuestionnaireScores()
         {
