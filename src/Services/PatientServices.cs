@@ -23,9 +23,9 @@ namespace JalneLia.Services
     #endregion
     /// <summary>
     /// Service over patients that live in two stores: the local PAT_Patient row holds the link
-    /// (PAT_ShareId is the remote IdPatient, USR_ID the user account, PAT_Id the local key), while
-    /// names, birth date, address and contact details are fetched from the FendeLixWs SOAP service
-    /// on each call. Every read joins the two by PAT_ShareId, so a remote patient with no local row
+    /// (PAT_ShareId is the remote IdPatient, USR_ID the user account, PAT_Id the local key) and a
+    /// copy of the details it was registered with, while reads fetch names, birth date, address and
+    /// contact details from the FendeLixWs SOAP service on each call. Every read joins the two by PAT_ShareId, so a remote patient with no local row
     /// is never returned.
     /// </summary>
     public class PatientServices : IPatientServices
@@ -670,6 +670,19 @@ namespace JalneLia.Services
                             USR_ID = patientUserId,
                             GEN_Id = patient.Gender,
                             CNT_Id = patient.Country,
+                            PAT_Country = patient.Country != -1 ? cyberenPatient.Country : null,
+                            PAT_FirstName = patient.FirstName,
+                            PAT_LastName = patient.LastName,
+                            PAT_BirthName = patient.BirthName,
+                            PAT_DateOfBirth = patient.DateOfBirth,
+                            PAT_Email = patient.Email,
+                            PAT_Telephone = patient.Telephone,
+                            PAT_Address1 = patient.Address1,
+                            PAT_Address2 = patient.Address2,
+                            PAT_Address3 = patient.Address3,
+                            PAT_City = patient.City,
+                            PAT_ZipCode = patient.ZipCode,
+                            PAT_SocialSecurity = patient.SocialSecurity,
                             PAT_Occupation = patient.Occupation,
                             PAT_UpdatedDate = patient.UpdatedDate,
                             PAT_UpdatedBy = patient.UpdatedBy,

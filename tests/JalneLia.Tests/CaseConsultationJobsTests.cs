@@ -61,6 +61,7 @@ namespace JalneLia.Tests
             var c = Assert.Single(found);
             Assert.Equal((caseId, "Sprain", 2, new DateTime(2021, 5, 3)), (c.Id, c.Description, c.NumConsultations, c.LastConsultationDate));
             Assert.Equal(("Anne Martin", "Foot and Ankle Clinic"), (c.DoctorName, c.InstitutionName));
+            Assert.StartsWith("Marie Test", c.PatientName);
             Assert.Equal(2, c.ConsultationMappingList.Count);
             // The search removed the matched case that had no consultation.
             new CaseServices().GetCaseByPatientId(patientId, out var cases);

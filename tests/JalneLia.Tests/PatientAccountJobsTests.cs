@@ -93,17 +93,18 @@ namespace JalneLia.Tests
         public void EditedPatientReachesRegistryAccountAndLocalRow()
         {
             var p = Registered();
-            var edit = new PatientModel { FirstName = "Jeanne", LastName = p.Model.LastName, DateOfBirth = p.Model.DateOfBirth, Gender = 2, Country = 3, ZipCode = 1000, Login = "jeanne", Password = "",
+            // Only the phone among the details: the rest is kept from the local copy made at registration.
+            var edit = new PatientModel { Telephone = "0102030405", Gender = 2, Country = 3, Login = "jeanne", Password = "",
                 Occupation = "Teacher", UpdatedBy = TestData.AnneMartin, MedicalDetails = new PatientMedicalDetailsModel { Height = 170, Weight = 60 } };
             Assert.Equal(ResponseCode.Success, new PatientServices().EditPatient(p.Id, Token, TestData.AnneMartin, edit));
             new PatientServices().GetPatientByPatientId(p.Id, out var stored);
-            Assert.Equal(("Jeanne", 3, 60.0), (stored.FirstName, stored.Country, stored.MedicalDetails.Weight));
+            Assert.Equal(("Lucie", p.Model.LastName, p.Model.DateOfBirth, "lucie@example.org", "0102030405", 3, 60.0), (stored.FirstName, stored.LastName, stored.DateOfBirth, stored.Email, stored.Telephone, stored.Country, stored.MedicalDetails.Weight));
             Assert.Equal(("jeanne", "Teacher"), (new BackOfficeUsers().GetUserByUserId(p.UserId, Token).Login, Row(p.Id).PAT_Occupation));
             // The local copy takes the gender and country ids, then the migration copies the registry back.
             Assert.Equal(ResponseCode.Success, new PatientServices().EditPatientWithoutCyberen(p.Id, Token, TestData.AnneMartin, new PatientModel { FirstName = "Local", Gender = 1, Country = 1 }));
             Assert.Equal(("Local", 1, 1, "Belgium"), (Row(p.Id).PAT_FirstName, Row(p.Id).GEN_Id, Row(p.Id).CNT_Id, Row(p.Id).PAT_Country));
             Assert.Equal(ResponseCode.Success, new PatientServices().MigratingAllPatients(Token));
-            Assert.Equal(("Jeanne", 2, 3, "Luxembourg"), (Row(p.Id).PAT_FirstName, Row(p.Id).GEN_Id, Row(p.Id).CNT_Id, Row(p.Id).PAT_Country));
+            Assert.Equal(("Lucie", 2, 3, "Luxembourg"), (Row(p.Id).PAT_FirstName, Row(p.Id).GEN_Id, Row(p.Id).CNT_Id, Row(p.Id).PAT_Country));
         }
 
         [Fact]
