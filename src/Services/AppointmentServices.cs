@@ -526,7 +526,7 @@ namespace JalneLia.Services
                     DateTime appointmentTime = new DateTime();
                     if (timeDifference.Contains("-"))
                     {
-                        appointmentTime = appointmentDateTime.Subtract(new System.TimeSpan(Convert.ToInt16(timeOffsetDet[0]), Convert.ToInt16(timeOffsetDet[1]), 0));
+                        appointmentTime = appointmentDateTime.Subtract(new System.TimeSpan(Convert.ToInt16(timeOffsetDet[0].TrimStart('-')), Convert.ToInt16(timeOffsetDet[1]), 0));
                     }
                     else
                     {

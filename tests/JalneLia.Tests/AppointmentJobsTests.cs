@@ -28,11 +28,16 @@ namespace JalneLia.Tests
                 Assert.Equal(("20310304_A00000", anamnesisId, (int)Status.Pending), (row.APT_TOKEN, row.ANM_ID, row.APT_Status));
                 Assert.Equal(patient.Id, uow.AnamnesisRepository.FindBy(a => a.ANM_ID == anamnesisId).Single().PAT_ID);
             }
-            string mail = Directory.GetFiles(ConfigurationManager.AppSettings["StubMailFolder"])
-                .Where(f => File.GetLastWriteTimeUtc(f) >= start).Select(File.ReadAllText)
-                .Single(m => m.Contains("04-03-2031 10:00:00 AM"));
+            // With a time offset the mail gives the patient's time: "-01:30" moves 11:00 to 09:30.
+            var offset = Model(TestData.Doctor(TestData.AnneMartin), patient.Id, new DateTime(2031, 3, 4, 11, 0, 0));
+            offset.TimeDifference = "-01:30";
+            Assert.Equal(ResponseCode.Success, new AppointmentServices().CreateAppointment(offset, Guid.NewGuid(), out _, out _));
+            var mails = Directory.GetFiles(ConfigurationManager.AppSettings["StubMailFolder"])
+                .Where(f => File.GetLastWriteTimeUtc(f) >= start).Select(File.ReadAllText).ToList();
+            string mail = mails.Single(m => m.Contains("04-03-2031 10:00:00 AM"));
             Assert.Contains("To: patient@example.org", mail);
             Assert.Contains("Subject: Appointment proposal from Doctor Martin", mail);
+            Assert.Single(mails, m => m.Contains("04-03-2031 09:30:00 AM"));
         }
 
         [Fact]
