@@ -1257,7 +1257,7 @@ namespace JalneLia.Services
                 else
                     toEdit.Add(each);
             }
-            if (toEdit.Any() && toEdit.Count > 0)
+            if (anmSprain.Any())
             {
                 UpdateAnamnesisSprain(toEdit, anamensisId);
             }
@@ -1509,7 +1509,7 @@ namespace JalneLia.Services
                 else
                     toEdit.Add(each);
             }
-            if (toEdit.Any() && toEdit.Count > 0)
+            if (anmProsthetic.Any())
             {
                 UpdateAnamnesisProsthetic(toEdit, anamensisId);
             }
@@ -1682,7 +1682,7 @@ namespace JalneLia.Services
                 else
                     toEdit.Add(each);
             }
-            if (toEdit.Any() && toEdit.Count > 0)
+            if (anmFracture.Any())
             {
                 UpdateAnamnesisFracture(toEdit, anamensisId);
             }
@@ -1933,7 +1933,7 @@ namespace JalneLia.Services
                 else
                     toEdit.Add(each);
             }
-            if (toEdit.Any() && toEdit.Count > 0)
+            if (anmTreatments.Any())
             {
                 UpdateAnamnesisTreatment(toEdit, anamensisId);
             }
@@ -2157,7 +2157,7 @@ namespace JalneLia.Services
                 else
                     toEdit.Add(each);
             }
-            if (toEdit.Any() && toEdit.Count > 0)
+            if (anmSurgeries.Any())
             {
                 UpdateAnamnesisSurgery(toEdit, anamensisId);
             }

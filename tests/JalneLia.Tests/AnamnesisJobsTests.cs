@@ -123,6 +123,27 @@ namespace JalneLia.Tests
         }
 
         [Fact]
+        public void AHistoryListOfNewItemsAloneReplacesTheStoredOnes()
+        {
+            var patient = TestData.Patient();
+            S.CreateAnamnesis(Full(patient.Id), out long? id);
+            S.GetAnamnesis(id, null, out var read);
+            var a = read.Single();
+            var fresh = Full(patient.Id);
+            fresh.AnamnesisProsthetics[0].Prosthetic.ProstheticDetails[0].ProstheticValue = "right";
+            a.AnamnesisProsthetics.Clear();
+            a.AnamnesisProsthetics.Add(fresh.AnamnesisProsthetics[0]);
+            a.AnamnesisSurgery.Clear();
+            a.AnamnesisSurgery.Add(new AnamnesisSurgeryModel { ParentEventId = 0, CreatedBy = Doctor, Surgery = Surgery("SVA_UNIQUEID_SWELLING_NONE") });
+            Assert.Equal(ResponseCode.Success, S.EditAnamnesis(a, id.Value));
+
+            S.GetAnamnesis(id, null, out read);
+            a = read.Single();
+            Assert.Equal("right", Assert.Single(a.AnamnesisProsthetics).Prosthetic.ProstheticDetails.Single().ProstheticValue);
+            Assert.Equal("SVA_UNIQUEID_SWELLING_NONE", Assert.Single(a.AnamnesisSurgery).Surgery.SurgeryDetails.Single().SurgeryValueUniqueId);
+        }
+
+        [Fact]
         public void OneTreatmentOfASprainIsRemovedByItsOwnId()
         {
             TestHost.Init();
