@@ -7,8 +7,9 @@ namespace JalneLia.Utils
 {
     /// <summary>
     /// Encrypts the case token sent to the Intuitim API. AES with a key derived from the
-    /// IntuitimKey setting and a random IV placed before the cipher text; the result is base64url,
-    /// so it can be put in a query string as it is.
+    /// IntuitimKey setting and an IV derived from that key, placed before the cipher text, so the
+    /// same text always gives the same token; the result is base64url, so it can be put in a query
+    /// string as it is.
     /// </summary>
     public static class CryptoUtils
     {
@@ -18,7 +19,7 @@ namespace JalneLia.Utils
             using (SHA256 sha = SHA256.Create())
             {
                 aes.Key = sha.ComputeHash(Encoding.UTF8.GetBytes(ConfigurationManager.AppSettings["IntuitimKey"]));
-                aes.GenerateIV();
+                aes.IV = MD5.Create().ComputeHash(aes.Key);
                 byte[] plain = Encoding.UTF8.GetBytes(plainText);
                 byte[] cipher;
                 using (ICryptoTransform encryptor = aes.CreateEncryptor())

@@ -48,5 +48,18 @@ namespace JalneLia.Tests
             // The stored token is the one the Intuitim service registered the case under.
             Assert.Contains("\"token\":\"" + computed + "\"", IntuitimUtils.GetDataStringFromIntuitim(computed));
         }
+
+        [Fact]
+        public void OrgansNearTheDrawingAreStoredForTheCase()
+        {
+            TestHost.Init();
+            Assert.Equal(ResponseCode.Success, new CaseServices().CreateCaseIntuitim(new CaseModel { Title = "Ankle", PatientId = 1, StatusId = 1 }, out int caseId));
+            var db = new UnitOfWork.UnitOfWork();
+            var organs = IntuitimUtils.UpdateCaseOrgans(new CaseModel(db.CaseRepository.GetById(caseId)), null);
+            // stubs/intuitim.json: the drawing lies 8 from ATFL and 14 from CFL, the other organs beyond the radius of 40.
+            Assert.Equal(new[] { ("ATFL", 8), ("CFL", 14) }, organs.Select(o => (o.Code, o.Distance)));
+            Assert.Equal(new[] { ("ATFL", 8), ("CFL", 14) }, db.CaseOrganMappingRepository.FindBy(o => o.CAS_Id == caseId).ToList().Select(o => (o.CAO_Code, o.CAO_Distance ?? 0)).OrderBy(o => o.Item2));
+            Assert.Equal("done", new UnitOfWork.UnitOfWork().CaseRepository.GetById(caseId).CAS_IntuitimComputed);
+        }
     }
 }
