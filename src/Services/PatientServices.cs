@@ -25,8 +25,8 @@ namespace JalneLia.Services
     /// Service over patients that live in two stores: the local PAT_Patient row holds the link
     /// (PAT_ShareId is the remote IdPatient, USR_ID the user account, PAT_Id the local key) and a
     /// copy of the details it was registered with, while reads fetch names, birth date, address and
-    /// contact details from the FendeLixWs SOAP service on each call. Every read joins the two by PAT_ShareId, so a remote patient with no local row
-    /// is never returned.
+    /// contact details from the FendeLixWs SOAP service on each call. Every read joins the two by
+    /// PAT_ShareId, so a remote patient with no local row is never returned.
     /// </summary>
     public class PatientServices : IPatientServices
     {

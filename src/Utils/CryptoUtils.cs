@@ -17,9 +17,10 @@ namespace JalneLia.Utils
         {
             using (Aes aes = Aes.Create())
             using (SHA256 sha = SHA256.Create())
+            using (MD5 md5 = MD5.Create())
             {
                 aes.Key = sha.ComputeHash(Encoding.UTF8.GetBytes(ConfigurationManager.AppSettings["IntuitimKey"]));
-                aes.IV = MD5.Create().ComputeHash(aes.Key);
+                aes.IV = md5.ComputeHash(aes.Key);
                 byte[] plain = Encoding.UTF8.GetBytes(plainText);
                 byte[] cipher;
                 using (ICryptoTransform encryptor = aes.CreateEncryptor())
