@@ -291,10 +291,8 @@ namespace JalneLia.Services
                 {
                     foreach(var each in proximity.Select(e => e.code).ToList())
                     {
-                        // A code is skipped when any kept code contains it as a substring, not
-                        // only on exact match: with "AB" kept, a later "A" is dropped, but "AB"
-                        // after "A" is still added.
-                        if (!name.Any(str => str.Contains(each)))
+                        // A code already kept is skipped, so each code is listed once.
+                        if (!name.Contains(each))
                         {
                             name.Add(each);
                         }
