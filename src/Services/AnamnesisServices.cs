@@ -1558,6 +1558,18 @@ namespace JalneLia.Services
                         _prostheticServices.SaveProstheticDetail(each, prostheticId, each.UpdatedBy.Value);
                     }
                 }
+                else
+                {
+                    var dbProstheticValue = _unitOfWork.ProstheticDetailsRepository.FindBy(e => e.PRD_ID == each.Id && e.PRO_ID == prostheticId).FirstOrDefault();
+                    if (dbProstheticValue != null && dbProstheticValue.PRD_Value != each.ProstheticValue)
+                    {
+                        dbProstheticValue.PRD_Value = each.ProstheticValue;
+                        dbProstheticValue.PRD_UpdatedOn = DateTime.UtcNow;
+                        dbProstheticValue.PRD_UpdatedBy = each.UpdatedBy;
+                        _unitOfWork.ProstheticDetailsRepository.Edit(dbProstheticValue);
+                        _unitOfWork.Commit();
+                    }
+                }
             }
         }
 
@@ -2243,6 +2255,18 @@ namespace JalneLia.Services
                 {
                     if (each.UpdatedBy != null)
                         _surgeryServices.SaveSurgeryDetail(each, surgeryId, each.UpdatedBy.Value);
+                }
+                else
+                {
+                    var dbSurgeryValue = _unitOfWork.SurgeryDetailsRepository.FindBy(e => e.SUD_ID == each.Id && e.SUR_ID == surgeryId).FirstOrDefault();
+                    if (dbSurgeryValue != null && dbSurgeryValue.SUD_Value != each.SurgeryValue)
+                    {
+                        dbSurgeryValue.SUD_Value = each.SurgeryValue;
+                        dbSurgeryValue.SUD_UpdatedOn = DateTime.UtcNow;
+                        dbSurgeryValue.SUD_UpdatedBy = each.UpdatedBy;
+                        _unitOfWork.SurgeryDetailsRepository.Edit(dbSurgeryValue);
+                        _unitOfWork.Commit();
+                    }
                 }
             }
         }

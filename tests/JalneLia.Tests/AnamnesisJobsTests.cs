@@ -270,5 +270,23 @@ namespace JalneLia.Tests
             Assert.Equal(ResponseCode.DataNotFound, S.GetFAOSScore(id.Value, token, out var none));
             Assert.Empty(none);
         }
+
+        [Fact]
+        public void ChangedValuesOfStoredProstheticAndSurgeryDetailsAreSaved()
+        {
+            var patient = TestData.Patient();
+            S.CreateAnamnesis(Full(patient.Id), out long? id);
+            S.GetAnamnesis(id, null, out var read);
+            var a = read.Single();
+            a.AnamnesisProsthetics[0].Prosthetic.ProstheticDetails[0].ProstheticValue = "right";
+            a.AnamnesisSurgery[0].Surgery.SurgeryDetails[0].SurgeryValue = "2";
+            a.AnamnesisFracture[0].Fracture.Surgery[0].SurgeryDetails[0].SurgeryValue = "3";
+            Assert.Equal(ResponseCode.Success, S.EditAnamnesis(a, id.Value));
+
+            S.GetAnamnesis(id, null, out read);
+            a = read.Single();
+            Assert.Equal(("right", "2", "3"), (a.AnamnesisProsthetics[0].Prosthetic.ProstheticDetails.Single().ProstheticValue,
+                a.AnamnesisSurgery[0].Surgery.SurgeryDetails.Single().SurgeryValue, a.AnamnesisFracture[0].Fracture.Surgery[0].SurgeryDetails.Single().SurgeryValue));
+        }
     }
 }
