@@ -293,9 +293,10 @@ namespace JalneLia.Services
             }
             else
             {
-                // When patientId is non-zero this branch still filters by anamnesisId, so
-                // anamnesisId must then have a value or .Value throws.
-                result = GetAnamnesisBlobDetails(anamnesisId.Value, blobType ?? 0);
+                var anam = GetAnamnesisByPatientId((long)patientId);
+                if (anam == null)
+                    return response;
+                result = GetAnamnesisBlobDetails(anam.ANM_ID, blobType ?? 0);
             }
 
             if (result.Count == 0)

@@ -288,5 +288,18 @@ namespace JalneLia.Tests
             Assert.Equal(("right", "2", "3"), (a.AnamnesisProsthetics[0].Prosthetic.ProstheticDetails.Single().ProstheticValue,
                 a.AnamnesisSurgery[0].Surgery.SurgeryDetails.Single().SurgeryValue, a.AnamnesisFracture[0].Fracture.Surgery[0].SurgeryDetails.Single().SurgeryValue));
         }
+
+        [Fact]
+        public void TheDownloadWithATypeFindsThePatientsFiles()
+        {
+            var patient = TestData.Patient();
+            long anmId = S.CreateAnamnesis(patient.Id, Guid.NewGuid(), patient.UserId);
+            string note = Path.GetTempFileName();
+            File.WriteAllText(note, "note");
+            S.SaveAnamnesisBlobDetails(new AnamnesisBlobDetails { AnmId = anmId, BlobPath = note, BlobType = 3, SignUniqueId = "SIG_UNIQUEID_NOTE" });
+            Assert.Equal(ResponseCode.Success, S.DownloadFile(patient.Id, null, 3, 1, out var file));
+            Assert.Equal("note", Encoding.ASCII.GetString(file.ByteList.Single().Value));
+            File.Delete(note);
+        }
     }
 }
