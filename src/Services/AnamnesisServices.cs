@@ -895,10 +895,9 @@ namespace JalneLia.Services
                     dict.Add(new SignAttr("Name", "Name"), pat.Name);
                     dict.Add(new SignAttr("Forname", "Forname"), pat.Firstname);
                     dict.Add(new SignAttr("Gender", "Gender"), pat.Gender);
-                    // Age is the difference between calendar years only, so it ignores whether the
-                    // birthday has passed this year. Someone born in December 1990 shows as 34
-                    // throughout 2024. Birthdate must have a value.
-                    dict.Add(new SignAttr("Age", "Age"), (DateTime.Now.Year - pat.Birthdate.Value.Year).ToString());
+                    // Age in whole years: one less while this year's birthday is still ahead.
+                    // Birthdate must have a value.
+                    dict.Add(new SignAttr("Age", "Age"), (DateTime.Now.Year - pat.Birthdate.Value.Year - (pat.Birthdate.Value > DateTime.Now.AddYears(pat.Birthdate.Value.Year - DateTime.Now.Year) ? 1 : 0)).ToString());
                     // Height and weight are required. A missing detail row makes FirstOrDefault()
                     // return null, and .AND_Value then throws.
                     dict.Add(new SignAttr("SIG_UNIQUEID_HEIGHT", "SIG_UNIQUEID_HEIGHT"), anamnesisData.AND_Anamnesis_Details.FirstOrDefault(a => a.SIG_UniqueID.Equals("SIG_UNIQUEID_HEIGHT")).AND_Value);

@@ -235,7 +235,7 @@ namespace JalneLia.Tests
 
             var report = S.GetReportData(id.Value, token, "en_GB");
             string V(string key) => report.data.Single(kv => kv.Key.ToString() == key).Value;
-            Assert.Equal((patient.Model.LastName, "Lea", (DateTime.Now.Year - 1980).ToString(), "170", "60"),
+            Assert.Equal((patient.Model.LastName, "Lea", (DateTime.Now.Year - 1980 - (DateTime.Today < new DateTime(DateTime.Today.Year, 11, 3) ? 1 : 0)).ToString(), "170", "60"),
                 (V("Name@Name"), V("Forname@Forname"), V("Age@Age"), V("SIG_UNIQUEID_HEIGHT@SIG_UNIQUEID_HEIGHT"), V("SIG_UNIQUEID_WEIGHT@SIG_UNIQUEID_WEIGHT")));
             // Labels are keyed as the label service keys them: sign@value.
             Assert.Equal("Lateral", V("SIG_UNIQUEID_PAIN_LOCATION@SVA_UNIQUEID_LOCATION_LATERAL"));
@@ -300,6 +300,19 @@ namespace JalneLia.Tests
             Assert.Equal(ResponseCode.Success, S.DownloadFile(patient.Id, null, 3, 1, out var file));
             Assert.Equal("note", Encoding.ASCII.GetString(file.ByteList.Single().Value));
             File.Delete(note);
+        }
+
+        [Fact]
+        public void ReportAgeWaitsForTheBirthday()
+        {
+            TestHost.Init();
+            var model = new PatientModel { FirstName = "Ada", LastName = "Test" + Guid.NewGuid().ToString("N").Substring(0, 10), DateOfBirth = DateTime.Today.AddDays(1).AddYears(-30),
+                Email = "patient@example.org", Gender = 2, Country = 1, UpdatedBy = Doctor, UpdatedDate = DateTime.UtcNow };
+            new PatientServices().AddPatient(1, Guid.NewGuid(), model, out int patientId, out Guid userId);
+            new UserProfileServices().CreateUserProfile(new UserProfileModel { UserId = userId, Culture = "en_GB" }, Guid.NewGuid(), out _);
+            S.CreateAnamnesis(new AnamnesisModel { PatientId = patientId, CreatedBy = Doctor, VersionId = 1, AnamnesisDetails = { D("SIG_UNIQUEID_HEIGHT", value: "170"), D("SIG_UNIQUEID_WEIGHT", value: "60") } }, out long? id);
+            var report = S.GetReportData(id.Value, Guid.NewGuid().ToString(), "en_GB");
+            Assert.Equal("29", report.data.Single(kv => kv.Key.ToString() == "Age@Age").Value);
         }
     }
 }
