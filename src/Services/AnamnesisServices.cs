@@ -946,9 +946,9 @@ namespace JalneLia.Services
                                 }
                             }
                         }
-                        // One translated dictionary is added per surgery, including an empty or
-                        // null entry for surgeries that were skipped. This keeps list positions
-                        // aligned with the surgery order.
+                        // One translated dictionary is added per surgery, including a null entry
+                        // for surgeries that were skipped. This keeps list positions aligned with
+                        // the surgery order.
                         resultTreatmentDicts.Add(GetResultDictionary(token, lang, uniqueIdList));
                     }
 
@@ -2465,7 +2465,7 @@ namespace JalneLia.Services
         /// <summary>
         /// Turns "SIG@SVA" keys into SignAttr-keyed labels in the given culture. The labels come
         /// from the version reported as current by the ExpertAPI, not from the anamnesis's own
-        /// VER_ID. Returns null when the label service returns null.
+        /// VER_ID. Returns null when there are no ids or the label service returns null.
         /// </summary>
         private Dictionary<SignAttr, string> GetResultDictionary(String token, string patientCulture, List<string> uniqueIds)
         {
@@ -2477,7 +2477,7 @@ namespace JalneLia.Services
 
             SignValueBusiness signValueBusiness = new SignValueBusiness(ConfigurationManager.AppSettings["ExpertAPI"], token);
 
-            if (uniqueIds != null || uniqueIds.Count > 0)
+            if (uniqueIds != null && uniqueIds.Count > 0)
             {
                 resultDiction = signValueBusiness.GetLabelFromUniqueId(uniqueIds, anamVersionId, patientCulture);
 
