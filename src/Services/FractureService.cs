@@ -113,6 +113,8 @@ namespace JalneLia.Services
 
         public EnumerationUtils.ResponseCode UpdateFractureDetailValue(FractureDetailsModel updateFractureDetailsModel)
         {
+            if (!_unitOfWork.FractureDetailsRepository.FindBy(e => e.FRD_ID == updateFractureDetailsModel.Id).Any())
+                return EnumerationUtils.ResponseCode.DataNotFound;
             UpdateFractureValue(updateFractureDetailsModel);
             return EnumerationUtils.ResponseCode.Success;
         }
