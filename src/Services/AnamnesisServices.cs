@@ -293,9 +293,10 @@ namespace JalneLia.Services
             }
             else
             {
-                // When patientId is non-zero this branch still filters by anamnesisId, so
-                // anamnesisId must then have a value or .Value throws.
-                result = GetAnamnesisBlobDetails(anamnesisId.Value, blobType ?? 0);
+                var anam = GetAnamnesisByPatientId((long)patientId);
+                if (anam == null)
+                    return response;
+                result = GetAnamnesisBlobDetails(anam.ANM_ID, blobType ?? 0);
             }
 
             if (result.Count == 0)
@@ -894,10 +895,9 @@ namespace JalneLia.Services
                     dict.Add(new SignAttr("Name", "Name"), pat.Name);
                     dict.Add(new SignAttr("Forname", "Forname"), pat.Firstname);
                     dict.Add(new SignAttr("Gender", "Gender"), pat.Gender);
-                    // Age is the difference between calendar years only, so it ignores whether the
-                    // birthday has passed this year. Someone born in December 1990 shows as 34
-                    // throughout 2024. Birthdate must have a value.
-                    dict.Add(new SignAttr("Age", "Age"), (DateTime.Now.Year - pat.Birthdate.Value.Year).ToString());
+                    // Age in whole years: one less while this year's birthday is still ahead.
+                    // Birthdate must have a value.
+                    dict.Add(new SignAttr("Age", "Age"), (DateTime.Now.Year - pat.Birthdate.Value.Year - (pat.Birthdate.Value > DateTime.Now.AddYears(pat.Birthdate.Value.Year - DateTime.Now.Year) ? 1 : 0)).ToString());
                     // Height and weight are required. A missing detail row makes FirstOrDefault()
                     // return null, and .AND_Value then throws.
                     dict.Add(new SignAttr("SIG_UNIQUEID_HEIGHT", "SIG_UNIQUEID_HEIGHT"), anamnesisData.AND_Anamnesis_Details.FirstOrDefault(a => a.SIG_UniqueID.Equals("SIG_UNIQUEID_HEIGHT")).AND_Value);
@@ -946,9 +946,9 @@ namespace JalneLia.Services
                                 }
                             }
                         }
-                        // One translated dictionary is added per surgery, including an empty or
-                        // null entry for surgeries that were skipped. This keeps list positions
-                        // aligned with the surgery order.
+                        // One translated dictionary is added per surgery, including a null entry
+                        // for surgeries that were skipped. This keeps list positions aligned with
+                        // the surgery order.
                         resultTreatmentDicts.Add(GetResultDictionary(token, lang, uniqueIdList));
                     }
 
@@ -1556,6 +1556,18 @@ namespace JalneLia.Services
                     if (each.UpdatedBy != null)
                     {
                         _prostheticServices.SaveProstheticDetail(each, prostheticId, each.UpdatedBy.Value);
+                    }
+                }
+                else
+                {
+                    var dbProstheticValue = _unitOfWork.ProstheticDetailsRepository.FindBy(e => e.PRD_ID == each.Id && e.PRO_ID == prostheticId).FirstOrDefault();
+                    if (dbProstheticValue != null && dbProstheticValue.PRD_Value != each.ProstheticValue)
+                    {
+                        dbProstheticValue.PRD_Value = each.ProstheticValue;
+                        dbProstheticValue.PRD_UpdatedOn = DateTime.UtcNow;
+                        dbProstheticValue.PRD_UpdatedBy = each.UpdatedBy;
+                        _unitOfWork.ProstheticDetailsRepository.Edit(dbProstheticValue);
+                        _unitOfWork.Commit();
                     }
                 }
             }
@@ -2244,6 +2256,18 @@ namespace JalneLia.Services
                     if (each.UpdatedBy != null)
                         _surgeryServices.SaveSurgeryDetail(each, surgeryId, each.UpdatedBy.Value);
                 }
+                else
+                {
+                    var dbSurgeryValue = _unitOfWork.SurgeryDetailsRepository.FindBy(e => e.SUD_ID == each.Id && e.SUR_ID == surgeryId).FirstOrDefault();
+                    if (dbSurgeryValue != null && dbSurgeryValue.SUD_Value != each.SurgeryValue)
+                    {
+                        dbSurgeryValue.SUD_Value = each.SurgeryValue;
+                        dbSurgeryValue.SUD_UpdatedOn = DateTime.UtcNow;
+                        dbSurgeryValue.SUD_UpdatedBy = each.UpdatedBy;
+                        _unitOfWork.SurgeryDetailsRepository.Edit(dbSurgeryValue);
+                        _unitOfWork.Commit();
+                    }
+                }
             }
         }
 
@@ -2441,7 +2465,7 @@ namespace JalneLia.Services
         /// <summary>
         /// Turns "SIG@SVA" keys into SignAttr-keyed labels in the given culture. The labels come
         /// from the version reported as current by the ExpertAPI, not from the anamnesis's own
-        /// VER_ID. Returns null when the label service returns null.
+        /// VER_ID. Returns null when there are no ids or the label service returns null.
         /// </summary>
         private Dictionary<SignAttr, string> GetResultDictionary(String token, string patientCulture, List<string> uniqueIds)
         {
@@ -2453,7 +2477,7 @@ namespace JalneLia.Services
 
             SignValueBusiness signValueBusiness = new SignValueBusiness(ConfigurationManager.AppSettings["ExpertAPI"], token);
 
-            if (uniqueIds != null || uniqueIds.Count > 0)
+            if (uniqueIds != null && uniqueIds.Count > 0)
             {
                 resultDiction = signValueBusiness.GetLabelFromUniqueId(uniqueIds, anamVersionId, patientCulture);
 
