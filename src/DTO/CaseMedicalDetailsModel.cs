@@ -11,7 +11,7 @@ namespace JalneLia.DTO
         public CaseMedicalDetailsModel(CMD_CasePatientMedicalDetails c)
         {            
             Id = c.CMD_ID;
-            CaseId = c.CMD_ID;            
+            CaseId = c.CAS_ID;            
             Height = c.CMD_Height;
             Weight = c.CMD_Weight;
             Allergy = c.CMD_Allergy;

@@ -169,6 +169,7 @@ namespace JalneLia.Tests
         [Fact]
         public void ClosingACaseKeepsTheTherapyAndAMedicalSnapshot()
         {
+            NewCase(); // an open case first, so the snapshot's own id is not the closed case's id
             var (caseId, patientId) = NewCase();
             Consultation(caseId, DateTime.UtcNow);
             var unitOfWork = new UnitOfWork.UnitOfWork();
@@ -178,7 +179,7 @@ namespace JalneLia.Tests
             Close(caseId, 1, 2);
             new CaseServices().FindCase(Token, new SearchModel { PatientId = patientId }, out var found);
             var closed = Assert.Single(found);
-            Assert.Equal((3, 172.0, 64.0, "No"), (closed.StatusId.Value, closed.MedicalDetails.Height, closed.MedicalDetails.Weight, closed.MedicalDetails.Smoking));
+            Assert.Equal((3, caseId, 172.0, 64.0, "No"), (closed.StatusId.Value, closed.MedicalDetails.CaseId, closed.MedicalDetails.Height, closed.MedicalDetails.Weight, closed.MedicalDetails.Smoking));
             var cet = Assert.Single(unitOfWork.CaseTherapeuticEntityRepository.FindBy(e => e.CAS_Id == caseId).ToList());
             Assert.Equal(new[] { 1, 2 }, unitOfWork.ChosenTreatmentMethodRepository.GetByEntityId(cet.CET_Id).Select(m => m.THT_Id).OrderBy(i => i));
             Assert.ThrowsAny<ArgumentException>(() => new CaseTherapeuticEntityService().CreateTherapeuticEntityFromList(new List<CaseTherapeuticEntityModel>()));
