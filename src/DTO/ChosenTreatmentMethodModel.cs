@@ -16,7 +16,7 @@ namespace JalneLia.DTO
         {
             Id = treat.CTM_Id;
             TherapeuticEntityId = treat.CET_Id;
-            TherapeuticTreatmentId = treat.CTM_Id;
+            TherapeuticTreatmentId = treat.THT_Id;
             UpdatedDate = treat.CTM_UpdatedDate;
             UpdatedBy = treat.CTM_UpdatedBy;
         }
