@@ -14,8 +14,8 @@ namespace JalneLia.DTO.TalvolixBackOffice
         public BackOfficeUserModel() { }
 
         /// <summary>
-        /// Copies the stored password but not the salt, security code or Active Directory flag, so
-        /// Salt, SecurityCode and IsAD stay at defaults.
+        /// Copies neither the stored password nor the salt, security code or Active Directory flag,
+        /// so Password, Salt, SecurityCode and IsAD stay at defaults.
         /// </summary>
         public BackOfficeUserModel(USR_User user)
         {
@@ -28,7 +28,6 @@ namespace JalneLia.DTO.TalvolixBackOffice
             this.IsAdmin = user.USR_IsAdmin;
             this.Login = user.USR_Login;
             this.UserSpecificId = user.USR_UserSpecificID;
-            this.Password = user.USR_Password;
             this.GenderId = user.USR_GenderId;
         }
 
