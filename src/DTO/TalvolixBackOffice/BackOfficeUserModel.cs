@@ -41,8 +41,9 @@ namespace JalneLia.DTO.TalvolixBackOffice
         public string LastName { get; set; }
 
         /// <summary>
-        /// Computed and getter-only; with a null name part the result still includes the space,
-        /// e.g. "Ann " for a missing last name.
+        /// Computed; the setter ignores what it is given and is there only because a data contract
+        /// serializer refuses a member without one. With a null name part the result still includes
+        /// the space, e.g. "Ann " for a missing last name.
         /// </summary>
         [DataMember]
         public string FullName
@@ -51,6 +52,7 @@ namespace JalneLia.DTO.TalvolixBackOffice
             {
                 return FirstName + " " + LastName;
             }
+            private set { }
         }
 
         [DataMember]
