@@ -60,7 +60,7 @@ namespace JalneLia.Repositories.TalvolixExpert
             request.AddHeader("Token", _userToken);
             request.AddHeader("Accept", "application/json;local-language=" + cultureStr); ;
             request.RequestFormat = DataFormat.Json;
-            request.AddBody(request.JsonSerializer.Serialize(userProfile));
+            request.AddBody(userProfile);
 
             Guid returnRes;
             IRestResponse response = client.Execute(request);
@@ -94,7 +94,7 @@ namespace JalneLia.Repositories.TalvolixExpert
             request.AddHeader("Token", _userToken);
             request.AddHeader("Accept", "application/json;local-language=" + cultureStr); ;
             request.RequestFormat = DataFormat.Json;
-            request.AddBody(request.JsonSerializer.Serialize(userProfile));
+            request.AddBody(userProfile);
 
             IRestResponse response = client.Execute(request);
 
