@@ -145,8 +145,8 @@ namespace JalneLia.Repositories.TalvolixExpert
         }
 
         /// <summary>
-        /// This overload puts the version in the path (api/Theme/{version}), so the server reads it
-        /// as a path segment on the same route the id lookup uses.
+        /// Same list as GetAllThemeExpert(language, version), with only the version in the Accept
+        /// header.
         /// </summary>
         public List<ThemeExpertModel> GetAllThemeExpert(string version)
         {
@@ -161,11 +161,10 @@ namespace JalneLia.Repositories.TalvolixExpert
                     httpWebClient.DefaultRequestHeaders.Accept.Clear();
 
                     //Set requesting to json format
-                    httpWebClient.DefaultRequestHeaders.Accept.Add(
-                        new MediaTypeWithQualityHeaderValue("application/json"));
+                    httpWebClient.DefaultRequestHeaders.Add("Accept", "application/json;version=" + version);
 
                     //call the webAPI synchronously
-                    HttpResponseMessage responseMessage = httpWebClient.GetAsync($"api/Theme/{version}").Result;
+                    HttpResponseMessage responseMessage = httpWebClient.GetAsync($"api/Theme/").Result;
 
                     // Throw an exception if the response status is not "ok"
                     responseMessage.EnsureSuccessStatusCode();
