@@ -91,7 +91,7 @@ namespace JalneLia.Repositories.TalvolixExpert
             else
             {
                 var message = string.Empty;
-                if (rResponse.Content != null)
+                if (!string.IsNullOrEmpty(rResponse.Content))
                 {
                     // Expects an error body shaped as a JSON object with a "Message" field; a
                     // non-JSON body makes the parse itself throw.
@@ -123,7 +123,7 @@ namespace JalneLia.Repositories.TalvolixExpert
             else
             {
                 var message = string.Empty;
-                if (rResponse.Content != null)
+                if (!string.IsNullOrEmpty(rResponse.Content))
                 {
                     message = (string)JObject.Parse(rResponse.Content)["Message"];
                 }
