@@ -149,10 +149,10 @@ namespace JalneLia.Utils
                 OrganId = 0
             }).ToList();
 
-            // Delete old CaseOrgans mapping
-            if (lstCaseOrgan.Count > 0)
+            // Delete old CaseOrgans mapping, also when the finished jobs found no organ
+            if (lstCaseOrgan.Count > 0 || !keepChecking)
             {
-                int caseId = lstCaseOrgan[0].CaseId;
+                int caseId = kase.Id;
                 unitOfWork.CaseOrganMappingRepository.DeleteWhere(e => e.CAS_Id == caseId);
             }
 
