@@ -47,8 +47,8 @@ namespace JalneLia.Utils
                 }
                 catch (Exception e)
                 {
-                    object obj = new object();
-                    AppGlobals.Instance.getLogger(obj.GetType()).ErrorFormat("{0} {1} : {2}, {3}", obj.GetType(), "IntuitimUtils.CreateCase", e.Message, e.StackTrace.ToString());
+                    object obj = new IntuitimUtils();
+                    AppGlobals.Instance.getLogger(obj).ErrorFormat("{0} {1} : {2}, {3}", obj.GetType(), "IntuitimUtils.CreateCase", e.Message, e.StackTrace.ToString());
                     return "";
                 }
             }
@@ -81,8 +81,8 @@ namespace JalneLia.Utils
                 }
                 catch (HttpRequestException e)
                 {
-                    object obj = new object();
-                    AppGlobals.Instance.getLogger(obj.GetType()).ErrorFormat("{0} {1} : {2}, {3}", obj.GetType(), "IntuitimUtils.CreateCase", e.Message, e.StackTrace.ToString());
+                    object obj = new IntuitimUtils();
+                    AppGlobals.Instance.getLogger(obj).ErrorFormat("{0} {1} : {2}, {3}", obj.GetType(), "IntuitimUtils.CreateCase", e.Message, e.StackTrace.ToString());
                     throw;
                 }
             }
@@ -204,8 +204,8 @@ namespace JalneLia.Utils
                 }
                 catch (Exception e)
                 {
-                    object obj = new object();
-                    AppGlobals.Instance.getLogger(obj.GetType()).ErrorFormat("{0} {1} : {2}, {3}", obj.GetType(), "IntuitimUtils.CreateCase", e.Message, e.StackTrace.ToString());
+                    object obj = new IntuitimUtils();
+                    AppGlobals.Instance.getLogger(obj).ErrorFormat("{0} {1} : {2}, {3}", obj.GetType(), "IntuitimUtils.CreateCase", e.Message, e.StackTrace.ToString());
                     return "";
                 }
             }
@@ -243,8 +243,8 @@ namespace JalneLia.Utils
                 }
                 catch (Exception e)
                 {
-                    object obj = new object();
-                    AppGlobals.Instance.getLogger(obj.GetType()).ErrorFormat("{0} {1} : {2}, {3}", obj.GetType(), "IntuitimUtils.Get", e.Message, e.StackTrace.ToString());
+                    object obj = new IntuitimUtils();
+                    AppGlobals.Instance.getLogger(obj).ErrorFormat("{0} {1} : {2}, {3}", obj.GetType(), "IntuitimUtils.Get", e.Message, e.StackTrace.ToString());
                     return "";
                 }
             }
