@@ -15,12 +15,11 @@ namespace JalneLia.DTO
         }
 
         /// <summary>
-        /// Id and AnmId are both filled from ANM_ID, so the two always hold the same value after
-        /// this constructor runs.
+        /// Id is the foot model's own AFM_ID and AnmId the anamnesis it belongs to.
         /// </summary>
         public AnamnesisFootModel(AFM_AnamnesisFootModel afm)
         {
-            Id = afm.ANM_ID;
+            Id = afm.AFM_ID;
             AnmId = afm.ANM_ID;
             Type = afm.AFM_Type;
             // The Intuitim fields are copied as raw strings, with no parsing or checking here.
