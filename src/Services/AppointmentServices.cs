@@ -315,7 +315,7 @@ namespace JalneLia.Services
                 if (appointment != null)
                 {
                     var appointmentStartTime = appointmentData.AppointmentDate;
-                    var appointmentEndTime = appointmentData.AppointmentDate.AddMinutes((double)appointmentData.Duration);
+                    var appointmentEndTime = appointmentData.AppointmentDate.AddMinutes((double)(appointmentData.Duration ?? appointment.APT_Duration));
                     // Same overlap rule as in CreateAppointment, but the appointment being edited
                     // is excluded so it cannot clash with its own current slot. The check uses the
                     // incoming doctor id, not the stored one.
@@ -333,7 +333,7 @@ namespace JalneLia.Services
                         // ones. The caller's status is kept only if both date and duration are
                         // unchanged. Any change of time sends the appointment back to Pending, so
                         // it has to be confirmed again.
-                        appointment.APT_Status = (appointment.APT_Date == appointmentData.AppointmentDate && appointment.APT_Duration == appointmentData.Duration) ? appointmentData.Status : (int)Appointment.Status.Pending;
+                        appointment.APT_Status = (appointment.APT_Date == appointmentData.AppointmentDate && appointment.APT_Duration == (appointmentData.Duration ?? appointment.APT_Duration)) ? appointmentData.Status : (int)Appointment.Status.Pending;
                         // From here on, a null field in the incoming model keeps the stored value,
                         // so callers can send only the fields they want to change.
                         appointment.APT_CancelReason = appointmentData.CancelReason == null ? appointment.APT_CancelReason : appointmentData.CancelReason;

@@ -146,5 +146,17 @@ namespace JalneLia.Tests
         private static AppointmentModel Model(int doctor, int patient, DateTime date, int duration = 30, Status status = Status.Pending) =>
             new AppointmentModel { DoctorId = doctor, PatientId = patient, InstitutionId = 1, AppointmentDate = date, Duration = duration,
                 Status = (int)status, UpdatedBy = TestData.AnneMartin, AppointmentNotes = "first visit" };
+
+        [Fact]
+        public void EditWithoutADurationKeepsTheStoredOne()
+        {
+            int patient = TestData.Patient().Id, anne = TestData.Doctor(TestData.AnneMartin);
+            var noon = new DateTime(2036, 2, 3, 12, 0, 0);
+            int id = Book(anne, patient, noon, out _);
+            var edit = Model(anne, patient, noon, status: Status.New);
+            edit.Duration = null;
+            Assert.Equal(ResponseCode.Success, new AppointmentServices().EditAppointment(id, edit));
+            Assert.Equal(((int)Status.New, noon, 30), Stored(id));
+        }
     }
 }
