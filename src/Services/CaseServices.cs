@@ -135,20 +135,13 @@ namespace JalneLia.Services
                 {
                     foreach (var c in resultCaseCollection)
                     {
-                        // A matched case with no consultations is deleted here, not just left out,
-                        // so this search removes data as a side effect.
+                        // A matched case with no consultations yet is left out of the list; it
+                        // stays stored.
                         if (this._unitOfWork.ConsultationRepository.GetByCaseId(c.CAS_Id).ToList().Count > 0)
                         {
                             resultCaseList.Add(new CaseModel(c));
                         }
-                        else
-                        {
-                            _unitOfWork.CaseRepository.Delete(c);
-                        }
                     }
-                    // One commit saves every deletion queued in the loop above, before any names
-                    // are looked up.
-                    _unitOfWork.Commit();
                     List<int> institutionIds = new List<int>();
                     Dictionary<int, Guid> doctorUserIds = new Dictionary<int, Guid>();
 

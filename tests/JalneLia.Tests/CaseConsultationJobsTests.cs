@@ -63,9 +63,9 @@ namespace JalneLia.Tests
             Assert.Equal(("Anne Martin", "Foot and Ankle Clinic"), (c.DoctorName, c.InstitutionName));
             Assert.StartsWith("Marie Test", c.PatientName);
             Assert.Equal(2, c.ConsultationMappingList.Count);
-            // The search removed the matched case that had no consultation.
+            // The matched case that has no consultation yet is left out of the list, not deleted.
             new CaseServices().GetCaseByPatientId(patientId, out var cases);
-            Assert.Equal(new[] { caseId }, cases.Select(e => e.CAS_Id));
+            Assert.Equal(new[] { caseId, emptyId }, cases.Select(e => e.CAS_Id));
         }
 
         [Fact]
