@@ -151,9 +151,8 @@ namespace JalneLia.Services
                         if (patient != null)
                             e.PatientName = patient.PAT_FirstName + " " + patient.PAT_LastName;
 
-                        // Doctor_Id and Institution_Id are read with .Value, so a case with a null
-                        // doctor or institution throws here.
-                        var doctor = this._unitOfWork.DoctorRepository.GetById(e.Doctor_Id.Value);
+                        // A case without a doctor or institution gets no name for it.
+                        var doctor = e.Doctor_Id == null ? null : this._unitOfWork.DoctorRepository.GetById(e.Doctor_Id.Value);
                         if (doctor != null)
                             doctorUserIds[e.Doctor_Id.Value] = doctor.USR_Id;
 
@@ -164,7 +163,8 @@ namespace JalneLia.Services
                             e.MedicalDetails = new CaseMedicalDetailsModel(this._unitOfWork.CaseMedicalDetailsRepository.GetByCaseId(e.Id));
                         }
 
-                        institutionIds.Add(e.Institution_Id.Value);
+                        if (e.Institution_Id != null)
+                            institutionIds.Add(e.Institution_Id.Value);
 
                         var consultationCollection = this._unitOfWork.ConsultationRepository.GetByCaseId(e.Id).ToList();
                         e.NumConsultations = consultationCollection.Count();
@@ -192,7 +192,7 @@ namespace JalneLia.Services
                     var result = this._institutionServices.GetInstitutionNameByIds(institutionIds, token, out institutionNames);
                     if (result == EnumerationUtils.ResponseCode.Success)
                     {
-                        resultCaseList.ForEach(e =>
+                        resultCaseList.Where(e => e.Institution_Id != null).ToList().ForEach(e =>
                         {
                             // The indexer throws KeyNotFoundException if the returned names lack
                             // any requested institution id.
@@ -203,7 +203,7 @@ namespace JalneLia.Services
                     var doctorNames = _userServices.GetDoctorNames(doctorUserIds.Values.ToList(), token);
                     if (doctorNames != null)
                     {
-                        resultCaseList.ForEach(e =>
+                        resultCaseList.Where(e => e.Doctor_Id != null).ToList().ForEach(e =>
                         {
                             // Two lookups are chained: doctor id to user id, then user id to name.
                             // A doctor not found in the repository has no entry in the first map,

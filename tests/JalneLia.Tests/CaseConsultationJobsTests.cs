@@ -205,5 +205,16 @@ namespace JalneLia.Tests
             Assert.Equal("ankle.svg", report.ThemePictures[1][0].FileName);
             Assert.Equal(ResponseCode.DataNotFound, new ReportServices().GetReportByCaseId(-1, Token, User, out _));
         }
+
+        [Fact]
+        public void CaseWithoutDoctorOrInstitutionIsFound()
+        {
+            int patientId = TestData.Patient().Id;
+            new CaseServices().CreateCase(new CaseModel { Title = "Heel", PatientId = patientId, StatusId = 1, UpdatedBy = User }, out int caseId);
+            Consultation(caseId, new DateTime(2021, 3, 1));
+            Assert.Equal(ResponseCode.Success, new CaseServices().FindCase(Token, new SearchModel { PatientId = patientId }, out var found));
+            Assert.Equal(caseId, Assert.Single(found).Id);
+            Assert.Null(found[0].DoctorName ?? found[0].InstitutionName);
+        }
     }
 }
