@@ -219,8 +219,7 @@ namespace JalneLia.Services
             //// Adding case.
             if (detail.Id == 0)
             {
-                // An Id of 0 marks a new detail. Only the update stamp is set on it, not the
-                // creation fields.
+                // An Id of 0 marks a new detail.
                 this.AddClinicalSignDetails(detail, clinicalSignId);
             }
             else if (sameId.Contains(detail.Id))
@@ -250,6 +249,8 @@ namespace JalneLia.Services
                 SEM_UniqueID = detail.SemUniqueId,
                 SIG_UniqueID = detail.SignUniqueId,
                 SVA_UniqueID = detail.SignValueUniqueId,
+                CLD_CreatedOn = System.DateTime.UtcNow,
+                CLD_CreatedBy = detail.CreatedBy,
                 CLD_UpdatedOn = System.DateTime.UtcNow,
                 CLD_UpdatedBy = detail.UpdatedBy
             };

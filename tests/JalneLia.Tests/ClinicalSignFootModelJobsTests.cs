@@ -213,5 +213,16 @@ namespace JalneLia.Tests
             Assert.Equal(ResponseCode.Success, new OrganDetailsService().GetOrganDetails(anmId, later, out var saved));
             Assert.Equal((0, "MORTON"), (saved.DoctorOrganDetails.Count, saved.PatientOrganDetails.Single().Type));
         }
+
+        [Fact]
+        public void DetailAddedByAnEditHasItsCreation()
+        {
+            var (_, caseId, patientId) = PatientCase();
+            Signs(caseId, patientId, Detail("PAIN", "7"));
+            new ClinicalSignsServices().EditClinicalSigns(new ClinicalSignsModel { UpdatedBy = Doctor, ClinicalSignDetailsList = { Detail("HEAT", "1") } }, caseId, out _);
+            new ClinicalSignsServices().GetClinicalSign(caseId, out var signs);
+            var added = signs[0].ClinicalSignDetailsList.Single();
+            Assert.Equal(("HEAT", Doctor, true), (added.SignUniqueId, added.CreatedBy, added.CreatedOn != null));
+        }
 }
 }
