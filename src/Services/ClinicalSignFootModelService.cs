@@ -245,10 +245,8 @@ namespace JalneLia.Services
                     var result = organList.Select(e => e.code).ToList();
                     foreach (var each in result)
                     {
-                        // The substring check skips a code that is part of one already kept. For
-                        // example, once "AB12" is kept, "AB1" is dropped, yet "AB12" is still
-                        // added after "AB1".
-                        if (!lst.Any(str => str.Contains(each)))
+                        // A code is kept once, however many jobs list it.
+                        if (!lst.Contains(each))
                         {
                             lst.Add(each);
                         }

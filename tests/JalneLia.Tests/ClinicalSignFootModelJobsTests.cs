@@ -224,5 +224,21 @@ namespace JalneLia.Tests
             var added = signs[0].ClinicalSignDetailsList.Single();
             Assert.Equal(("HEAT", Doctor, true), (added.SignUniqueId, added.CreatedBy, added.CreatedOn != null));
         }
+
+        [Fact]
+        public void OrganListKeepsACodeContainedInAnother()
+        {
+            var (_, caseId, patientId) = PatientCase();
+            long clsId = Signs(caseId, patientId);
+            new ClinicalSignFootModelService().CreateFootModelIntuitim(new ClinicalSignsFootModel { ClsId = clsId, Type = "pain", CreatedBy = Doctor }, out long cfmId);
+            using (var uow = new UnitOfWork.UnitOfWork())
+            {
+                uow.ClinicalSignsFootModelRepository.FindBy(e => e.CFM_ID == cfmId).Single().CFM_IntuitimOutput =
+                    "{\"business\":[{\"result\":{\"Proximity\":[{\"code\":\"DELTOID_DEEP\"},{\"code\":\"DELTOID\"},{\"code\":\"DELTOID_DEEP\"}]}}]}";
+                uow.Commit();
+            }
+            Assert.Equal(ResponseCode.Success, new ClinicalSignFootModelService().GetOrganDetails(clsId, "pain", out OrganNames organs));
+            Assert.Equal(new[] { "DELTOID_DEEP", "DELTOID" }, organs.Organs);
+        }
 }
 }
