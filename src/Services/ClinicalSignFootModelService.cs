@@ -37,8 +37,8 @@ namespace JalneLia.Services
             // clinical sign.
             string uniqueId = footModel.ClsId + IntuitimUtils.GenerateUniqueIdToken();
             string computedInt = IntuitimUtils.CreateFootModel(uniqueId, tokenInt);
-            // An empty result from the external service saves nothing, yet the method still
-            // returns Success with clsFootModelId left at 0.
+            // An empty result means the external call failed: nothing is saved and the method
+            // returns ServiceUnavailable with clsFootModelId left at 0.
             if (!string.IsNullOrEmpty(computedInt))
             {
                 CFM_ClinicalSignFootModel entity = this._unitOfWork.ClinicalSignsFootModelRepository.Add(new CFM_ClinicalSignFootModel
@@ -54,9 +54,10 @@ namespace JalneLia.Services
                 });
                 _unitOfWork.Commit();
                 clsFootModelId = entity.CFM_ID;
+                return EnumerationUtils.ResponseCode.Success;
             }
 
-            return EnumerationUtils.ResponseCode.Success;
+            return EnumerationUtils.ResponseCode.ServiceUnavailable;
         }
 
 
@@ -103,9 +104,10 @@ namespace JalneLia.Services
                 });
                 _unitOfWork.Commit();
                 clsFootModelId = entity.CFM_ID;
+                return EnumerationUtils.ResponseCode.Success;
             }
 
-            return EnumerationUtils.ResponseCode.Success;
+            return EnumerationUtils.ResponseCode.ServiceUnavailable;
         }
 
         /// <summary>
