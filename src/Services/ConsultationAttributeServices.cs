@@ -215,10 +215,9 @@ namespace JalneLia.Services
             {
                 var rc = EnumerationUtils.ResponseCode.DataNotFound;
                 status = false;
-                // ToList never returns null, so this path always reports Success and status true,
-                // even when no rows matched.
+                // Success and status true only when at least one row matched.
                 var values = _unitOfWork.ConsultationAttributeRepository.FindBy(e => e.CON_Id == consultationId && e.SEM_Id == semioticId).ToList();
-                if (values != null)
+                if (values.Count > 0)
                 {
                     _unitOfWork.ConsultationAttributeRepository.DeleteWhere(e => e.CON_Id == consultationId && e.SEM_Id == semioticId);
                     _unitOfWork.Commit();
