@@ -37,10 +37,9 @@ namespace JalneLia.Services
             // generated names.
             Trace.WriteLine((provider.FileData.First().Headers.ContentDisposition.FileName));
             Trace.WriteLine("Server file path: " + provider.FileData.First().LocalFileName);
-            // The client file name arrives wrapped in quotes. The first and last characters are
-            // stripped before the extension is taken.
-            string extension = provider.FileData.First().Headers.ContentDisposition.FileName.Remove(0,1);
-            extension = extension.Remove(extension.Length - 1, 1);
+            // The client file name may arrive wrapped in quotes. They are trimmed before the
+            // extension is taken.
+            string extension = provider.FileData.First().Headers.ContentDisposition.FileName.Trim('"');
             extension = Path.GetExtension(extension);
             return ChangeFileName(provider.FileData.First().LocalFileName, newFileName, extension, folderName);
         }
