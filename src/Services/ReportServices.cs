@@ -138,11 +138,13 @@ namespace JalneLia.Services
                         report.CaseId = caseId;
                         report.PatientName = eonPat.Firstname + " " + eonPat.Name;
 
+                        // A case without an institution or doctor gets no name for it.
                         List<int> LisIds = new List<int>();
-                        LisIds.Add((int)oCase.INS_Id);
+                        if (oCase.INS_Id != null)
+                            LisIds.Add((int)oCase.INS_Id);
                         var DTO_list = new Dictionary<int, string>();
                         _institutionServices.GetInstitutionNameByIds(LisIds, token, out DTO_list);
-                        if (DTO_list != null)
+                        if (DTO_list != null && oCase.INS_Id != null)
                         {
                             // Throws a KeyNotFoundException if the service returned a dictionary
                             // without this institution.
@@ -150,10 +152,12 @@ namespace JalneLia.Services
                         }
 
                         var userId_doctor = new List<Guid>();
-                        userId_doctor.Add(_unitOfWork.DoctorRepository.FindBy(e => e.DOC_Id == oCase.DOC_Id).First().USR_Id);
+                        if (oCase.DOC_Id != null)
+                            userId_doctor.Add(_unitOfWork.DoctorRepository.FindBy(e => e.DOC_Id == oCase.DOC_Id).First().USR_Id);
                         var usrDic = _userServices.GetDoctorNames(userId_doctor, token);
 
-                        report.DoctorName = usrDic[(Guid)userId_doctor[0]];
+                        if (oCase.DOC_Id != null)
+                            report.DoctorName = usrDic[(Guid)userId_doctor[0]];
                         // Status 3 is reported as Closed, and every other status as New.
                         // Diagnostics are added only for closed cases.
                         if (oCase.STS_Id == 3)

@@ -207,7 +207,7 @@ namespace JalneLia.Tests
         }
 
         [Fact]
-        public void CaseWithoutDoctorOrInstitutionIsFound()
+        public void CaseWithoutDoctorOrInstitutionIsFoundAndReported()
         {
             int patientId = TestData.Patient().Id;
             new CaseServices().CreateCase(new CaseModel { Title = "Heel", PatientId = patientId, StatusId = 1, UpdatedBy = User }, out int caseId);
@@ -215,6 +215,8 @@ namespace JalneLia.Tests
             Assert.Equal(ResponseCode.Success, new CaseServices().FindCase(Token, new SearchModel { PatientId = patientId }, out var found));
             Assert.Equal(caseId, Assert.Single(found).Id);
             Assert.Null(found[0].DoctorName ?? found[0].InstitutionName);
+            Assert.Equal(ResponseCode.Success, new ReportServices().GetReportByCaseId(caseId, Token, User, out var report));
+            Assert.Equal(("New", null, null), (report.Status, report.DoctorName, report.InstitutionName));
         }
     }
 }
