@@ -63,9 +63,9 @@ namespace JalneLia.Tests
             Assert.Equal(("Anne Martin", "Foot and Ankle Clinic"), (c.DoctorName, c.InstitutionName));
             Assert.StartsWith("Marie Test", c.PatientName);
             Assert.Equal(2, c.ConsultationMappingList.Count);
-            // The search removed the matched case that had no consultation.
+            // The matched case that has no consultation yet is left out of the list, not deleted.
             new CaseServices().GetCaseByPatientId(patientId, out var cases);
-            Assert.Equal(new[] { caseId }, cases.Select(e => e.CAS_Id));
+            Assert.Equal(new[] { caseId, emptyId }, cases.Select(e => e.CAS_Id));
         }
 
         [Fact]
@@ -205,6 +205,19 @@ namespace JalneLia.Tests
             Assert.Equal(("1.0 (Released)", "Ankle pain"), (consultation.ExpertVersionStr, Assert.Single(consultation.attributes).SignName));
             Assert.Equal("ankle.svg", report.ThemePictures[1][0].FileName);
             Assert.Equal(ResponseCode.DataNotFound, new ReportServices().GetReportByCaseId(-1, Token, User, out _));
+        }
+
+        [Fact]
+        public void CaseWithoutDoctorOrInstitutionIsFoundAndReported()
+        {
+            int patientId = TestData.Patient().Id;
+            new CaseServices().CreateCase(new CaseModel { Title = "Heel", PatientId = patientId, StatusId = 1, UpdatedBy = User }, out int caseId);
+            Consultation(caseId, new DateTime(2021, 3, 1));
+            Assert.Equal(ResponseCode.Success, new CaseServices().FindCase(Token, new SearchModel { PatientId = patientId }, out var found));
+            Assert.Equal(caseId, Assert.Single(found).Id);
+            Assert.Null(found[0].DoctorName ?? found[0].InstitutionName);
+            Assert.Equal(ResponseCode.Success, new ReportServices().GetReportByCaseId(caseId, Token, User, out var report));
+            Assert.Equal(("New", null, null), (report.Status, report.DoctorName, report.InstitutionName));
         }
     }
 }

@@ -213,5 +213,32 @@ namespace JalneLia.Tests
             Assert.Equal(ResponseCode.Success, new OrganDetailsService().GetOrganDetails(anmId, later, out var saved));
             Assert.Equal((0, "MORTON"), (saved.DoctorOrganDetails.Count, saved.PatientOrganDetails.Single().Type));
         }
+
+        [Fact]
+        public void DetailAddedByAnEditHasItsCreation()
+        {
+            var (_, caseId, patientId) = PatientCase();
+            Signs(caseId, patientId, Detail("PAIN", "7"));
+            new ClinicalSignsServices().EditClinicalSigns(new ClinicalSignsModel { UpdatedBy = Doctor, ClinicalSignDetailsList = { Detail("HEAT", "1") } }, caseId, out _);
+            new ClinicalSignsServices().GetClinicalSign(caseId, out var signs);
+            var added = signs[0].ClinicalSignDetailsList.Single();
+            Assert.Equal(("HEAT", Doctor, true), (added.SignUniqueId, added.CreatedBy, added.CreatedOn != null));
+        }
+
+        [Fact]
+        public void OrganListKeepsACodeContainedInAnother()
+        {
+            var (_, caseId, patientId) = PatientCase();
+            long clsId = Signs(caseId, patientId);
+            new ClinicalSignFootModelService().CreateFootModelIntuitim(new ClinicalSignsFootModel { ClsId = clsId, Type = "pain", CreatedBy = Doctor }, out long cfmId);
+            using (var uow = new UnitOfWork.UnitOfWork())
+            {
+                uow.ClinicalSignsFootModelRepository.FindBy(e => e.CFM_ID == cfmId).Single().CFM_IntuitimOutput =
+                    "{\"business\":[{\"result\":{\"Proximity\":[{\"code\":\"DELTOID_DEEP\"},{\"code\":\"DELTOID\"},{\"code\":\"DELTOID_DEEP\"}]}}]}";
+                uow.Commit();
+            }
+            Assert.Equal(ResponseCode.Success, new ClinicalSignFootModelService().GetOrganDetails(clsId, "pain", out OrganNames organs));
+            Assert.Equal(new[] { "DELTOID_DEEP", "DELTOID" }, organs.Organs);
+        }
 }
 }
