@@ -36,9 +36,9 @@ namespace JalneLia.Services
                 // tied to its anamnesis while differing per case.
                 var uniqueId = footModel.AnmId + IntuitimUtils.GenerateUniqueIdToken();
                 var computestring = IntuitimUtils.CreateFootModel(uniqueId, tokenstring);
-                // When the service returns an empty or null case string, nothing is stored, yet
-                // Success is still returned with anmFootModelId left at 0; callers must check the
-                // id.
+                // When the service returns an empty or null case string, the external call
+                // failed: nothing is stored and ServiceUnavailable is returned with anmFootModelId
+                // left at 0.
                 if (!string.IsNullOrEmpty(computestring))
                 {
                     var entity = _unitOfWork.AnamnesisFootModelRepository.Add(new AFM_AnamnesisFootModel
@@ -55,10 +55,10 @@ namespace JalneLia.Services
                     // key on save.
                     _unitOfWork.Commit();
                     anmFootModelId = entity.AFM_ID;
-
+                    return ResponseCode.Success;
                 }
 
-                return ResponseCode.Success;
+                return ResponseCode.ServiceUnavailable;
 
 
             }
@@ -96,10 +96,10 @@ namespace JalneLia.Services
                     });
                     _unitOfWork.Commit();
                     anmFootModelId = entity.AFM_ID;
-
+                    return ResponseCode.Success;
                 }
 
-                return ResponseCode.Success;
+                return ResponseCode.ServiceUnavailable;
 
 
             }
