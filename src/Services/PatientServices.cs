@@ -593,7 +593,8 @@ namespace JalneLia.Services
                 // Result codes: Success means created. UserExistsInCurrentInstitution or
                 // UserExistsInAnotherInstitution means a remote match was found and was not
                 // created again. ServiceUnavailable means remote creation failed. DataNotFound
-                // means the user could not be created or the search returned no message.
+                // means the user could not be created, the search returned no message or its
+                // first match has no local row.
                 EnumerationUtils.ResponseCode responseCode = EnumerationUtils.ResponseCode.DataNotFound;
                 patientId = 0;
                 patientUserId = new Guid();
@@ -713,10 +714,13 @@ namespace JalneLia.Services
                 else if (cyberenServiceObject.Message != null)
                 {
                     // Match branch: takes the first matching remote patient. If that remote
-                    // patient has no local row, talvolixPatientMatch is null and the next line
-                    // throws.
+                    // patient has no local row, the result stays DataNotFound.
                     cyberenPatientId = (int)((dynamic)JsonConvert.DeserializeObject(cyberenServiceObject.Message))[0]["IdPatient"];
                     PAT_Patient talvolixPatientMatch = _unitOfWork.PatientRepository.FindBy(e => e.PAT_ShareId == cyberenPatientId).FirstOrDefault();
+                    if (talvolixPatientMatch == null)
+                    {
+                        return EnumerationUtils.ResponseCode.DataNotFound;
+                    }
                     patientUserId = talvolixPatientMatch.USR_ID;
                     patientId = talvolixPatientMatch.PAT_Id;
                     bool isUserBelongsToInstitution = false;
@@ -768,33 +772,36 @@ namespace JalneLia.Services
                     string login = ConfigurationManager.AppSettings["CyberenLogin"];
                     string pwd = ConfigurationManager.AppSettings["CyberenPwd"];
                     // Builds the full remote record. Each field falls back to the local PAT_
-                    // column when the incoming value is null. Country and gender do not fall back:
-                    // -1 sends "null". PostalCode throws if both the new and the stored zip code
-                    // are null.
+                    // column when the incoming value is null, country and gender to the local ids
+                    // when it is -1, and PostalCode to -1 when both zip codes are null.
                     CyberenPatient cyberenPatientRequestData = new CyberenPatient
                     {
                         IdPatient = cyberenPatient,
                         Birthdate = patientDetail.DateOfBirth != null ? (DateTime)patientDetail.DateOfBirth : patient.PAT_DateOfBirth,
                         Box = null,
                         City = patientDetail.City == null ? patient.PAT_City : patientDetail.City,
-                        Country = patientDetail.Country != -1 ? _unitOfWork.CountryRepository.GetById(patientDetail.Country).CNT_Name : "null",
+                        Country = _unitOfWork.CountryRepository.GetById(patientDetail.Country != -1 ? patientDetail.Country : patient.CNT_Id).CNT_Name,
                         EmailAddress = patientDetail.Email == null ? patient.PAT_Email : patientDetail.Email,
                         FileReference = null,
                         Firstname = patientDetail.FirstName == null ? patient.PAT_FirstName : patientDetail.FirstName ,
-                        Gender = patientDetail.Gender != -1 ? _unitOfWork.GenderRepository.GetById(patientDetail.Gender).GEN_Name : "null",
+                        Gender = _unitOfWork.GenderRepository.GetById(patientDetail.Gender != -1 ? patientDetail.Gender : patient.GEN_Id).GEN_Name,
                         InstitutionId = defaultInstitutionId,
                         Name = patientDetail.LastName == null ? patient.PAT_LastName : patientDetail.LastName,
                         Niss = null,
                         Number = patientDetail.SocialSecurity == null? patient.PAT_SocialSecurity : patientDetail.SocialSecurity,
                         PatientReference = patientDetail.SocialSecurity == null ? patient.PAT_SocialSecurity : patientDetail.SocialSecurity,
                         PhoneNumber = patientDetail.Telephone  == null ? patient.PAT_Telephone : patientDetail.Telephone,
-                        PostalCode = patientDetail.ZipCode != null  ? (int)patientDetail.ZipCode : (int)patient.PAT_ZipCode,
+                        PostalCode = patientDetail.ZipCode != null  ? (int)patientDetail.ZipCode : patient.PAT_ZipCode ?? -1,
                         Street = patientDetail.Address1 == null ? patient.PAT_Address1 : patientDetail.Address1
                     };
 
-                    // The remote save result is never checked. The local account and patient edits
-                    // go ahead even if the remote save failed.
+                    // The local account and patient edits go ahead only when the remote save
+                    // worked.
                     CyberenReturn cyberenSaveResult = JsonConvert.DeserializeObject<CyberenReturn>(cyberenService.SavePatient(login, pwd, JsonConvert.SerializeObject(cyberenPatientRequestData)));
+                    if (!cyberenSaveResult.success)
+                    {
+                        return EnumerationUtils.ResponseCode.ServiceUnavailable;
+                    }
 
                     BackOfficeUserModel talvolixUser = _userServices.GetUserByUserId(patientUserId, token);
                     int talvolixUserSaveResult = 0;
@@ -833,15 +840,15 @@ namespace JalneLia.Services
                         }
                         if (patientDetail.MedicalDetails != null)
                         {
-                            // Assumes a medical details row already exists. For a patient created
-                            // without one, this dereference throws.
-                            PMD_PatientMedicalDetails patientMedicalDetails = _unitOfWork.PatientMedicalDetailsRepository.FindBy(x => x.PAT_ID == patientId).FirstOrDefault();
+                            // A patient created without medical details gets its row here.
+                            PMD_PatientMedicalDetails patientMedicalDetails = _unitOfWork.PatientMedicalDetailsRepository.FindBy(x => x.PAT_ID == patientId).FirstOrDefault() ?? new PMD_PatientMedicalDetails { PAT_ID = patientId };
                             patientMedicalDetails.PMD_Height = patientDetail.MedicalDetails.Height;
                             patientMedicalDetails.PMD_Weight = patientDetail.MedicalDetails.Weight;
                             patientMedicalDetails.PMD_Allergy = patientDetail.MedicalDetails.Allergy;
                             patientMedicalDetails.PMD_Drinking = patientDetail.MedicalDetails.Drinking;
                             patientMedicalDetails.PMD_Smoking = patientDetail.MedicalDetails.Smoking;
-                            _unitOfWork.PatientMedicalDetailsRepository.Edit(patientMedicalDetails);
+                            if (patientMedicalDetails.PMD_ID == 0) _unitOfWork.PatientMedicalDetailsRepository.Add(patientMedicalDetails);
+                            else _unitOfWork.PatientMedicalDetailsRepository.Edit(patientMedicalDetails);
                         }
                         // The constructed object is not kept. Only side effects of the
                         // constructor, if any, remain.
@@ -906,9 +913,9 @@ namespace JalneLia.Services
                         patient.PAT_Address3 = (patientDetail.Address3 != null) ? patientDetail.Address3 : (String)null;
                         patient.PAT_BirthName = (patientDetail.BirthName != null) ? patientDetail.BirthName : (String)null;
                         patient.PAT_City = (patientDetail.City != null) ? patientDetail.City : (String)null;
-                        // Country has no -1 guard here. An id with no row throws.
-                        patient.PAT_Country = (_unitOfWork.CountryRepository.GetById(patientDetail.Country)).CNT_Name;
-                        patient.CNT_Id = patientDetail.Country;
+                        // Country -1 clears the name and keeps the country id, as gender -1 keeps its id.
+                        patient.PAT_Country = patientDetail.Country != -1 ? (_unitOfWork.CountryRepository.GetById(patientDetail.Country)).CNT_Name : (String)null;
+                        if (patientDetail.Country != -1) patient.CNT_Id = patientDetail.Country;
                         if (patientDetail.Gender != -1) patient.GEN_Id = patientDetail.Gender;
                         patient.PAT_DateOfBirth = (patientDetail.DateOfBirth != null) ? patientDetail.DateOfBirth : (DateTime?)null;
                         patient.PAT_Email = (patientDetail.Email != null) ? patientDetail.Email : (String)null;
