@@ -97,14 +97,12 @@ namespace JalneLia.Services
                     userDetails.LastName = backOfficeUserDetails.LastName;
                     userDetails.Email = backOfficeUserDetails.Email;
                     userDetails.Login = backOfficeUserDetails.Login;
-                    // Throws if the user has no patient row, because FirstOrDefault returns null
-                    // before .PAT_ShareId is read.
                     var shareId = _unitOfWork.PatientRepository.FindBy(e => e.USR_ID == userId).FirstOrDefault()
-                        .PAT_ShareId;
+                        ?.PAT_ShareId ?? 0;
                     var patientId = _unitOfWork.PatientRepository.FindBy(e => e.USR_ID == userId).FirstOrDefault()
-                        .PAT_Id;
-                    // A share id of 0 or less means no registry record exists, and the result
-                    // stays DataNotFound.
+                        ?.PAT_Id ?? 0;
+                    // A share id of 0 or less means no registry record exists (or no patient row),
+                    // and the result stays DataNotFound.
                     if (shareId > 0)
                     {
                         // institutionId is parsed here only so that a missing or invalid
@@ -144,13 +142,12 @@ namespace JalneLia.Services
                             userDetails.CountryLabel = patient.Country;
                             userDetails.GenderLabel = patient.Gender;
                             var patientMedicalDetails = _unitOfWork.PatientMedicalDetailsRepository.FindBy(e => e.PAT_ID == patientId).FirstOrDefault();
-                            // Both height and weight must be present; a missing medical row or a
-                            // null value throws.
-                            userDetails.Height = (double) patientMedicalDetails.PMD_Height.Value;
-                            userDetails.Weight = (double) patientMedicalDetails.PMD_Weight.Value;
-                            userDetails.Allergy = patientMedicalDetails.PMD_Allergy;
-                            userDetails.Smoking = patientMedicalDetails.PMD_Smoking;
-                            userDetails.Drinking = patientMedicalDetails.PMD_Drinking;
+                            // A missing medical row or an unset height or weight gives 0.
+                            userDetails.Height = patientMedicalDetails?.PMD_Height ?? 0;
+                            userDetails.Weight = patientMedicalDetails?.PMD_Weight ?? 0;
+                            userDetails.Allergy = patientMedicalDetails?.PMD_Allergy;
+                            userDetails.Smoking = patientMedicalDetails?.PMD_Smoking;
+                            userDetails.Drinking = patientMedicalDetails?.PMD_Drinking;
 
 
                             Guid token = _userServices.GenerateTokenSignUp(userId);
@@ -175,8 +172,8 @@ namespace JalneLia.Services
 
                             userDetails.ApplicationVersion = "1.0";
                             var userProfile = _unitOfWork.UserProfileRepository.GetById(userId);
-                            // Throws if the user has no profile row.
-                            userDetails.Language = userProfile.USR_Culture;
+                            // Empty if the user has no profile row.
+                            userDetails.Language = userProfile?.USR_Culture ?? "";
 
                             res = EnumerationUtils.ResponseCode.Success;
                         }
@@ -273,18 +270,18 @@ namespace JalneLia.Services
                             Birthdate = patientDetails.DateOfBirth == null ? patient.PAT_DateOfBirth : patientDetails.DateOfBirth,
                             Box = null,
                             City = patientDetails.City == null ? patient.PAT_City : patientDetails.City,
-                            Country = (patientDetails.Country != -1) ? _unitOfWork.CountryRepository.GetById(patientDetails.Country).CNT_Name : "null",
+                            Country = _unitOfWork.CountryRepository.GetById((patientDetails.Country != -1) ? patientDetails.Country : patient.CNT_Id).CNT_Name,
                             EmailAddress = patientDetails.Email == null ? patient.PAT_Email : patientDetails.Email,
                             FileReference = null,
                             Firstname = patientDetails.FirstName == null ? patient.PAT_FirstName : patientDetails.FirstName,
-                            Gender = (patientDetails.Gender != -1) ? _unitOfWork.GenderRepository.GetById(patientDetails.Gender).GEN_Name : "null",
+                            Gender = _unitOfWork.GenderRepository.GetById((patientDetails.Gender != -1) ? patientDetails.Gender : patient.GEN_Id).GEN_Name,
                             InstitutionId = institutionId,
                             Name = patientDetails.LastName == null ? patient.PAT_LastName : patientDetails.LastName,
                             Niss = null,
                             Number = patientDetails.SocialSecurity == null ? patient.PAT_SocialSecurity : patientDetails.SocialSecurity,
                             PatientReference = patientDetails.SocialSecurity == null ? patient.PAT_SocialSecurity : patientDetails.SocialSecurity,
                             PhoneNumber = patientDetails.Telephone == null ? patient.PAT_Telephone : patientDetails.Telephone,
-                            PostalCode = patientDetails.ZipCode == null ? patient.PAT_ZipCode.Value : patientDetails.ZipCode.Value,
+                            PostalCode = patientDetails.ZipCode == null ? patient.PAT_ZipCode ?? -1 : patientDetails.ZipCode.Value,
                             Street = patientDetails.Address1 == null ? patient.PAT_Address1 : patientDetails.Address1
                             
                         };
@@ -314,15 +311,15 @@ namespace JalneLia.Services
                                     }
                                     if (patientDetails.MedicalDetails != null)
                                     {
-                                        var patientMedicalDetails = _unitOfWork.PatientMedicalDetailsRepository.FindBy(x => x.PAT_ID == patientId).FirstOrDefault();
-                                        // Throws if the patient has no medical details row; no new
-                                        // row is created.
+                                        // A patient without a medical details row gets one here.
+                                        var patientMedicalDetails = _unitOfWork.PatientMedicalDetailsRepository.FindBy(x => x.PAT_ID == patientId).FirstOrDefault() ?? new PMD_PatientMedicalDetails { PAT_ID = patientId };
                                         patientMedicalDetails.PMD_Height = patientDetails.MedicalDetails.Height;
                                         patientMedicalDetails.PMD_Weight = patientDetails.MedicalDetails.Weight;
                                         patientMedicalDetails.PMD_Allergy = patientDetails.MedicalDetails.Allergy;
                                         patientMedicalDetails.PMD_Drinking = patientDetails.MedicalDetails.Drinking;
                                         patientMedicalDetails.PMD_Smoking = patientDetails.MedicalDetails.Smoking;
-                                        _unitOfWork.PatientMedicalDetailsRepository.Edit(patientMedicalDetails);
+                                        if (patientMedicalDetails.PMD_ID == 0) _unitOfWork.PatientMedicalDetailsRepository.Add(patientMedicalDetails);
+                                        else _unitOfWork.PatientMedicalDetailsRepository.Edit(patientMedicalDetails);
                                     }
                                     if (patientDetails.Culture != null)
                                     {
