@@ -210,8 +210,8 @@ namespace JalneLia.Services
 
                     if (_roleServices.GetRoleValueByUserId(userDetails.UserId, token) == 4)  // IF USER IS A PATIENT
                     {
-                        var shareId = _unitOfWork.PatientRepository.FindBy(e => e.USR_ID == userId).FirstOrDefault().PAT_ShareId;
-                        var patientId = _unitOfWork.PatientRepository.FindBy(e => e.USR_ID == userId).FirstOrDefault().PAT_Id;
+                        var shareId = _unitOfWork.PatientRepository.FindBy(e => e.USR_ID == userId).FirstOrDefault()?.PAT_ShareId ?? 0;
+                        var patientId = _unitOfWork.PatientRepository.FindBy(e => e.USR_ID == userId).FirstOrDefault()?.PAT_Id ?? 0;
                         if (shareId > 0)
                         {
                             int defaultInstId = int.Parse(ConfigurationManager.AppSettings["DefaultInstitutionId"]);  // Default Institution id added to connect with Cyberen
@@ -255,8 +255,8 @@ namespace JalneLia.Services
                                 var medicalDetails = _unitOfWork.PatientMedicalDetailsRepository.FindBy(e => e.PAT_ID == patientId).FirstOrDefault();
                                 if (medicalDetails != null)
                                 {
-                                    userDetails.Height = (double)medicalDetails.PMD_Height;
-                                    userDetails.Weight = (double)medicalDetails.PMD_Weight;
+                                    userDetails.Height = medicalDetails.PMD_Height ?? 0;
+                                    userDetails.Weight = medicalDetails.PMD_Weight ?? 0;
                                     userDetails.Allergy = medicalDetails.PMD_Allergy;
                                     userDetails.Smoking = medicalDetails.PMD_Smoking;
                                     userDetails.Drinking = medicalDetails.PMD_Drinking;
@@ -340,9 +340,11 @@ namespace JalneLia.Services
                                 result = ResponseCode.Success;
                             }
                         }
+                        else
+                        {
+                            result = ResponseCode.Success;
+                        }
                     }
-
-                    result = ResponseCode.Success;
                 }
 
                 return result;
