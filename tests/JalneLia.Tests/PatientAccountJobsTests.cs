@@ -6,8 +6,11 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using JalneLia.DTO;
+using JalneLia.DTO.Cyberen;
 using JalneLia.DTO.TalvolixBackOffice;
 using JalneLia.Services;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Xunit;
 using static JalneLia.Enumerations.EnumerationUtils;
 using BackOfficeUsers = JalneLia.Services.TalvolixBackOffice.UserServices;
@@ -37,6 +40,10 @@ namespace JalneLia.Tests
             .Select(m => m.Contains("Encoding: base64") ? m + Encoding.UTF8.GetString(Convert.FromBase64String(m.Substring(Regex.Match(m, "\r?\n\r?\n").Index))) : m).Single(m => m.Contains(link));
 
         static PAT_Patient Row(int id) => new UnitOfWork.UnitOfWork().PatientRepository.GetById(id);
+
+        /// <summary>A patient created in the registry alone; returns its registry id.</summary>
+        static int InRegistryOnly(CyberenPatient patient) => (int)JObject.Parse(JsonConvert.DeserializeObject<Utils.Cyberen.CyberenReturn>(new ServiceCyberen.FendeLixWsSoapClient()
+            .CreatePatient(ConfigurationManager.AppSettings["CyberenLogin"], ConfigurationManager.AppSettings["CyberenPwd"], JsonConvert.SerializeObject(patient))).Message)["IdPatient"];
 
         [Fact]
         public void RegisteredPatientGetsASecurityCodeForTheSignupMail()
@@ -112,7 +119,7 @@ namespace JalneLia.Tests
         {
             TestHost.Init();
             var unitOfWork = new UnitOfWork.UnitOfWork();
-            var row = unitOfWork.PatientRepository.Add(new PAT_Patient { PAT_ShareId = 900000 + new Random().Next(99999), USR_ID = Guid.NewGuid(), GEN_Id = 1, CNT_Id = 1, PAT_UpdatedDate = DateTime.UtcNow });
+            var row = unitOfWork.PatientRepository.Add(new PAT_Patient { PAT_ShareId = InRegistryOnly(new CyberenPatient { Name = "Nobody", InstitutionId = 1 }), USR_ID = Guid.NewGuid(), GEN_Id = 1, CNT_Id = 1, PAT_UpdatedDate = DateTime.UtcNow });
             unitOfWork.Commit();
             var edit = new PatientModel { FirstName = "Nobody", Gender = 1, Country = 1, ZipCode = 1000, Occupation = "Pilot" };
             Assert.Equal(ResponseCode.DataNotFound, new PatientServices().EditPatient(row.PAT_Id, Token, TestData.AnneMartin, edit));
@@ -228,6 +235,59 @@ namespace JalneLia.Tests
             Assert.Contains(p.UserId, patients);
             Assert.Equal(ResponseCode.Success, institutions.CheckPatientUserIdsInInstitutitonId(new List<Guid> { p.UserId, TestData.AnneMartin, Guid.NewGuid() }, 2, Token, out var kept));
             Assert.Equal(new[] { p.UserId }, kept);
+        }
+
+        [Fact]
+        public void PatientWithoutZipCodeOrMedicalDetailsIsEditedKeepingUnsetGenderAndCountry()
+        {
+            // TestData.Patient registers no zip code and no medical details; -1 leaves gender and country unset.
+            var staff = TestData.Patient();
+            var self = TestData.Patient();
+            var edit = new PatientModel { Gender = -1, Country = -1, Login = "marie", Password = "secret", UpdatedBy = TestData.AnneMartin, MedicalDetails = new PatientMedicalDetailsModel { Height = 170 } };
+            Assert.Equal(ResponseCode.Success, new PatientServices().EditPatient(staff.Id, Token, TestData.AnneMartin, edit));
+            Assert.Equal(ResponseCode.Success, new SignupServices().UpdateProfile(self.Id, edit));
+            foreach (var p in new[] { staff, self })
+            {
+                new PatientServices().GetPatientByPatientId(p.Id, out var stored);
+                Assert.Equal((2, 1, 170.0), (stored.Gender, stored.Country, stored.MedicalDetails.Height));
+            }
+            Assert.Equal(ResponseCode.Success, new PatientServices().EditPatientWithoutCyberen(staff.Id, Token, TestData.AnneMartin, new PatientModel { FirstName = "Local", Gender = -1, Country = -1 }));
+            Assert.Equal(("Local", 2, 1), (Row(staff.Id).PAT_FirstName, Row(staff.Id).GEN_Id, Row(staff.Id).CNT_Id));
+        }
+
+        [Fact]
+        public void ProfilesOfPatientsWithoutMedicalDetailsAndOfUsersWithoutPatientRow()
+        {
+            var p = TestData.Patient();
+            Assert.Equal(ResponseCode.Success, new SignupServices().GetProfileByUserId(p.UserId, out var profile));
+            Assert.Equal((p.Model.LastName, 0.0, ""), (profile.LastName, profile.Height, profile.Language));
+            // Height given, weight not.
+            new PatientServices().EditPatient(p.Id, Token, TestData.AnneMartin, new PatientModel { Gender = 2, Country = 1, Password = "", MedicalDetails = new PatientMedicalDetailsModel { Height = 170 } });
+            Assert.Equal(ResponseCode.Success, new UserProfileServices().GetProfileByUserId(p.UserId, Token, out profile));
+            Assert.Equal(ResponseCode.Success, new SignupServices().GetProfileByUserId(p.UserId, out var signupProfile));
+            Assert.Equal((170.0, 0.0, 170.0, 0.0), (profile.Height, profile.Weight, signupProfile.Height, signupProfile.Weight));
+            Guid noRow = new BackOfficeUsers().SetUserDetails(new BackOfficeUserModel { LastName = "Norow", roleValue = 4 }, Token);
+            Assert.Equal(ResponseCode.DataNotFound, new SignupServices().GetProfileByUserId(noRow, out _));
+            Assert.Equal(ResponseCode.Success, new UserProfileServices().GetProfileByUserId(noRow, Token, out profile));
+            Assert.Equal("Norow", profile.LastName);
+            // No profile row to take the culture.
+            Assert.Equal(ResponseCode.DataNotFound, new UserProfileServices().UpdateUserProfile(p.UserId, Token, new DoctorModel { Culture = "fr_FR", Password = "" }));
+        }
+
+        [Fact]
+        public void RegistryRecordWithoutLocalRowOrRefusedSaveChangesNothing()
+        {
+            var p = TestData.Patient();
+            // The registry holds a patient that has no local row: adding the same person is refused.
+            var model = new PatientModel { FirstName = "Remote", LastName = "Only" + Guid.NewGuid().ToString("N").Substring(0, 10), DateOfBirth = new DateTime(1970, 1, 2), Gender = 1, Country = 1, UpdatedBy = TestData.AnneMartin, UpdatedDate = DateTime.UtcNow };
+            InRegistryOnly(new CyberenPatient { Firstname = model.FirstName, Name = model.LastName, Birthdate = model.DateOfBirth, Country = "Belgium", InstitutionId = 1 });
+            Assert.Equal(ResponseCode.DataNotFound, new PatientServices().AddPatient(1, Token, model, out _, out _));
+            // A local row whose registry record is gone: the registry refuses the save.
+            var unitOfWork = new UnitOfWork.UnitOfWork();
+            var row = unitOfWork.PatientRepository.Add(new PAT_Patient { PAT_ShareId = 900000 + new Random().Next(99999), USR_ID = p.UserId, GEN_Id = 1, CNT_Id = 1, PAT_UpdatedDate = DateTime.UtcNow });
+            unitOfWork.Commit();
+            Assert.Equal(ResponseCode.ServiceUnavailable, new PatientServices().EditPatient(row.PAT_Id, Token, TestData.AnneMartin, new PatientModel { Gender = 1, Country = 1, ZipCode = 1000, Occupation = "Pilot", Password = "" }));
+            Assert.Null(Row(row.PAT_Id).PAT_Occupation);
         }
     }
 }
