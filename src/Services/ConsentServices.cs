@@ -72,16 +72,14 @@ namespace JalneLia.Services
 
                 if (consent != null)
                 {
-                    // Status 2 is set and committed before any case is moved. If a later step
-                    // throws, the consent stays approved while some cases still belong to the
-                    // source doctor.
+                    // Status 2 is committed together with the moved cases, so a failure leaves
+                    // the consent open and every case with the source doctor.
                     consent.CST_ID = 2;
                     consent.COS_StatusChangedOn = DateTime.UtcNow;
                     consent.COS_UpdatedBy = userId;
                     consent.COS_Movement_Status = true;
 
                     _unitOfWork.ConsentRepository.Edit(consent);
-                    _unitOfWork.Commit();
 
                     List<CAS_Case> caseList = new List<CAS_Case>();
                     // Matches the source doctor, institution and patient of this consent, so only
@@ -99,15 +97,12 @@ namespace JalneLia.Services
                             consentCase.COS_ID = consentId;
                             consentCase.COC_MovedOn = DateTime.UtcNow;
                             _unitOfWork.ConsentCaseRepository.Add(consentCase);
-                            _unitOfWork.Commit();
 
-                            // Each case is reassigned and committed one at a time, so a failure
-                            // partway leaves earlier cases already moved.
                             eachCase.DOC_Id = consent.DES_DOC_ID;
                             _unitOfWork.CaseRepository.Edit(eachCase);
-                            _unitOfWork.Commit();
 
                         }
+                        _unitOfWork.Commit();
                         responseCode = EnumerationUtils.ResponseCode.Success;
                     }
 
