@@ -304,6 +304,7 @@ namespace JalneLia.Services
                             // The patient's email address comes from the remote patient service,
                             // looked up by the share id, and not from the local database.
                             string result = client.GetPatientById(AUTHENTICATION_LOGIN, AUTHENTICATION_PWD, patient.PAT_ShareId);
+                            client.Close();
 
                             if (result != null)
                             {

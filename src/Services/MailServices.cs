@@ -11,8 +11,8 @@ namespace JalneLia.Services
         {
             try
             {
-                MailMessage mail = new MailMessage();
-                SmtpClient SmtpServer = new SmtpClient(ConfigurationManager.AppSettings["emailSMTP"]);
+                using MailMessage mail = new MailMessage();
+                using SmtpClient SmtpServer = new SmtpClient(ConfigurationManager.AppSettings["emailSMTP"]);
 
                 string fromAddres = ConfigurationManager.AppSettings["emailFrom"];
                 string fromName = ConfigurationManager.AppSettings["emailFromName"];

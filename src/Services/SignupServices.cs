@@ -113,6 +113,7 @@ namespace JalneLia.Services
                         ServiceCyberen.FendeLixWsSoapClient client = new FendeLixWsSoapClient();
 
                         CyberenReturn jsonPatient = JsonConvert.DeserializeObject<CyberenReturn>(client.GetPatientById(cyberenLogin, cyberenPwd, shareId));
+                        client.Close();
                         if (jsonPatient.success)
                         {
                             // The registry sends dates as day/month/year, for example
@@ -215,6 +216,7 @@ namespace JalneLia.Services
                             ServiceCyberen.FendeLixWsSoapClient client = new FendeLixWsSoapClient();
 
                             CyberenReturn jsonPatient = JsonConvert.DeserializeObject<CyberenReturn>(client.GetPatientById(cyberenLogin, cyberenPwd, patient.PAT_ShareId));
+                            client.Close();
                             if (jsonPatient.success)
                             {
                                 // Success needs the user id, the local patient, a positive share

@@ -219,6 +219,7 @@ namespace JalneLia.Services
                             string Pwd = ConfigurationManager.AppSettings["CyberenPwd"];
                             JalneLia.ServiceCyberen.FendeLixWsSoapClient client = new JalneLia.ServiceCyberen.FendeLixWsSoapClient();
                             var outObject = JsonConvert.DeserializeObject<CyberenReturn>(client.GetPatientById(Login, Pwd, shareId));
+                            client.Close();
 
                             if (outObject.success)
                             {
