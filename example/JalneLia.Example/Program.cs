@@ -1,6 +1,11 @@
 using System;
+using System.Configuration;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using JalneLia;
 using JalneLia.DTO;
 using JalneLia.Services;
@@ -9,8 +14,9 @@ using static JalneLia.Enumerations.EnumerationUtils;
 namespace JalneLia.Example
 {
     /// <summary>
-    /// Does the host's part: the database file made from the shipped script when it is missing, a
-    /// doctor row for a back office doctor, then a patient registered and booked with that doctor.
+    /// Does the host's part: the database file made from the shipped script when it is missing, trust
+    /// in the mail stand-in's certificate, a doctor row for a back office doctor, then a patient
+    /// registered and booked with that doctor.
     /// </summary>
     public static class Program
     {
@@ -32,6 +38,11 @@ namespace JalneLia.Example
                         command.ExecuteNonQuery();
                     }
                 }
+            // The mail stand-in starts TLS with the certificate it wrote to tls/smtp.crt in the
+            // StubMailFolder folder at its start: that one is trusted besides those that validate.
+            string stubCertificate = Path.Combine(ConfigurationManager.AppSettings["StubMailFolder"], "tls", "smtp.crt");
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => errors == SslPolicyErrors.None
+                || certificate != null && File.Exists(stubCertificate) && certificate.GetRawCertData().SequenceEqual(new X509Certificate2(stubCertificate).GetRawCertData());
             Guid token = Guid.NewGuid();
 
             // The doctor: Anne Martin of stubs/backoffice.json gets her DOC_Doctor row once.

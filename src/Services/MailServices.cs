@@ -25,7 +25,7 @@ namespace JalneLia.Services
                 mail.IsBodyHtml = true;
                 SmtpServer.DeliveryMethod = SmtpDeliveryMethod.Network;
                 SmtpServer.Port = int.Parse(ConfigurationManager.AppSettings["emailPort"]);
-                SmtpServer.EnableSsl = false;
+                SmtpServer.EnableSsl = true;
                 SmtpServer.UseDefaultCredentials = false;
                 SmtpServer.Credentials = new NetworkCredential(fromAddres, password);
                 SmtpServer.Send(mail);

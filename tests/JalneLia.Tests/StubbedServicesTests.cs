@@ -28,6 +28,7 @@ namespace JalneLia.Tests
         [Fact]
         public void SignupMailCarriesTheLinkAndTheInvitingDoctor()
         {
+            TestHost.Init();
             Guid code = Guid.NewGuid();
             new PatientServices().SendSignupMail(code, "new.patient@example.org", Doctor);
             string link = ConfigurationManager.AppSettings["PatientWebURL"] + "/signup/" + code;

@@ -2,12 +2,16 @@ using System;
 using System.Configuration;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 
 namespace JalneLia.Tests
 {
     /// <summary>
     /// Does the host's part once per run: a fresh database file made from the shipped script, in
-    /// the folder that |DataDirectory| names.
+    /// the folder that |DataDirectory| names, and trust in the mail stand-in's certificate.
     /// </summary>
     public static class TestHost
     {
@@ -33,6 +37,11 @@ namespace JalneLia.Tests
                         command.ExecuteNonQuery();
                     }
                 }
+                // The mail stand-in starts TLS with the certificate it wrote to tls/smtp.crt in the
+                // StubMailFolder folder at its start: that one is trusted besides those that validate.
+                string stubCertificate = Path.Combine(ConfigurationManager.AppSettings["StubMailFolder"], "tls", "smtp.crt");
+                ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => errors == SslPolicyErrors.None
+                    || certificate != null && File.Exists(stubCertificate) && certificate.GetRawCertData().SequenceEqual(new X509Certificate2(stubCertificate).GetRawCertData());
                 _ready = true;
             }
         }
