@@ -11,8 +11,8 @@ namespace JalneLia.Services
         {
             try
             {
-                MailMessage mail = new MailMessage();
-                SmtpClient SmtpServer = new SmtpClient(ConfigurationManager.AppSettings["emailSMTP"]);
+                using MailMessage mail = new MailMessage();
+                using SmtpClient SmtpServer = new SmtpClient(ConfigurationManager.AppSettings["emailSMTP"]);
 
                 string fromAddres = ConfigurationManager.AppSettings["emailFrom"];
                 string fromName = ConfigurationManager.AppSettings["emailFromName"];
@@ -25,7 +25,7 @@ namespace JalneLia.Services
                 mail.IsBodyHtml = true;
                 SmtpServer.DeliveryMethod = SmtpDeliveryMethod.Network;
                 SmtpServer.Port = int.Parse(ConfigurationManager.AppSettings["emailPort"]);
-                SmtpServer.EnableSsl = false;
+                SmtpServer.EnableSsl = true;
                 SmtpServer.UseDefaultCredentials = false;
                 SmtpServer.Credentials = new NetworkCredential(fromAddres, password);
                 SmtpServer.Send(mail);
