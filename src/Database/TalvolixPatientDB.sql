@@ -1,6 +1,6 @@
 -- SQLite schema and lookup rows of the TalvolixPatientDB database, as the model in src/Model maps it.
--- Identity keys are INTEGER PRIMARY KEY AUTOINCREMENT. PAT_Patient.GEN_Id and CNT_Id carry no FOREIGN KEY:
--- the services insert patients without them (0) and map unknown gender/country names to -1.
+-- Identity keys are INTEGER PRIMARY KEY AUTOINCREMENT. PAT_Patient.GEN_Id and CNT_Id are FOREIGN KEYs, as the
+-- model's required links to GEN_Gender and CNT_Country describe.
 CREATE TABLE CAO_CaseOrgan (CAO_Id INTEGER PRIMARY KEY AUTOINCREMENT, CAS_Id int NOT NULL, ORG_Id int, CAO_Code nvarchar, CAO_Distance int, FOREIGN KEY (CAS_Id) REFERENCES CAS_Case(CAS_Id));
 CREATE TABLE CET_CaseTherapeuticEntity (CET_Id INTEGER PRIMARY KEY AUTOINCREMENT, CAS_Id int NOT NULL, THE_Id int NOT NULL, CET_Accepted bit, CET_Date datetime, UpdatedBy uniqueidentifier, UpdateDate datetime, FOREIGN KEY (CAS_Id) REFERENCES CAS_Case(CAS_Id));
 CREATE TABLE CMD_CasePatientMedicalDetails (CMD_ID INTEGER PRIMARY KEY AUTOINCREMENT, CAS_ID int NOT NULL, CMD_Height float NOT NULL, CMD_Weight float NOT NULL, CMD_Allergy nvarchar, CMD_Smoking nvarchar, CMD_Drinking nvarchar, FOREIGN KEY (CAS_ID) REFERENCES CAS_Case(CAS_Id));
