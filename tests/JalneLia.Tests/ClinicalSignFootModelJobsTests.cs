@@ -228,16 +228,20 @@ namespace JalneLia.Tests
         [Fact]
         public void OrganListKeepsACodeContainedInAnother()
         {
-            var (_, caseId, patientId) = PatientCase();
+            const string output = "{\"business\":[{\"result\":{\"Proximity\":[{\"code\":\"DELTOID_DEEP\"},{\"code\":\"DELTOID\"},{\"code\":\"DELTOID_DEEP\"}]}}]}";
+            var (anmId, caseId, patientId) = PatientCase();
             long clsId = Signs(caseId, patientId);
+            new AnamnesisFootModelService().CreateFootModelIntuitim(new AnamnesisFootModel { AnmId = anmId, Type = "pain", CreatedBy = Doctor }, out long afmId);
             new ClinicalSignFootModelService().CreateFootModelIntuitim(new ClinicalSignsFootModel { ClsId = clsId, Type = "pain", CreatedBy = Doctor }, out long cfmId);
             using (var uow = new UnitOfWork.UnitOfWork())
             {
-                uow.ClinicalSignsFootModelRepository.FindBy(e => e.CFM_ID == cfmId).Single().CFM_IntuitimOutput =
-                    "{\"business\":[{\"result\":{\"Proximity\":[{\"code\":\"DELTOID_DEEP\"},{\"code\":\"DELTOID\"},{\"code\":\"DELTOID_DEEP\"}]}}]}";
+                uow.AnamnesisFootModelRepository.FindBy(e => e.AFM_ID == afmId).Single().AFM_IntuitimOutput = output;
+                uow.ClinicalSignsFootModelRepository.FindBy(e => e.CFM_ID == cfmId).Single().CFM_IntuitimOutput = output;
                 uow.Commit();
             }
+            Assert.Equal(ResponseCode.Success, new AnamnesisFootModelService().GetOrganDetails(anmId, "pain", out OrganNames patientOrgans));
             Assert.Equal(ResponseCode.Success, new ClinicalSignFootModelService().GetOrganDetails(clsId, "pain", out OrganNames organs));
+            Assert.Equal(new[] { "DELTOID_DEEP", "DELTOID" }, patientOrgans.Organs);
             Assert.Equal(new[] { "DELTOID_DEEP", "DELTOID" }, organs.Organs);
         }
 }
