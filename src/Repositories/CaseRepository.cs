@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JalneLia.Common;
+using JalneLia.Enumerations;
 using System.Data.Entity;
 
 namespace JalneLia.Repositories
@@ -93,7 +94,7 @@ namespace JalneLia.Repositories
         {
             // Stages STS_Id 3 for the case; nothing is persisted until the returned context is
             // saved.
-            myContext.CAS_Case.Where(p => p.CAS_Id == caseId).ToList().ForEach(x => { x.STS_Id = 3; }); 
+            myContext.CAS_Case.Where(p => p.CAS_Id == caseId).ToList().ForEach(x => { x.STS_Id = (int)EnumerationUtils.CaseStatus.Closed; }); 
             return myContext;
         }
 
