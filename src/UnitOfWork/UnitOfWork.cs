@@ -54,7 +54,7 @@ namespace JalneLia.UnitOfWork
         private IConservativeTreatmentRepository _conservativeTreatmentRepository;
         private IConservativeTreatmentDetailsRepository _conservativeTreatmentsDetailsRepository;
         private IAnamnesisSurgeryRepository _anamnesisSurgeryRepository;
-        private IAnamnesisTreatmentRepository _anamnesisTreatmentReposiory;
+        private IAnamnesisTreatmentRepository _anamnesisTreatmentRepository;
         private IProstheticRepository _prostheticRepository;
         private IProstheticDetailsRepository _prostheticDetailsRepository;
         private IFractureRepository _fractureRepository;
@@ -544,11 +544,11 @@ namespace JalneLia.UnitOfWork
         {
             get
             {
-                if (_anamnesisTreatmentReposiory == null)
+                if (_anamnesisTreatmentRepository == null)
                 {
-                    _anamnesisTreatmentReposiory = new AnamnesisTreatmentRepository(_dbContext);
+                    _anamnesisTreatmentRepository = new AnamnesisTreatmentRepository(_dbContext);
                 }
-                return _anamnesisTreatmentReposiory;
+                return _anamnesisTreatmentRepository;
             }
         }
         public IAnamnesisProstheticRepository AnamnesisProstheticRepository
