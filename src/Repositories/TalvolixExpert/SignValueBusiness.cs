@@ -150,7 +150,7 @@ namespace JalneLia.Repositories.TalvolixExpert
         /// </summary>
         public Dictionary<SignAttr, string> GetLabelFromSingleUniqueId(Dictionary<SignAttr, string> data, int version, string culture)
         {
-            Dictionary<SignAttr, string> body_ = new Dictionary<SignAttr, string>();
+            Dictionary<SignAttr, string> labels = new Dictionary<SignAttr, string>();
             List<String> keys = new List<string>();
             foreach (var item in data)
             {
@@ -161,7 +161,7 @@ namespace JalneLia.Repositories.TalvolixExpert
                     // '@' to rebuild them.
                     keys.Add(item.Key.SIG_ID + "@" + item.Key.SVA_ID);
                 }
-                else { body_.Add(item.Key, item.Value);  } 
+                else { labels.Add(item.Key, item.Value);  } 
             }
 
             using (var httpWebClient = new HttpClient())
@@ -185,12 +185,12 @@ namespace JalneLia.Repositories.TalvolixExpert
 
                     // Read and deserialize the content
                     var readData =  responseMessage.Content.ReadAsAsync<Dictionary<string, string>>().Result;
-                    // A key returned without '@' makes tt[1] throw, and a key that is already
+                    // A key returned without '@' makes keyParts[1] throw, and a key that is already
                     // present makes Add throw.
                     foreach (var item in readData)
                     {
-                        String[] tt = item.Key.Split('@');
-                        body_.Add(new SignAttr(tt[0], tt[1]), item.Value);
+                        String[] keyParts = item.Key.Split('@');
+                        labels.Add(new SignAttr(keyParts[0], keyParts[1]), item.Value);
                     }
                 }
                 catch (HttpRequestException)
@@ -198,7 +198,7 @@ namespace JalneLia.Repositories.TalvolixExpert
                     throw;
                 }
             }
-            return body_;
+            return labels;
         }
     }
 }
