@@ -82,11 +82,11 @@ namespace JalneLia.Repositories.TalvolixExpert
             // RestSharp does not throw on HTTP errors; failure is detected only by comparing the
             // status code below.
             IRestResponse rResponse = rClient.Execute(rRequest);
-            List<LorviTra.Models.LanguageModel> changedValue = new List<LorviTra.Models.LanguageModel>();
+            List<LorviTra.Models.LanguageModel> languages = new List<LorviTra.Models.LanguageModel>();
             // Only 200 counts as success; any other 2xx status also takes the error branch.
             if ((rResponse.StatusCode == HttpStatusCode.OK))
             {
-                changedValue = JsonConvert.DeserializeObject<List<LorviTra.Models.LanguageModel>>(rResponse.Content);
+                languages = JsonConvert.DeserializeObject<List<LorviTra.Models.LanguageModel>>(rResponse.Content);
             }
             else
             {
@@ -105,7 +105,7 @@ namespace JalneLia.Repositories.TalvolixExpert
                 // the default text.
                 throw new Exception(message);
             }
-            return changedValue;
+            return languages;
         }
 
         public LorviTra.Models.LanguageModel GetByCulture(string culture)
@@ -115,10 +115,10 @@ namespace JalneLia.Repositories.TalvolixExpert
             rRequest.AddUrlSegment("culture", culture);
             rRequest.AddHeader("Token", this._userToken);
             IRestResponse rResponse = rClient.Execute(rRequest);
-            LorviTra.Models.LanguageModel changedValue = new LorviTra.Models.LanguageModel();
+            LorviTra.Models.LanguageModel language = new LorviTra.Models.LanguageModel();
             if ((rResponse.StatusCode == HttpStatusCode.OK))
             {
-                changedValue = JsonConvert.DeserializeObject<LorviTra.Models.LanguageModel>(rResponse.Content);
+                language = JsonConvert.DeserializeObject<LorviTra.Models.LanguageModel>(rResponse.Content);
             }
             else
             {
@@ -133,7 +133,7 @@ namespace JalneLia.Repositories.TalvolixExpert
                 }
                 throw new Exception(message);
             }
-            return changedValue;
+            return language;
         }
     }
 }

@@ -22,7 +22,7 @@ namespace JalneLia.Repositories.TalvolixExpert
 
         public List<DiagnosticEntityModel> Diagnose(List<SemioticSignMappingExtendedModel> values, int expertVersion, string userLanguage)
         {
-            List<DiagnosticEntityModel> changedValue;
+            List<DiagnosticEntityModel> diagnoses;
             using (var client = new HttpClient())
             {
                 try
@@ -38,14 +38,14 @@ namespace JalneLia.Repositories.TalvolixExpert
                     // diagnoses computed from it.
                     HttpResponseMessage response = client.PostAsJsonAsync("api/Diagnostic/Diagnose", values).Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<List<DiagnosticEntityModel>>().Result;
+                    diagnoses = response.Content.ReadAsAsync<List<DiagnosticEntityModel>>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return diagnoses;
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace JalneLia.Repositories.TalvolixExpert
         /// </summary>
         public List<OrganModel> GetByParent(int? id, int version, string language)
         {
-            List<OrganModel> changedValue;
+            List<OrganModel> organs;
             using (var client = new HttpClient())
             {
                 try
@@ -39,14 +39,14 @@ namespace JalneLia.Repositories.TalvolixExpert
 
                     HttpResponseMessage response = client.GetAsync(string.Format("api/Organ/GetByParent/{0}", id)).Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<List<OrganModel>>().Result;
+                    organs = response.Content.ReadAsAsync<List<OrganModel>>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return organs;
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace JalneLia.Repositories.TalvolixExpert
         /// </summary>
         public OrganModel GetById(int id, string language)
         {
-            OrganModel changedValue = null;
+            OrganModel organ = null;
             using (var client = new HttpClient())
             {
                 try
@@ -66,19 +66,19 @@ namespace JalneLia.Repositories.TalvolixExpert
                     client.DefaultRequestHeaders.Add("Accept", "application/json;local-language=" + language);
                     HttpResponseMessage response = client.GetAsync(string.Format("api/Organ/{0}", id)).Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<OrganModel>().Result;
+                    organ = response.Content.ReadAsAsync<OrganModel>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return organ;
         }
 
         public List<OrganModel> GetByCodeList(List<string> codes, int version, string language)
         {
-            List<OrganModel> changedValue = null;
+            List<OrganModel> organs = null;
             using (var client = new HttpClient())
             {
                 try
@@ -90,14 +90,14 @@ namespace JalneLia.Repositories.TalvolixExpert
                     // string.Format has no placeholders here and returns the path unchanged.
                     HttpResponseMessage response = client.PostAsJsonAsync(string.Format("api/Organ/GetByCodeList"), codes).Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<List<OrganModel>>().Result;
+                    organs = response.Content.ReadAsAsync<List<OrganModel>>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return organs;
         }
 
     }

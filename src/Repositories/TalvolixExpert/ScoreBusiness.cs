@@ -25,7 +25,7 @@ namespace JalneLia.Repositories.TalvolixExpert
         /// </summary>
         public ScoreModel GetById(int Id, string language)
         {
-            ScoreModel changedValue;
+            ScoreModel score;
             using (var client = new HttpClient())
             {
                 try
@@ -38,14 +38,14 @@ namespace JalneLia.Repositories.TalvolixExpert
 
                     HttpResponseMessage response = client.GetAsync("api/Score/" + Id).Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<ScoreModel>().Result;
+                    score = response.Content.ReadAsAsync<ScoreModel>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return score;
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace JalneLia.Repositories.TalvolixExpert
         /// </summary>
         public List<ScoreModel> GetScoreAttributes(int version, string language)
         {
-            List<ScoreModel> changedValue = null;
+            List<ScoreModel> scores = null;
             using (var client = new HttpClient())
             {
                 try
@@ -66,14 +66,14 @@ namespace JalneLia.Repositories.TalvolixExpert
 
                     HttpResponseMessage response = client.GetAsync("api/Score/GeneralHealthScores").Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<List<ScoreModel>>().Result;
+                    scores = response.Content.ReadAsAsync<List<ScoreModel>>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return scores;
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace JalneLia.Repositories.TalvolixExpert
         /// </summary>
         public List<ScoreModel> GetOrigins(int scoreId, int version, string language)
         {
-            List<ScoreModel> changedValue = null;
+            List<ScoreModel> origins = null;
             using (var client = new HttpClient())
             {
                 try
@@ -93,14 +93,14 @@ namespace JalneLia.Repositories.TalvolixExpert
                     client.DefaultRequestHeaders.Add("Accept", "application/json;version=" + version + ";local-language=" + language);
                     HttpResponseMessage response = client.GetAsync("api/Score/" + scoreId + "/Origins").Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<List<ScoreModel>>().Result;
+                    origins = response.Content.ReadAsAsync<List<ScoreModel>>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return origins;
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace JalneLia.Repositories.TalvolixExpert
         /// </summary>
         public double Eval(int Id, IDictionary<string, double> values)
         {
-            double changedValue;
+            double score;
             using (var client = new HttpClient())
             {
                 try
@@ -123,14 +123,14 @@ namespace JalneLia.Repositories.TalvolixExpert
 
                     HttpResponseMessage response = client.PostAsJsonAsync(string.Format("api/Score/{0}/Eval", (Id)), values).Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<double>().Result;
+                    score = response.Content.ReadAsAsync<double>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return score;
         }
     }
 }

@@ -22,7 +22,7 @@ namespace JalneLia.Repositories.TalvolixExpert
 
         public List<SemioticModel> GetByListId(List<int> Ids, string language)
         {
-            List<SemioticModel> changedValue;
+            List<SemioticModel> semiotics;
             using (var client = new HttpClient())
             {
                 try
@@ -36,14 +36,14 @@ namespace JalneLia.Repositories.TalvolixExpert
 
                     HttpResponseMessage response = client.PostAsJsonAsync("api/Semiotic/GetByListId", Ids).Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<List<SemioticModel>>().Result;
+                    semiotics = response.Content.ReadAsAsync<List<SemioticModel>>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return semiotics;
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace JalneLia.Repositories.TalvolixExpert
         /// </summary>
         public List<SemioticModel> GetByParentId(int? id, int version, string language)
         {
-            List<SemioticModel> changedValue;
+            List<SemioticModel> semiotics;
             using (var client = new HttpClient())
             {
                 try
@@ -66,14 +66,14 @@ namespace JalneLia.Repositories.TalvolixExpert
                     // client.
                     HttpResponseMessage response = client.GetAsync(string.Format("api/Semiotic/GetByParentId/{0}", id)).Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<List<SemioticModel>>().Result;
+                    semiotics = response.Content.ReadAsAsync<List<SemioticModel>>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return semiotics;
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace JalneLia.Repositories.TalvolixExpert
         /// </summary>
         public List<int> GetReleaseIds(List<int> oldVersionIds, string language)
         {
-            List<int> changedValue;
+            List<int> releaseIds;
             using (var client = new HttpClient())
             {
                 try
@@ -94,14 +94,14 @@ namespace JalneLia.Repositories.TalvolixExpert
 
                     HttpResponseMessage response = client.PostAsJsonAsync(string.Format("api/Semiotic/GetReleaseIds"), oldVersionIds).Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<List<int>>().Result;
+                    releaseIds = response.Content.ReadAsAsync<List<int>>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return releaseIds;
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace JalneLia.Repositories.TalvolixExpert
         /// </summary>
         public IDictionary<int, List<PictureModel>> GetPicturesByIdList(List<int> semIds)
         {
-            IDictionary<int, List<PictureModel>> changedValue = new Dictionary<int, List<PictureModel>>();
+            IDictionary<int, List<PictureModel>> pictures = new Dictionary<int, List<PictureModel>>();
             using (var client = new HttpClient())
             {
                 try
@@ -123,14 +123,14 @@ namespace JalneLia.Repositories.TalvolixExpert
 
                     HttpResponseMessage response = client.PostAsJsonAsync(string.Format("api/Semiotic/GetPicturesByIdList"), semIds).Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<IDictionary<int, List<PictureModel>>>().Result;
+                    pictures = response.Content.ReadAsAsync<IDictionary<int, List<PictureModel>>>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return pictures;
         }
     }
 }

@@ -28,7 +28,7 @@ namespace JalneLia.Repositories.TalvolixExpert
         /// </summary>
         public SemioticSignMappingExtendedModel GetBySemAndSigId(int semId, int sigId, string language, int version = -1)
         {
-            SemioticSignMappingExtendedModel changedValue;
+            SemioticSignMappingExtendedModel mapping;
             using (var client = new HttpClient())
             {
                 try
@@ -46,19 +46,19 @@ namespace JalneLia.Repositories.TalvolixExpert
                     // returns it unchanged. Order is semId then sigId.
                     HttpResponseMessage response = client.GetAsync(string.Format("api/SemioticSignMapping/GetBySemAndSigId/" + semId + "/" + sigId)).Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<SemioticSignMappingExtendedModel>().Result;
+                    mapping = response.Content.ReadAsAsync<SemioticSignMappingExtendedModel>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return mapping;
         }
 
         public SemioticSignMappingModel GetFromReleasedVersion(int semId, int sigId, string language)
         {
-            SemioticSignMappingModel changedValue;
+            SemioticSignMappingModel mapping;
             using (var client = new HttpClient())
             {
                 try
@@ -73,19 +73,19 @@ namespace JalneLia.Repositories.TalvolixExpert
                     // order when editing.
                     HttpResponseMessage response = client.GetAsync("api/SemioticSignMapping/GetFromReleasedVersion/" + sigId + "/" + semId).Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<SemioticSignMappingModel>().Result;
+                    mapping = response.Content.ReadAsAsync<SemioticSignMappingModel>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return mapping;
         }
 
         public List<SemioticSignMappingExtendedModel> GetGeneralHealthAttributes(int version, string language)
         {
-            List<SemioticSignMappingExtendedModel> changedValue = null;
+            List<SemioticSignMappingExtendedModel> attributes = null;
             using (var client = new HttpClient())
             {
                 try
@@ -100,19 +100,19 @@ namespace JalneLia.Repositories.TalvolixExpert
 
                     HttpResponseMessage response = client.GetAsync("api/SemioticSignMapping/GeneralHealthAttributes").Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<List<SemioticSignMappingExtendedModel>>().Result;
+                    attributes = response.Content.ReadAsAsync<List<SemioticSignMappingExtendedModel>>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return attributes;
         }
 
         public List<SemioticSignMappingModel> GetOrigins(int sesId, int version, string language)
         {
-            List<SemioticSignMappingModel> changedValue = null;
+            List<SemioticSignMappingModel> origins = null;
             using (var client = new HttpClient())
             {
                 try
@@ -126,19 +126,19 @@ namespace JalneLia.Repositories.TalvolixExpert
                     // "api/SemioticSignMapping/7/Origins".
                     HttpResponseMessage response = client.GetAsync("api/SemioticSignMapping/" + sesId + "/Origins").Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<List<SemioticSignMappingModel>>().Result;
+                    origins = response.Content.ReadAsAsync<List<SemioticSignMappingModel>>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return origins;
         }
 
         public List<SignModel> GetSignsBySemioticId(int semId, int version, string language)
         {
-            List<SignModel> changedValue = null;
+            List<SignModel> signs = null;
             using (var client = new HttpClient())
             {
                 try
@@ -150,14 +150,14 @@ namespace JalneLia.Repositories.TalvolixExpert
                     client.DefaultRequestHeaders.Add("Accept", "application/json;version=" + version + ";local-language = " + language);
                     HttpResponseMessage response = client.GetAsync("api/SemioticSignMapping/GetSignsBySemioticId/" + semId).Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<List<SignModel>>().Result;
+                    signs = response.Content.ReadAsAsync<List<SignModel>>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return signs;
         }
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace JalneLia.Repositories.TalvolixExpert
         /// </summary>
         public List<SemioticSignMappingModel> GetAttributesBySemiotics(List<int> listId, int version, string language)
         {
-            List<SemioticSignMappingModel> changedValue = null;
+            List<SemioticSignMappingModel> attributes = null;
             using (var client = new HttpClient())
             {
                 try
@@ -177,14 +177,14 @@ namespace JalneLia.Repositories.TalvolixExpert
                     client.DefaultRequestHeaders.Add("Accept", "application/json;version=" + version + ";local-language = " + language);
                     HttpResponseMessage response = client.PostAsJsonAsync("api/SemioticSignMapping/GetAttributesBySemiotics", listId).Result;
                     response.EnsureSuccessStatusCode();
-                    changedValue = response.Content.ReadAsAsync<List<SemioticSignMappingModel>>().Result;
+                    attributes = response.Content.ReadAsAsync<List<SemioticSignMappingModel>>().Result;
                 }
                 catch (HttpRequestException)
                 {
                     throw;
                 }
             }
-            return changedValue;
+            return attributes;
         }
 
     }
