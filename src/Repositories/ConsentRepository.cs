@@ -55,35 +55,35 @@ namespace JalneLia.Repositories
             // doctor or status has no match is dropped from the result, never returned with empty
             // fields.
             return consents.Join(myContext.DOC_Doctor,
-                                a => a.SOURCE_DOC_ID, 
-                                b => b.DOC_Id, 
-                                (a, b) => new { a, b })
+                                consent => consent.SOURCE_DOC_ID, 
+                                sourceDoctor => sourceDoctor.DOC_Id, 
+                                (consent, sourceDoctor) => new { consent, sourceDoctor })
             .Join(myContext.DOC_Doctor,
-             arg => arg.a.DES_DOC_ID,
-             c => c.DOC_Id,
-             (arg, c) => new { arg, c })
+             withSource => withSource.consent.DES_DOC_ID,
+             destinationDoctor => destinationDoctor.DOC_Id,
+             (withSource, destinationDoctor) => new { withSource, destinationDoctor })
             .Join(myContext.CST_ConsentStatus,
-             arg => arg.arg.a.CST_ID,
-             d => d.CST_ID,
-             (arg, d) => new {
-                 arg.arg.a.COS_ID,
-                 arg.arg.a.PAT_ID,
-                 arg.arg.a.SOURCE_DOC_ID,
-                 SOURCE_USR_ID = arg.arg.b.USR_Id,
-                 DESTINATION_DOC_ID = arg.arg.a.DES_DOC_ID,
-                 DESTINATION_USR_ID = arg.c.USR_Id,
-                 arg.arg.a.CON_CreatedOn,
-                 arg.arg.a.CON_CreatedBy,
-                 arg.arg.a.CST_ID,
-                 CST_Status_Label = d.CST_Status_Label,                    
-                 arg.arg.a.COS_StatusChangedOn,
-                 arg.arg.a.COS_UpdatedBy,
-                 arg.arg.a.COS_Document_Path,
-                 arg.arg.a.COS_Rejected_Reason,
-                 arg.arg.a.COS_Movement_Status,
-                 arg.arg.a.COS_Description,
-                 arg.arg.a.INS_ID,
-                 COS_Updated_On = arg.arg.a.COS_UpdatedOn
+             withDestination => withDestination.withSource.consent.CST_ID,
+             status => status.CST_ID,
+             (withDestination, status) => new {
+                 withDestination.withSource.consent.COS_ID,
+                 withDestination.withSource.consent.PAT_ID,
+                 withDestination.withSource.consent.SOURCE_DOC_ID,
+                 SOURCE_USR_ID = withDestination.withSource.sourceDoctor.USR_Id,
+                 DESTINATION_DOC_ID = withDestination.withSource.consent.DES_DOC_ID,
+                 DESTINATION_USR_ID = withDestination.destinationDoctor.USR_Id,
+                 withDestination.withSource.consent.CON_CreatedOn,
+                 withDestination.withSource.consent.CON_CreatedBy,
+                 withDestination.withSource.consent.CST_ID,
+                 CST_Status_Label = status.CST_Status_Label,                    
+                 withDestination.withSource.consent.COS_StatusChangedOn,
+                 withDestination.withSource.consent.COS_UpdatedBy,
+                 withDestination.withSource.consent.COS_Document_Path,
+                 withDestination.withSource.consent.COS_Rejected_Reason,
+                 withDestination.withSource.consent.COS_Movement_Status,
+                 withDestination.withSource.consent.COS_Description,
+                 withDestination.withSource.consent.INS_ID,
+                 COS_Updated_On = withDestination.withSource.consent.COS_UpdatedOn
              }).ToList();                                              
         }       
 
