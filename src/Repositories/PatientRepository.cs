@@ -32,8 +32,7 @@ namespace JalneLia.Repositories
         public PAT_Patient GetById (int id)
         {
             // Returns null when no patient has this id.
-            var patient = FindBy(x => x.PAT_Id == id).FirstOrDefault<PAT_Patient>();
-            return patient;
+            return FindBy(x => x.PAT_Id == id).FirstOrDefault<PAT_Patient>();
         }
 
         /// <summary>
@@ -45,8 +44,7 @@ namespace JalneLia.Repositories
         {
             // Returns 0 when no patient has this id, because FirstOrDefault yields the default
             // int.
-            var shareId = FindBy(x => x.PAT_Id == id).Select(x => x.PAT_ShareId).FirstOrDefault();
-            return shareId;
+            return FindBy(x => x.PAT_Id == id).Select(x => x.PAT_ShareId).FirstOrDefault();
         }
 
         /// <summary>
@@ -109,8 +107,7 @@ namespace JalneLia.Repositories
         /// </summary>
         public PAT_Patient GetByUserId(Guid id)
         {
-            var patient = FindBy(x => x.USR_ID == id).FirstOrDefault();
-            return patient;
+            return FindBy(x => x.USR_ID == id).FirstOrDefault();
         }
 
     }

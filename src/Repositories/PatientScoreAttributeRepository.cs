@@ -31,8 +31,7 @@ namespace JalneLia.Repositories
         public PSA_PatientScoreAttribute GetById(int id)
         {
             // Returns null when the id is not found.
-            var patscoreattr = FindBy(x => x.PSA_Id == id).FirstOrDefault<PSA_PatientScoreAttribute>();
-            return patscoreattr;
+            return FindBy(x => x.PSA_Id == id).FirstOrDefault<PSA_PatientScoreAttribute>();
         }
         /// <summary>
         /// Exists method checks if the patient score attribute exists or not

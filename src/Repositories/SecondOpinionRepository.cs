@@ -29,9 +29,8 @@ namespace JalneLia.Repositories
         /// <returns></returns>
         public SOP_Second_Opinion GetBySecondOpinionId(int id)
         {
-            // Returns a single record or null despite the plural variable name.
-            var SecondOpinions = FindBy(x => x.SOP_ID == id).FirstOrDefault<SOP_Second_Opinion>();
-            return SecondOpinions;
+            // Returns a single record, or null when no second opinion has this id.
+            return FindBy(x => x.SOP_ID == id).FirstOrDefault<SOP_Second_Opinion>();
         }
     }
 

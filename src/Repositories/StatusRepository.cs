@@ -31,8 +31,7 @@ namespace JalneLia.Repositories
         public STS_Status GetById(int id)
         {
             // Returns null when no status has this id.
-            var status = FindBy(x => x.STS_Id == id).FirstOrDefault<STS_Status>();
-            return status;
+            return FindBy(x => x.STS_Id == id).FirstOrDefault<STS_Status>();
         }
 
         /// <summary>

@@ -31,8 +31,7 @@ namespace JalneLia.Repositories
         public THE_Theme GetById(int id)
         {
             // Returns null when no theme has this id.
-            var theme = FindBy(x => x.THE_Id == id).FirstOrDefault<THE_Theme>();
-            return theme;
+            return FindBy(x => x.THE_Id == id).FirstOrDefault<THE_Theme>();
         }
         /// <summary>
         /// GetByDoctor method returns the list of themes based on doctor id
@@ -42,8 +41,7 @@ namespace JalneLia.Repositories
         public List<THE_Theme>GetByDoctor(int doctorId)
         {
             // Returns an empty list, never null, when the doctor has no themes.
-            var themes = FindBy(x => x.DOC_Id == doctorId).ToList();
-            return themes;
+            return FindBy(x => x.DOC_Id == doctorId).ToList();
         }
 
         /// <summary>

@@ -30,8 +30,7 @@ namespace JalneLia.Repositories
         /// <returns></returns>
         public THS_ThemeSign GetById(int id)
         {
-            var themesign = FindBy(x => x.THS_Id == id).FirstOrDefault<THS_ThemeSign>();
-            return themesign;
+            return FindBy(x => x.THS_Id == id).FirstOrDefault<THS_ThemeSign>();
         }
 
         /// <summary>
@@ -42,8 +41,7 @@ namespace JalneLia.Repositories
         {
             // A null SEM_Id becomes -1 rather than being dropped, e.g. signs with SEM_Id 5 and
             // null give [5, -1]. The ?? 0 branch is reached only for non-null values.
-            var semLists = FindBy(x => x.THE_Id == themeId).Select(x => x.SEM_Id == null ? Convert.ToInt16(-1) : x.SEM_Id ?? 0).ToList();
-            return semLists;
+            return FindBy(x => x.THE_Id == themeId).Select(x => x.SEM_Id == null ? Convert.ToInt16(-1) : x.SEM_Id ?? 0).ToList();
         }
 
         /// <summary>

@@ -41,8 +41,7 @@ namespace JalneLia.Repositories
         public USR_UserProfile GetById(Guid id)
         {
             // Returns null when the id is not found.
-            var userProfile = FindBy(x => x.USR_Id == id).FirstOrDefault();
-            return userProfile;
+            return FindBy(x => x.USR_Id == id).FirstOrDefault();
         }
     }
 
