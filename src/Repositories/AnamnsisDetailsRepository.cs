@@ -40,11 +40,11 @@ namespace JalneLia.Repositories
             {
                 // Only conId filters the rows. The inner join keeps only mappings whose ANM_ID
                 // matches a details row, and a mapping with no match adds nothing.
-                var result = from a in MyContext.COM_ConsultationMapping
-                             join b in MyContext.AND_Anamnesis_Details 
-                             on a.ANM_ID equals b.ANM_ID 
-                             where a.CON_ID == conId 
-                             select b;
+                var result = from mapping in MyContext.COM_ConsultationMapping
+                             join detail in MyContext.AND_Anamnesis_Details 
+                             on mapping.ANM_ID equals detail.ANM_ID 
+                             where mapping.CON_ID == conId 
+                             select detail;
                 // Runs the query now; an empty list is returned when nothing matches.
                 return result.ToList();
             }

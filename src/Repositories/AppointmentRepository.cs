@@ -103,27 +103,27 @@ namespace JalneLia.Repositories
         /// </summary>
         public IEnumerable<object> GetAppointmentDetailList(List<APT_Appointments> appointments)
         {
-            return (from a in appointments
-                    join b in myContext.DOC_Doctor on a.DOC_ID equals b.DOC_Id
-                    join c in myContext.AST_Appointment_Status on a.APT_Status equals c.AST_ID
-                    join d in myContext.PAT_Patient on a.PAT_ID equals d.PAT_Id
+            return (from appointment in appointments
+                    join doctor in myContext.DOC_Doctor on appointment.DOC_ID equals doctor.DOC_Id
+                    join status in myContext.AST_Appointment_Status on appointment.APT_Status equals status.AST_ID
+                    join patient in myContext.PAT_Patient on appointment.PAT_ID equals patient.PAT_Id
                     select new
                     {
-                        a.APT_ID,
-                        a.APT_TOKEN,
-                        a.INS_ID,
-                        a.DOC_ID,
-                        a.PAT_ID,
-                        a.APT_Updated_By,
-                        a.APT_Date,
-                        a.APT_UpdatedOn,
-                        a.APT_Status,
-                        a.APT_CancelReason,
-                        a.APT_Duration,
-                        a.APT_Notes,
-                        Doc_UserId = b.USR_Id,
-                        APT_Status_Text = c.AST_StatusText,
-                        d.USR_ID
+                        appointment.APT_ID,
+                        appointment.APT_TOKEN,
+                        appointment.INS_ID,
+                        appointment.DOC_ID,
+                        appointment.PAT_ID,
+                        appointment.APT_Updated_By,
+                        appointment.APT_Date,
+                        appointment.APT_UpdatedOn,
+                        appointment.APT_Status,
+                        appointment.APT_CancelReason,
+                        appointment.APT_Duration,
+                        appointment.APT_Notes,
+                        Doc_UserId = doctor.USR_Id,
+                        APT_Status_Text = status.AST_StatusText,
+                        patient.USR_ID
                     }
                     ).ToList();
         }

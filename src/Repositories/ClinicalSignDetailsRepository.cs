@@ -40,11 +40,11 @@ namespace JalneLia.Repositories
             {
                 // Only conId filters the rows. The inner join on CLS_ID returns the details of
                 // every clinical sign mapped to that consultation.
-                var result = from a in MyContext.COM_ConsultationMapping
-                             join b in MyContext.CLD_ClinicalSign_Details
-                             on a.CLS_ID equals b.CLS_ID
-                             where a.CON_ID == conId
-                             select b;
+                var result = from mapping in MyContext.COM_ConsultationMapping
+                             join detail in MyContext.CLD_ClinicalSign_Details
+                             on mapping.CLS_ID equals detail.CLS_ID
+                             where mapping.CON_ID == conId
+                             select detail;
                 return result.ToList();
             }
             catch (Exception)
