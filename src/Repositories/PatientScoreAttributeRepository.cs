@@ -41,8 +41,8 @@ namespace JalneLia.Repositories
         public bool Exists(PSA_PatientScoreAttribute obj)
         {
             // Throws if obj is null; existence is decided by PSA_Id alone.
-            var patscoreattr = FindBy(x => x.PSA_Id == obj.PSA_Id).FirstOrDefault<PSA_PatientScoreAttribute>();
-            if (patscoreattr != null)
+            var scoreAttribute = FindBy(x => x.PSA_Id == obj.PSA_Id).FirstOrDefault<PSA_PatientScoreAttribute>();
+            if (scoreAttribute != null)
                 return true;
             else
                 return false;

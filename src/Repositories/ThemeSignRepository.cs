@@ -52,8 +52,8 @@ namespace JalneLia.Repositories
         public bool Exists(THS_ThemeSign obj)
         {
             // Throws if obj is null; only THS_Id is compared.
-            var themesign = FindBy(x => x.THS_Id == obj.THS_Id).FirstOrDefault<THS_ThemeSign>();
-            if (themesign != null)
+            var themeSign = FindBy(x => x.THS_Id == obj.THS_Id).FirstOrDefault<THS_ThemeSign>();
+            if (themeSign != null)
                 return true;
             else
                 return false;
