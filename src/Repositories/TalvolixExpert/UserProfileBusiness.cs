@@ -62,23 +62,23 @@ namespace JalneLia.Repositories.TalvolixExpert
             request.RequestFormat = DataFormat.Json;
             request.AddBody(userProfile);
 
-            Guid returnRes;
+            Guid userId;
             IRestResponse response = client.Execute(request);
 
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                returnRes = JsonConvert.DeserializeObject<Guid>(response.Content);
+                userId = JsonConvert.DeserializeObject<Guid>(response.Content);
             }
             else
             {
                 throw new Exception(response.StatusDescription);
             }
 
-            return returnRes;
+            return userId;
         }
 
         /// <summary>
-        /// The initial value of returnRes is always overwritten on 200 and never returned
+        /// The initial value of userId is always overwritten on 200 and never returned
         /// otherwise, so the Guid returned is the one the server sends back.
         /// </summary>
         public Guid Update(UserProfileModel userProfile,string cultureStr)
@@ -89,7 +89,7 @@ namespace JalneLia.Repositories.TalvolixExpert
             
             request.AddUrlSegment("UserId", userProfile.UserId.ToString());
 
-            Guid returnRes = userProfile.UserId;
+            Guid userId = userProfile.UserId;
 
             request.AddHeader("Token", _userToken);
             request.AddHeader("Accept", "application/json;local-language=" + cultureStr); ;
@@ -100,14 +100,14 @@ namespace JalneLia.Repositories.TalvolixExpert
 
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                returnRes = JsonConvert.DeserializeObject<Guid>(response.Content);
+                userId = JsonConvert.DeserializeObject<Guid>(response.Content);
             }
             else
             {
                 throw new Exception(response.StatusDescription);
             }
 
-            return returnRes;
+            return userId;
         }
 
         /// <summary>
