@@ -47,8 +47,8 @@ namespace JalneLia.Utils
                 }
                 catch (Exception e)
                 {
-                    object obj = new IntuitimUtils();
-                    AppGlobals.Instance.getLogger(obj).ErrorFormat("{0} {1} : {2}, {3}", obj.GetType(), "IntuitimUtils.CreateCase", e.Message, e.StackTrace.ToString());
+                    object logSource = new IntuitimUtils();
+                    AppGlobals.Instance.getLogger(logSource).ErrorFormat("{0} {1} : {2}, {3}", logSource.GetType(), "IntuitimUtils.CreateCase", e.Message, e.StackTrace);
                     return "";
                 }
             }
@@ -81,8 +81,8 @@ namespace JalneLia.Utils
                 }
                 catch (HttpRequestException e)
                 {
-                    object obj = new IntuitimUtils();
-                    AppGlobals.Instance.getLogger(obj).ErrorFormat("{0} {1} : {2}, {3}", obj.GetType(), "IntuitimUtils.CreateCase", e.Message, e.StackTrace.ToString());
+                    object logSource = new IntuitimUtils();
+                    AppGlobals.Instance.getLogger(logSource).ErrorFormat("{0} {1} : {2}, {3}", logSource.GetType(), "IntuitimUtils.CreateCase", e.Message, e.StackTrace);
                     throw;
                 }
             }
@@ -110,22 +110,22 @@ namespace JalneLia.Utils
                     // A intuitim job may find 1 organ hit mutliple times
                     foreach (ProximityObject proximity in business.result.Proximity)
                     {
-                        string companyCode = proximity.code;
+                        string organCode = proximity.code;
 
                         // Example: hits for one code at distances 4.2 and 3.1 are stored once,
                         // with distance 3.1.
-                        if (!dictProximity.ContainsKey(companyCode))
+                        if (!dictProximity.ContainsKey(organCode))
                         {
-                            dictProximity.Add(companyCode, new CaseOrganMappingModel()
+                            dictProximity.Add(organCode, new CaseOrganMappingModel()
                             {
                                 CaseId = kase.Id,
-                                Code = proximity.code, // or companyCode
+                                Code = proximity.code, // or organCode
                                 Distance = proximity.distance
                             });
                         }
                         else
                         {
-                            CaseOrganMappingModel caseMap = dictProximity[companyCode];
+                            CaseOrganMappingModel caseMap = dictProximity[organCode];
                             // Same organ many times. Take the min distance score and drop other entries
                             if (caseMap.Distance > proximity.distance)
                             {
@@ -159,7 +159,7 @@ namespace JalneLia.Utils
             List<CAO_CaseOrgan> dbCaseOrgans = new List<CAO_CaseOrgan>();
             foreach (CaseOrganMappingModel caseOrganHit in lstCaseOrgan)
             {
-                CAO_CaseOrgan dbCase = unitOfWork.CaseOrganMappingRepository.Add(new CAO_CaseOrgan()
+                CAO_CaseOrgan dbCaseOrgan = unitOfWork.CaseOrganMappingRepository.Add(new CAO_CaseOrgan()
                 {
                     CAS_Id = caseOrganHit.CaseId,
                     ORG_Id = caseOrganHit.OrganId,
@@ -167,7 +167,7 @@ namespace JalneLia.Utils
                     CAO_Distance = caseOrganHit.Distance
                 });
                 // Replace caseOrgan with DB updated version to keep an Id reference
-                dbCaseOrgans.Add(dbCase);
+                dbCaseOrgans.Add(dbCaseOrgan);
             }
 
             // Deletes and inserts are committed together before the status update, which is saved
@@ -204,8 +204,8 @@ namespace JalneLia.Utils
                 }
                 catch (Exception e)
                 {
-                    object obj = new IntuitimUtils();
-                    AppGlobals.Instance.getLogger(obj).ErrorFormat("{0} {1} : {2}, {3}", obj.GetType(), "IntuitimUtils.CreateCase", e.Message, e.StackTrace.ToString());
+                    object logSource = new IntuitimUtils();
+                    AppGlobals.Instance.getLogger(logSource).ErrorFormat("{0} {1} : {2}, {3}", logSource.GetType(), "IntuitimUtils.CreateCase", e.Message, e.StackTrace);
                     return "";
                 }
             }
@@ -243,8 +243,8 @@ namespace JalneLia.Utils
                 }
                 catch (Exception e)
                 {
-                    object obj = new IntuitimUtils();
-                    AppGlobals.Instance.getLogger(obj).ErrorFormat("{0} {1} : {2}, {3}", obj.GetType(), "IntuitimUtils.Get", e.Message, e.StackTrace.ToString());
+                    object logSource = new IntuitimUtils();
+                    AppGlobals.Instance.getLogger(logSource).ErrorFormat("{0} {1} : {2}, {3}", logSource.GetType(), "IntuitimUtils.Get", e.Message, e.StackTrace);
                     return "";
                 }
             }
