@@ -13,27 +13,27 @@ namespace JalneLia.Utils
         /// </summary>
         public static string GenerateToken(string lastToken, int insId, Guid token, DateTime appointmentDate)
         {
-            InstitutionServices _instServices = new InstitutionServices();
+            InstitutionServices institutionServices = new InstitutionServices();
             string strToken = "";
             string strMonth;
             string strDay;
-            List<int> listIds = new List<int>() { insId };
-            Dictionary<int, string> nInstitutions = new Dictionary<int, string>();
+            List<int> institutionIds = new List<int>() { insId };
+            Dictionary<int, string> institutionNames = new Dictionary<int, string>();
             // A token is built only when the lookup returns 0 and yields a dictionary; otherwise
             // the result is an empty string.
-            if (_instServices.GetInstitutionNameByIds(listIds, token, out nInstitutions) == 0)
+            if (institutionServices.GetInstitutionNameByIds(institutionIds, token, out institutionNames) == 0)
             {
-                if (nInstitutions != null)
+                if (institutionNames != null)
                 {
                     // Throws KeyNotFoundException if the lookup result lacks insId.
-                    string nomInstitution = nInstitutions[insId];
+                    string institutionName = institutionNames[insId];
 
                     // Zero-pads month and day to two digits so the date part is always eight
                     // characters.
                     strMonth = (appointmentDate.Month >= 10) ? appointmentDate.Month.ToString() : "0" + appointmentDate.Month.ToString();
                     strDay = (appointmentDate.Day >= 10) ? appointmentDate.Day.ToString() : "0" + appointmentDate.Day.ToString();
 
-                    string strDate = appointmentDate.Year.ToString() + strMonth.ToString() + strDay.ToString();
+                    string strDate = appointmentDate.Year.ToString() + strMonth + strDay;
 
                     // Token layout is yyyyMMdd_Lnnnnn, 15 characters, with the date as the first
                     // eight. Example: 20240307_A00042 follows 20240307_A00041.
