@@ -55,9 +55,9 @@ namespace JalneLia.Common
         {
             // Each matching row is loaded and then marked for removal one by one. Nothing is
             // deleted until the context is saved.
-            foreach (T b in _dbset.Where(predicate))
+            foreach (T entity in _dbset.Where(predicate))
             {
-                _dbset.Remove(b);
+                _dbset.Remove(entity);
             }
         }
 
