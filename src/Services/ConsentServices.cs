@@ -68,13 +68,13 @@ namespace JalneLia.Services
                 EnumerationUtils.ResponseCode responseCode = EnumerationUtils.ResponseCode.DataNotFound;
                 // Only consents still in status 1 can be approved, so a second approval, or
                 // approving a rejected consent, returns DataNotFound.
-                var consent = _unitOfWork.ConsentRepository.FindBy(e => e.COS_ID == consentId && e.CST_ID == 1).FirstOrDefault();
+                var consent = _unitOfWork.ConsentRepository.FindBy(e => e.COS_ID == consentId && e.CST_ID == (int)EnumerationUtils.ConsentStatus.Open).FirstOrDefault();
 
                 if (consent != null)
                 {
                     // Status 2 is committed together with the moved cases, so a failure leaves
                     // the consent open and every case with the source doctor.
-                    consent.CST_ID = 2;
+                    consent.CST_ID = (int)EnumerationUtils.ConsentStatus.Approved;
                     consent.COS_StatusChangedOn = DateTime.UtcNow;
                     consent.COS_UpdatedBy = userId;
                     consent.COS_Movement_Status = true;
@@ -122,11 +122,11 @@ namespace JalneLia.Services
                 EnumerationUtils.ResponseCode responseCode = EnumerationUtils.ResponseCode.DataNotFound;
                 // As with approval, only status 1 consents can be rejected. Status 3 marks the
                 // rejection and the movement flag stays false.
-                var consent = _unitOfWork.ConsentRepository.FindBy(e => e.COS_ID == consentId && e.CST_ID == 1).FirstOrDefault();
+                var consent = _unitOfWork.ConsentRepository.FindBy(e => e.COS_ID == consentId && e.CST_ID == (int)EnumerationUtils.ConsentStatus.Open).FirstOrDefault();
 
                 if (consent != null)
                 {
-                    consent.CST_ID = 3;
+                    consent.CST_ID = (int)EnumerationUtils.ConsentStatus.Rejected;
                     consent.COS_StatusChangedOn = DateTime.UtcNow;
                     consent.COS_UpdatedBy = userId;
                     consent.COS_Movement_Status = false;
@@ -234,7 +234,7 @@ namespace JalneLia.Services
                                     consent.DES_DOC_ID = destinationDoctorId;
                                     consent.CON_CreatedOn = DateTime.UtcNow;
                                     consent.CON_CreatedBy = userId;
-                                    consent.CST_ID = 1;
+                                    consent.CST_ID = (int)EnumerationUtils.ConsentStatus.Open;
                                     consent.COS_StatusChangedOn = DateTime.UtcNow;
                                     consent.COS_UpdatedBy = userId;
                                     consent.COS_Movement_Status = false;

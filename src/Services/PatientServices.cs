@@ -656,7 +656,7 @@ namespace JalneLia.Services
                         IsAD = false,
                         IsAdmin = false,
                         Login = "",
-                        roleValue = 4,
+                        roleValue = (int)EnumerationUtils.Role.Patient,
                         institutions = defaultInstitution
                     };
                     patientUserId = _userServices.SetUserDetails(talvolixUserData, token);

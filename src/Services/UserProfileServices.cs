@@ -208,7 +208,7 @@ namespace JalneLia.Services
                     userDetails.Email = userInfo.Email;
                     userDetails.Login = userInfo.Login;
 
-                    if (_roleServices.GetRoleValueByUserId(userDetails.UserId, token) == 4)  // IF USER IS A PATIENT
+                    if (_roleServices.GetRoleValueByUserId(userDetails.UserId, token) == (int)EnumerationUtils.Role.Patient)  // IF USER IS A PATIENT
                     {
                         var shareId = _unitOfWork.PatientRepository.FindBy(e => e.USR_ID == userId).FirstOrDefault()?.PAT_ShareId ?? 0;
                         var patientId = _unitOfWork.PatientRepository.FindBy(e => e.USR_ID == userId).FirstOrDefault()?.PAT_Id ?? 0;
