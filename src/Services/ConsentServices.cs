@@ -330,7 +330,7 @@ namespace JalneLia.Services
                                     string encodedDestinationDoctorName = WebUtility.HtmlEncode(destinationDoctorName);
 
                                     emailBody.Append("<p>One of our administrator in Talvolix has initiated a transfer of your personal data from Dr " + encodedSourceDoctorName + " to Dr " + encodedDestinationDoctorName + ". <br />Before transferring your personal data to Dr " + encodedDestinationDoctorName + ", we will need your approval.</p>");
-                                    emailBody.Append("<p>Please take a moment to approve or reject this data transfer inside Talvolix using the link below.<br /><a href=\"" + consentVerifyLink.ToString() + "\" target=\"_blank\">" + consentVerifyLink.ToString() + "</a></p>");
+                                    emailBody.Append("<p>Please take a moment to approve or reject this data transfer inside Talvolix using the link below.<br /><a href=\"" + consentVerifyLink + "\" target=\"_blank\">" + consentVerifyLink + "</a></p>");
                                     emailBody.Append("<p>Best regards, <br />Alex from FendeLix</p>");
                                     emailBody.Append("</div>");
 
@@ -432,7 +432,7 @@ namespace JalneLia.Services
                     // separators. Example: "...20190312143005123.pdf" gives "2019-03-12
                     // 14:30:05,123". Names shorter than 21 characters, or without that digit run,
                     // throw.
-                    string strUploadedDate = strUploadedFileName.Substring(strUploadedFileName.Length - 21, 17).ToString().Insert(4, "-").Insert(7, "-").Insert(10, " ").Insert(13, ":").Insert(16, ":").Insert(19, ",");
+                    string strUploadedDate = strUploadedFileName.Substring(strUploadedFileName.Length - 21, 17).Insert(4, "-").Insert(7, "-").Insert(10, " ").Insert(13, ":").Insert(16, ":").Insert(19, ",");
                     DateTime d1 = DateTime.ParseExact(strUploadedDate, "yyyy-MM-dd HH:mm:ss,fff", CultureInfo.InvariantCulture);
                     string dateString = string.Format("{0:dd-MMM-yyyy}", d1);
 

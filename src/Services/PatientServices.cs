@@ -804,8 +804,7 @@ namespace JalneLia.Services
                     }
 
                     BackOfficeUserModel talvolixUser = _userServices.GetUserByUserId(patientUserId, token);
-                    int talvolixUserSaveResult = 0;
-                    talvolixUserSaveResult = -1;
+                    int talvolixUserSaveResult = -1;
                     if (talvolixUser != null)
                     {
                         // An empty password means keep the current one and is passed as null. A
@@ -830,7 +829,7 @@ namespace JalneLia.Services
                         patient.PAT_UpdatedDate = DateTime.UtcNow;
                         patient.PAT_UpdatedBy = patientDetail.UpdatedBy;
 
-                        if (patientDetail.Pat_SignedUp == (Boolean)(true) )
+                        if (patientDetail.Pat_SignedUp)
                         {
                             patient.PAT_SignedUp = true;
                         }
@@ -864,7 +863,7 @@ namespace JalneLia.Services
 
                         // Signing up removes the patient's security token. The commit below saves
                         // the same changes again even if that removal fails.
-                        if (patientDetail.Pat_SignedUp == (Boolean)(true))
+                        if (patientDetail.Pat_SignedUp)
                         {
                             if ( _userServices.DeleteSecurityToken(userId, patientUserId, token) == 0)
                             {
@@ -908,23 +907,23 @@ namespace JalneLia.Services
                 {
                     {
 
-                        patient.PAT_Address1 = (patientDetail.Address1 != null) ? patientDetail.Address1 : (String)null;
-                        patient.PAT_Address2 = (patientDetail.Address2 != null) ? patientDetail.Address2 : (String)null;
-                        patient.PAT_Address3 = (patientDetail.Address3 != null) ? patientDetail.Address3 : (String)null;
-                        patient.PAT_BirthName = (patientDetail.BirthName != null) ? patientDetail.BirthName : (String)null;
-                        patient.PAT_City = (patientDetail.City != null) ? patientDetail.City : (String)null;
+                        patient.PAT_Address1 = (patientDetail.Address1 != null) ? patientDetail.Address1 : null;
+                        patient.PAT_Address2 = (patientDetail.Address2 != null) ? patientDetail.Address2 : null;
+                        patient.PAT_Address3 = (patientDetail.Address3 != null) ? patientDetail.Address3 : null;
+                        patient.PAT_BirthName = (patientDetail.BirthName != null) ? patientDetail.BirthName : null;
+                        patient.PAT_City = (patientDetail.City != null) ? patientDetail.City : null;
                         // Country -1 clears the name and keeps the country id, as gender -1 keeps its id.
-                        patient.PAT_Country = patientDetail.Country != -1 ? (_unitOfWork.CountryRepository.GetById(patientDetail.Country)).CNT_Name : (String)null;
+                        patient.PAT_Country = patientDetail.Country != -1 ? (_unitOfWork.CountryRepository.GetById(patientDetail.Country)).CNT_Name : null;
                         if (patientDetail.Country != -1) patient.CNT_Id = patientDetail.Country;
                         if (patientDetail.Gender != -1) patient.GEN_Id = patientDetail.Gender;
-                        patient.PAT_DateOfBirth = (patientDetail.DateOfBirth != null) ? patientDetail.DateOfBirth : (DateTime?)null;
-                        patient.PAT_Email = (patientDetail.Email != null) ? patientDetail.Email : (String)null;
-                        patient.PAT_FirstName = (patientDetail.FirstName != null) ? patientDetail.FirstName : (String)null;
-                        patient.PAT_LastName = (patientDetail.LastName != null) ? patientDetail.LastName : (String)null;
-                        patient.PAT_Occupation = (patientDetail.Occupation != null) ? patientDetail.Occupation : (String)null;
-                        patient.PAT_SocialSecurity = (patientDetail.SocialSecurity != null) ? patientDetail.SocialSecurity : (String)null;
-                        patient.PAT_Telephone = (patientDetail.Telephone != null) ? patientDetail.Telephone : (String)null;
-                        patient.PAT_ZipCode = (patientDetail.ZipCode != null) ? patientDetail.ZipCode : (Int32?)null;
+                        patient.PAT_DateOfBirth = (patientDetail.DateOfBirth != null) ? patientDetail.DateOfBirth : null;
+                        patient.PAT_Email = (patientDetail.Email != null) ? patientDetail.Email : null;
+                        patient.PAT_FirstName = (patientDetail.FirstName != null) ? patientDetail.FirstName : null;
+                        patient.PAT_LastName = (patientDetail.LastName != null) ? patientDetail.LastName : null;
+                        patient.PAT_Occupation = (patientDetail.Occupation != null) ? patientDetail.Occupation : null;
+                        patient.PAT_SocialSecurity = (patientDetail.SocialSecurity != null) ? patientDetail.SocialSecurity : null;
+                        patient.PAT_Telephone = (patientDetail.Telephone != null) ? patientDetail.Telephone : null;
+                        patient.PAT_ZipCode = (patientDetail.ZipCode != null) ? patientDetail.ZipCode : null;
 
                         _unitOfWork.PatientRepository.Edit(patient);
                         _unitOfWork.Commit();
@@ -981,12 +980,12 @@ namespace JalneLia.Services
                 }
                 stringBuilder.Append("<div>");
                 stringBuilder.Append("<p>Hi!</p>");
-                stringBuilder.Append("<p>" + doctorLastname.ToString() + " has invited you to join Talvolix</p>");
-                stringBuilder.Append("<p>Please use the link below to complete the registration process and access your personal file<br /><a href=\"" + patientMailURL.ToString() + "\" target=\"_blank\">" + patientMailURL.ToString() + "</a></p>");
+                stringBuilder.Append("<p>" + doctorLastname + " has invited you to join Talvolix</p>");
+                stringBuilder.Append("<p>Please use the link below to complete the registration process and access your personal file<br /><a href=\"" + patientMailURL + "\" target=\"_blank\">" + patientMailURL + "</a></p>");
                 stringBuilder.Append("<p>Have a nice day, <br />Nora from FendeLix</p>");
                 stringBuilder.Append("</div>");
                 // The body is HTML. The doctor's name is inserted without encoding.
-                _mailServices.SendEmail(stringBuilder.ToString(), email, doctorLastname.ToString() + " has invited to join Talvolix");
+                _mailServices.SendEmail(stringBuilder.ToString(), email, doctorLastname + " has invited to join Talvolix");
             }
             catch (Exception)
             {

@@ -63,7 +63,7 @@ namespace JalneLia.Services
                 //set the mail message
                 mailMessage.Append("<p>Hi!</p>");
                 mailMessage.Append("<p>Someone requested to change your password.</p>");
-                mailMessage.Append("<p>Click the link below to choose a new one." + "<br />" + "<a href=\"" + requestUrl.ToString() + "\" target=\"_blank\">" + requestUrl.ToString() + "</a></p>");
+                mailMessage.Append("<p>Click the link below to choose a new one." + "<br />" + "<a href=\"" + requestUrl + "\" target=\"_blank\">" + requestUrl + "</a></p>");
                 mailMessage.Append("<p>PS : if you didn’t request to change your password, you may safely ignore it</p>");
                 mailMessage.Append("<p>Have a nice day, " + "<br />" + "Alex from Example Clinic</p>");
                 _mailServices.SendEmail(mailMessage.ToString(), email, "Request new password for your Talvolix account");
@@ -392,7 +392,7 @@ namespace JalneLia.Services
                 {
                     // Throws if the expert service returns no default culture. The default is not
                     // saved as a new profile.
-                    var defaultLanguage = ((ICultureBusiness)new CultureBusiness(Talvolix_ExpertAPI, token.ToString())).GetAll().Where(e => e.Default).FirstOrDefault().Culture;
+                    var defaultLanguage = new CultureBusiness(Talvolix_ExpertAPI, token.ToString()).GetAll().Where(e => e.Default).FirstOrDefault().Culture;
                     userProfileDetails.UserId = userId;
                     userProfileDetails.Culture = defaultLanguage;
                 }
