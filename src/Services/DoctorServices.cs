@@ -119,9 +119,9 @@ namespace JalneLia.Services
                     }
                     // Only the doctor already assigned to the case is dropped, so they cannot be
                     // picked as their own second opinion. Only the first match is removed.
-                    var main = doctorList.FirstOrDefault(e => e.Id == caseDetails.DOC_Id);
-                    if (main != null)
-                        doctorList.Remove(main);
+                    var caseDoctor = doctorList.FirstOrDefault(e => e.Id == caseDetails.DOC_Id);
+                    if (caseDoctor != null)
+                        doctorList.Remove(caseDoctor);
                     
                     responseCode = EnumerationUtils.ResponseCode.Success;
                 }
@@ -223,12 +223,12 @@ namespace JalneLia.Services
                     doctorDetails.Email = userDetails.Email;
                     doctorDetails.UserId = userDetails.UserId;
 
-                    var doctorDetailsById = _unitOfWork.DoctorRepository.FindBy(e => e.USR_Id == userId).FirstOrDefault();
-                    if (doctorDetailsById != null)
+                    var doctorRow = _unitOfWork.DoctorRepository.FindBy(e => e.USR_Id == userId).FirstOrDefault();
+                    if (doctorRow != null)
                     {
-                        doctorDetails.Id = doctorDetailsById.DOC_Id;
+                        doctorDetails.Id = doctorRow.DOC_Id;
                         // IsNew reflects the first-login flag stored on the doctor row.
-                        doctorDetails.IsNew = doctorDetailsById.DOC_NoPreviousConnection;
+                        doctorDetails.IsNew = doctorRow.DOC_NoPreviousConnection;
                     }
                 }
                 return EnumerationUtils.ResponseCode.Success;
@@ -274,12 +274,11 @@ namespace JalneLia.Services
             {
                 var responseCode = EnumerationUtils.ResponseCode.DataNotFound;
                 doctorDetails = new DoctorModel();
-                // The variable holds a doctor row, not a user. A match means this user Id is
-                // already registered as a doctor.
-                var userDetails = _unitOfWork.DoctorRepository.FindBy(e => e.USR_Id == userId).FirstOrDefault();
-                if (userDetails != null)
+                // A match means this user Id is already registered as a doctor.
+                var doctorRow = _unitOfWork.DoctorRepository.FindBy(e => e.USR_Id == userId).FirstOrDefault();
+                if (doctorRow != null)
                 {
-                    doctorDetails = new DoctorModel(userDetails);
+                    doctorDetails = new DoctorModel(doctorRow);
                     responseCode = EnumerationUtils.ResponseCode.Success;
                 }
                 return responseCode;
@@ -322,7 +321,7 @@ namespace JalneLia.Services
             try
             {
                 // Keep the returned entity, because DOC_Id is only filled in once Commit saves it.
-                var result = _unitOfWork.DoctorRepository.Add(new DOC_Doctor
+                var newDoctor = _unitOfWork.DoctorRepository.Add(new DOC_Doctor
                 {
                     USR_Id = doctor.UserId
                 });
@@ -362,7 +361,7 @@ namespace JalneLia.Services
                 // One commit saves both the doctor row and any new profile together.
                 _unitOfWork.Commit();
                 // Read after Commit so the generated key is available.
-                doctorId = result.DOC_Id;
+                doctorId = newDoctor.DOC_Id;
                 return EnumerationUtils.ResponseCode.Success;
             }
             catch (Exception)
@@ -382,10 +381,10 @@ namespace JalneLia.Services
         {
             try
             {
-                var doctorIdResult = _unitOfWork.DoctorRepository.FindBy(e => e.DOC_Id == doctorId).FirstOrDefault();
-                if (doctorIdResult != null)
+                var doctorRow = _unitOfWork.DoctorRepository.FindBy(e => e.DOC_Id == doctorId).FirstOrDefault();
+                if (doctorRow != null)
                 {
-                    var doctorUserId = doctorIdResult.USR_Id;
+                    var doctorUserId = doctorRow.USR_Id;
                     // The token arrives as a string and must parse as a Guid, otherwise
                     // construction throws.
                     var userDetails = _userServices.GetUserByUserId(doctorUserId, new Guid(token));

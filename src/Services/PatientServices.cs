@@ -398,14 +398,14 @@ namespace JalneLia.Services
                 DOC_Doctor doctor = _unitOfWork.DoctorRepository.FindBy(e => e.DOC_Id == doctorId).FirstOrDefault();
                 if (doctor != null)
                 {
-                    var patientCreatedByDoctorId = _unitOfWork.PatientRepository.FindBy(e => e.PAT_CreatedBy == doctor.USR_Id).ToList();
+                    var allPatientsCreatedByDoctor = _unitOfWork.PatientRepository.FindBy(e => e.PAT_CreatedBy == doctor.USR_Id).ToList();
                     List<PAT_Patient> patientCreatedByDoctor = new List<PAT_Patient>();
 
-                    if (patientCreatedByDoctorId != null && patientCreatedByDoctorId.Any())
+                    if (allPatientsCreatedByDoctor != null && allPatientsCreatedByDoctor.Any())
                     {
                         List<Guid> patientUserIdList = new List<Guid>();
 
-                        foreach (PAT_Patient eachPatient in patientCreatedByDoctorId)
+                        foreach (PAT_Patient eachPatient in allPatientsCreatedByDoctor)
                         {
                             patientUserIdList.Add(eachPatient.USR_ID);
                         }
@@ -429,19 +429,19 @@ namespace JalneLia.Services
                         }
                     }
 
-                    List<PAT_Patient> patientData2 = _unitOfWork.PatientRepository.GetByDoctorIdInstitutionId(doctorId, instituteId, doctor.USR_Id);
+                    List<PAT_Patient> doctorInstitutionPatients = _unitOfWork.PatientRepository.GetByDoctorIdInstitutionId(doctorId, instituteId, doctor.USR_Id);
 
-                    List<PAT_Patient> patientData1 = new List<PAT_Patient>(patientCreatedByDoctor);
+                    List<PAT_Patient> doctorPatients = new List<PAT_Patient>(patientCreatedByDoctor);
                     // Union by PAT_Id that keeps the order of the doctor-created patients. The All
                     // check makes it O(n*m).
-                    patientData1.AddRange(patientData2.Where(p2 => patientCreatedByDoctor.All(p1 =>  p1.PAT_Id != p2.PAT_Id)));
+                    doctorPatients.AddRange(doctorInstitutionPatients.Where(p2 => patientCreatedByDoctor.All(p1 =>  p1.PAT_Id != p2.PAT_Id)));
                                         
                     // All three maps are keyed by PAT_ShareId and throw if a share id occurs twice
                     // in the union.
-                    Dictionary<int, int> patientDictionary = patientData1.ToDictionary(e => e.PAT_ShareId, e => e.PAT_Id);
+                    Dictionary<int, int> patientDictionary = doctorPatients.ToDictionary(e => e.PAT_ShareId, e => e.PAT_Id);
 
-                    Dictionary<int, Guid> userDictionary = patientData1.ToDictionary(e => e.PAT_ShareId, e => e.USR_ID);
-                    Dictionary<int, DateTime> dateDictionary = patientData1.ToDictionary(e => e.PAT_ShareId, e => e.PAT_UpdatedDate);
+                    Dictionary<int, Guid> userDictionary = doctorPatients.ToDictionary(e => e.PAT_ShareId, e => e.USR_ID);
+                    Dictionary<int, DateTime> dateDictionary = doctorPatients.ToDictionary(e => e.PAT_ShareId, e => e.PAT_UpdatedDate);
                     int defaultInstitutionId = int.Parse(ConfigurationManager.AppSettings["DefaultInstitutionId"]);
                     string login = ConfigurationManager.AppSettings["CyberenLogin"];
                     string pwd = ConfigurationManager.AppSettings["CyberenPwd"];
@@ -764,8 +764,8 @@ namespace JalneLia.Services
 
                 // A PAT_ShareId of 0 means no remote record, and nothing is changed. Note the
                 // result is then DataNotFound.
-                int cyberenPatient = patient.PAT_ShareId;
-                if (cyberenPatient != 0)
+                int cyberenPatientId = patient.PAT_ShareId;
+                if (cyberenPatientId != 0)
                 {
                     FendeLixWsSoapClient cyberenService = new FendeLixWsSoapClient();
                     int defaultInstitutionId = int.Parse(ConfigurationManager.AppSettings["DefaultInstitutionId"]);
@@ -776,7 +776,7 @@ namespace JalneLia.Services
                     // when it is -1, and PostalCode to -1 when both zip codes are null.
                     CyberenPatient cyberenPatientRequestData = new CyberenPatient
                     {
-                        IdPatient = cyberenPatient,
+                        IdPatient = cyberenPatientId,
                         Birthdate = patientDetail.DateOfBirth != null ? (DateTime)patientDetail.DateOfBirth : patient.PAT_DateOfBirth,
                         Box = null,
                         City = patientDetail.City == null ? patient.PAT_City : patientDetail.City,
@@ -902,8 +902,8 @@ namespace JalneLia.Services
                 PAT_Patient patient = _unitOfWork.PatientRepository.GetById(patientId);
                 Guid patientUserId = patient.USR_ID;
 
-                int cyberenPatient = patient.PAT_ShareId;
-                if (cyberenPatient != 0)
+                int cyberenPatientId = patient.PAT_ShareId;
+                if (cyberenPatientId != 0)
                 {
                     {
 
