@@ -19,12 +19,12 @@ namespace JalneLia.Services
             {
                 resultInstitution = new InstitutionModel();
                 EnumerationUtils.ResponseCode response = EnumerationUtils.ResponseCode.DataNotFound;
-                List<int> Institution = new List<int>();
-                Institution.Add(institutionId);
-                var callResult = _institutionService.GetInstitutionNameByIds(Institution, token);
-                if (callResult != null)
+                List<int> institutionIds = new List<int>();
+                institutionIds.Add(institutionId);
+                var institutionNames = _institutionService.GetInstitutionNameByIds(institutionIds, token);
+                if (institutionNames != null)
                 {
-                    resultInstitution.Name = callResult[institutionId];
+                    resultInstitution.Name = institutionNames[institutionId];
                     resultInstitution.InstitutionId = institutionId;
                     response = EnumerationUtils.ResponseCode.Success;
                 }

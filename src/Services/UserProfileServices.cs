@@ -119,8 +119,8 @@ namespace JalneLia.Services
         {
             try
             {
-                ICultureBusiness _iCultureBusiness = new CultureBusiness(Talvolix_ExpertAPI, token.ToString());
-                string culture = _iCultureBusiness.GetAll().Where(e => e.Default && e.Active).FirstOrDefault().Culture;
+                ICultureBusiness cultureBusiness = new CultureBusiness(Talvolix_ExpertAPI, token.ToString());
+                string culture = cultureBusiness.GetAll().Where(e => e.Default && e.Active).FirstOrDefault().Culture;
 
                 _unitOfWork.UserProfileRepository.Add(new USR_UserProfile() { USR_Id = userId, USR_Culture = culture });
                 _unitOfWork.Commit();
@@ -139,13 +139,13 @@ namespace JalneLia.Services
             try
             {
 
-                ICultureBusiness _iCultureBusiness = new CultureBusiness(Talvolix_ExpertAPI, Token.ToString());
+                ICultureBusiness cultureBusiness = new CultureBusiness(Talvolix_ExpertAPI, Token.ToString());
                 string culture;
 
                 if (userProfile.Culture != null)
                     culture = userProfile.Culture;
                 else
-                    culture = _iCultureBusiness.GetAll().Where(e => e.Default).FirstOrDefault().Culture;
+                    culture = cultureBusiness.GetAll().Where(e => e.Default).FirstOrDefault().Culture;
 
                 USR_UserProfile usrProfile = new USR_UserProfile() { USR_Id = userProfile.UserId, USR_Culture = culture };
 
@@ -215,27 +215,27 @@ namespace JalneLia.Services
                         if (shareId > 0)
                         {
                             int defaultInstId = int.Parse(ConfigurationManager.AppSettings["DefaultInstitutionId"]);  // Default Institution id added to connect with Cyberen
-                            string Login = ConfigurationManager.AppSettings["CyberenLogin"];
-                            string Pwd = ConfigurationManager.AppSettings["CyberenPwd"];
+                            string login = ConfigurationManager.AppSettings["CyberenLogin"];
+                            string pwd = ConfigurationManager.AppSettings["CyberenPwd"];
                             JalneLia.ServiceCyberen.FendeLixWsSoapClient client = new JalneLia.ServiceCyberen.FendeLixWsSoapClient();
-                            var outObject = JsonConvert.DeserializeObject<CyberenReturn>(client.GetPatientById(Login, Pwd, shareId));
+                            var cyberenPatientObject = JsonConvert.DeserializeObject<CyberenReturn>(client.GetPatientById(login, pwd, shareId));
                             client.Close();
 
-                            if (outObject.success)
+                            if (cyberenPatientObject.success)
                             {
                                 // patient record retrieved
-                                CyberenPatient cyberenPatient = JsonConvert.DeserializeObject<CyberenPatient>(outObject.Message, new Newtonsoft.Json.JsonConverter[] { new Newtonsoft.Json.Converters.IsoDateTimeConverter() { DateTimeFormat = "dd/MM/yyyy" } });
+                                CyberenPatient cyberenPatient = JsonConvert.DeserializeObject<CyberenPatient>(cyberenPatientObject.Message, new Newtonsoft.Json.JsonConverter[] { new Newtonsoft.Json.Converters.IsoDateTimeConverter() { DateTimeFormat = "dd/MM/yyyy" } });
                                 PatientModel patientModel = new PatientModel(cyberenPatient, _unitOfWork.GenderRepository, _unitOfWork.CountryRepository, patientId);
 
                                 userDetails.FirstName = patientModel.FirstName;
                                 userDetails.LastName = patientModel.LastName;
                                 userDetails.DateOfBirth = (DateTime)patientModel.DateOfBirth;
 
-                                var occuString = _unitOfWork.PatientRepository.FindBy(e => e.USR_ID == userId).FirstOrDefault().PAT_Occupation;
+                                var occupation = _unitOfWork.PatientRepository.FindBy(e => e.USR_ID == userId).FirstOrDefault().PAT_Occupation;
 
-                                if (occuString != null)
+                                if (occupation != null)
                                 {
-                                    userDetails.Occupation = occuString;
+                                    userDetails.Occupation = occupation;
                                 }
                                 userDetails.Email = patientModel.Email;
                                 userDetails.Address1 = patientModel.Address1;
@@ -268,15 +268,15 @@ namespace JalneLia.Services
                     }
 
                     // Get latest version id
-                    IVersionBusiness _iVersionBusiness = new VersionBusiness(Talvolix_ExpertAPI, token.ToString());
-                    var versionid1 = _iVersionBusiness.GetCurrentVersionId().ToString();
+                    IVersionBusiness versionBusiness = new VersionBusiness(Talvolix_ExpertAPI, token.ToString());
+                    var versionId = versionBusiness.GetCurrentVersionId().ToString();
 
-                    if (versionid1 != "")
+                    if (versionId != "")
                     {
                         //Read name of the version by passing id
-                        VersionModel vObject = _iVersionBusiness.GetVersion(Convert.ToInt16(versionid1));
-                        if (vObject != null)
-                            userDetails.ExpertVersion = vObject.Name;
+                        VersionModel version = versionBusiness.GetVersion(Convert.ToInt16(versionId));
+                        if (version != null)
+                            userDetails.ExpertVersion = version.Name;
                     }
 
                     // Application Version
