@@ -46,14 +46,14 @@ namespace JalneLia.Services
                 consent = new ConsentModel();
                 // If no consent matches, the returned consent may be null even when the result is
                 // Success.
-                var result = _unitOfWork.ConsentRepository.GetConsentDetail(consentId);
+                var consentRows = _unitOfWork.ConsentRepository.GetConsentDetail(consentId);
                 List<ConsentModel> consentList = new List<ConsentModel>();
-                EnumerationUtils.ResponseCode success = GetConsentDetails(result, token, out consentList);
-                if (success == EnumerationUtils.ResponseCode.Success)
+                EnumerationUtils.ResponseCode responseCode = GetConsentDetails(consentRows, token, out consentList);
+                if (responseCode == EnumerationUtils.ResponseCode.Success)
                 {
                     consent = consentList.FirstOrDefault();
                 }
-                return success;
+                return responseCode;
             }
             catch (Exception ex)
             {
@@ -424,23 +424,23 @@ namespace JalneLia.Services
                 if (fullPath != null)
                 {
                     string strUploadedFileName = "";
-                    string[] str = fullPath.Split('\\');
-                    int length = str.Length;
-                    strUploadedFileName = str[length - 1];
+                    string[] pathParts = fullPath.Split('\\');
+                    int length = pathParts.Length;
+                    strUploadedFileName = pathParts[length - 1];
                     // Takes the 17 characters that end 4 before the end of the file name (the 4
                     // being ".pdf"), and turns them into "yyyy-MM-dd HH:mm:ss,fff" by inserting
                     // separators. Example: "...20190312143005123.pdf" gives "2019-03-12
                     // 14:30:05,123". Names shorter than 21 characters, or without that digit run,
                     // throw.
                     string strUploadedDate = strUploadedFileName.Substring(strUploadedFileName.Length - 21, 17).Insert(4, "-").Insert(7, "-").Insert(10, " ").Insert(13, ":").Insert(16, ":").Insert(19, ",");
-                    DateTime d1 = DateTime.ParseExact(strUploadedDate, "yyyy-MM-dd HH:mm:ss,fff", CultureInfo.InvariantCulture);
-                    string dateString = string.Format("{0:dd-MMM-yyyy}", d1);
+                    DateTime uploadedDate = DateTime.ParseExact(strUploadedDate, "yyyy-MM-dd HH:mm:ss,fff", CultureInfo.InvariantCulture);
+                    string dateString = string.Format("{0:dd-MMM-yyyy}", uploadedDate);
 
 
                     // Keeps the first 11 characters of the stored name, then the day and month
                     // text with dashes removed, then the year. Example: 12 Mar 2019 gives "12Mar"
                     // + "2019", so the result ends in "12Mar2019.pdf".
-                    uploadedFileName = strUploadedFileName.Substring(0, 11) + dateString.Substring(0, 6).Replace("-", "") + d1.Year + ".pdf";
+                    uploadedFileName = strUploadedFileName.Substring(0, 11) + dateString.Substring(0, 6).Replace("-", "") + uploadedDate.Year + ".pdf";
                 }
                 return uploadedFileName;
             }
@@ -499,11 +499,11 @@ namespace JalneLia.Services
                         if (dictInstitution != null)
                         {
                             //GetDoctorName using user id
-                            var sourceDoctorName = _userServices.GetDoctorNames(sourceDictionary.Values.ToList(), token);
-                            if (sourceDoctorName != null)
+                            var sourceDoctorNames = _userServices.GetDoctorNames(sourceDictionary.Values.ToList(), token);
+                            if (sourceDoctorNames != null)
                             {
-                                var destinationDoctorName = _userServices.GetDoctorNames(desDictionary.Values.ToList(), token);
-                                if (destinationDoctorName != null)
+                                var destinationDoctorNames = _userServices.GetDoctorNames(desDictionary.Values.ToList(), token);
+                                if (destinationDoctorNames != null)
                                 {
                                     // The rows are enumerated a second time, so the caller must
                                     // pass a collection that can be read twice; both callers here
@@ -529,8 +529,8 @@ namespace JalneLia.Services
                                         // Indexing throws if the institution or a doctor user id
                                         // is missing from the names returned by the lookups.
                                         consentDetail.InstitutionName = dictInstitution[consent.GetType().GetProperty("INS_ID").GetValue(consent, null)];
-                                        consentDetail.SourceDoctorName = sourceDoctorName[consent.GetType().GetProperty("SOURCE_USR_ID").GetValue(consent, null)];
-                                        consentDetail.DestinationDoctorName = destinationDoctorName[consent.GetType().GetProperty("DESTINATION_USR_ID").GetValue(consent, null)];
+                                        consentDetail.SourceDoctorName = sourceDoctorNames[consent.GetType().GetProperty("SOURCE_USR_ID").GetValue(consent, null)];
+                                        consentDetail.DestinationDoctorName = destinationDoctorNames[consent.GetType().GetProperty("DESTINATION_USR_ID").GetValue(consent, null)];
                                         consentDetail.UpdatedOn = consent.GetType().GetProperty("COS_Updated_On").GetValue(consent, null);
                                         // Every row with a document path must follow the
                                         // timestamped file name pattern, or the whole listing
