@@ -266,7 +266,7 @@ namespace JalneLia.Services
                         String cyberenPwd = ConfigurationManager.AppSettings["CyberenPwd"];
 
 
-                        var patientFromCyberen = new CyberenPatient()
+                        var cyberenPatient = new CyberenPatient()
                         {
                             IdPatient = shareId,
                             Birthdate = patientDetails.DateOfBirth == null ? patient.PAT_DateOfBirth : patientDetails.DateOfBirth,
@@ -287,11 +287,11 @@ namespace JalneLia.Services
                             Street = patientDetails.Address1 == null ? patient.PAT_Address1 : patientDetails.Address1
                             
                         };
-                        String jsonCyberenReturn = client.SavePatient(cyberenLogin, cyberenPwd, JsonConvert.SerializeObject(patientFromCyberen));
-                        CyberenReturn deserializeJson = JsonConvert.DeserializeObject<CyberenReturn>(jsonCyberenReturn);
+                        String jsonCyberenReturn = client.SavePatient(cyberenLogin, cyberenPwd, JsonConvert.SerializeObject(cyberenPatient));
+                        CyberenReturn cyberenSaveResult = JsonConvert.DeserializeObject<CyberenReturn>(jsonCyberenReturn);
                         // The local changes are made only after the registry accepts the save with
                         // code 200.
-                        if (deserializeJson.Code == 200)
+                        if (cyberenSaveResult.Code == 200)
                         {
                             var userDetails = _userServices.GetUserByUserId(patientUserId);
                             if (userDetails != null)

@@ -98,18 +98,18 @@ namespace JalneLia.Services
                     if (doctorDetails != null)
                     {
                         // Cross Check
-                        CAS_Case cases = new CAS_Case();
+                        CAS_Case doctorCase = new CAS_Case();
                         if (patientId != 0)
                         {
-                            cases = _unitOfWork.CaseRepository.FindBy(e => e.CAS_Id == caseId && e.DOC_Id == doctorDetails.DOC_Id && e.PAT_Id == patientId).FirstOrDefault();
+                            doctorCase = _unitOfWork.CaseRepository.FindBy(e => e.CAS_Id == caseId && e.DOC_Id == doctorDetails.DOC_Id && e.PAT_Id == patientId).FirstOrDefault();
                         }
                         else
                         {
-                            cases = _unitOfWork.CaseRepository.FindBy(e => e.CAS_Id == caseId && e.DOC_Id == doctorDetails.DOC_Id).FirstOrDefault();
+                            doctorCase = _unitOfWork.CaseRepository.FindBy(e => e.CAS_Id == caseId && e.DOC_Id == doctorDetails.DOC_Id).FirstOrDefault();
                         }
 
 
-                        if (cases != null)
+                        if (doctorCase != null)
                             responseStatus = true;
                         else
                             responseStatus = false;
@@ -207,10 +207,10 @@ namespace JalneLia.Services
                 if (doctorDetails != null)
                 {
                     // Cross Check
-                    CAS_Case cases = new CAS_Case();
-                    cases = _unitOfWork.CaseRepository.FindBy(e => e.CAS_Id == caseId && e.PAT_Id == patientId && e.DOC_Id == doctorDetails.DOC_Id).FirstOrDefault();
+                    CAS_Case doctorCase = new CAS_Case();
+                    doctorCase = _unitOfWork.CaseRepository.FindBy(e => e.CAS_Id == caseId && e.PAT_Id == patientId && e.DOC_Id == doctorDetails.DOC_Id).FirstOrDefault();
 
-                    if (cases != null)
+                    if (doctorCase != null)
                         responseStatus = true;
                     else
                         responseStatus = false;

@@ -272,7 +272,7 @@ namespace JalneLia.Services.TalvolixBackOffice
         /// </summary>
         public Guid ValidateSecurityCode(Guid securityCode)
         {
-            Guid generatedSId = new Guid();
+            Guid userId = new Guid();
 
             try
             {
@@ -288,7 +288,7 @@ namespace JalneLia.Services.TalvolixBackOffice
 
                     if ((int)JsonResponse["ResponseCode"] == 0)
                     {
-                        generatedSId = new Guid(JsonResponse["Id"].ToString());
+                        userId = new Guid(JsonResponse["Id"].ToString());
                     }
                 }
             }
@@ -297,7 +297,7 @@ namespace JalneLia.Services.TalvolixBackOffice
                 throw;
             }
 
-            return generatedSId;
+            return userId;
         }
 
         
@@ -375,7 +375,7 @@ namespace JalneLia.Services.TalvolixBackOffice
         /// </summary>
         public Guid GenerateTokenSignUp(Guid userId)
         {
-            Guid generatedSId = new Guid();
+            Guid signUpToken = new Guid();
             try
             {
                 RestClient RC = new RestClient(ConfigurationManager.AppSettings["BackOfficeAPI"]);
@@ -390,7 +390,7 @@ namespace JalneLia.Services.TalvolixBackOffice
 
                     if ((int)JsonResponse["ResponseCode"] == 0)
                     {
-                        generatedSId = new Guid(JsonResponse["Id"].ToString());
+                        signUpToken = new Guid(JsonResponse["Id"].ToString());
                     }
                 }
             }
@@ -398,7 +398,7 @@ namespace JalneLia.Services.TalvolixBackOffice
             {
                 throw;
             }
-            return generatedSId;
+            return signUpToken;
         }
         
         public List<Guid> GetPatientsForAppointments(Guid Token)
