@@ -12,23 +12,23 @@ namespace JalneLia.Services
             try
             {
                 using MailMessage mail = new MailMessage();
-                using SmtpClient SmtpServer = new SmtpClient(ConfigurationManager.AppSettings["emailSMTP"]);
+                using SmtpClient smtpClient = new SmtpClient(ConfigurationManager.AppSettings["emailSMTP"]);
 
-                string fromAddres = ConfigurationManager.AppSettings["emailFrom"];
+                string fromAddress = ConfigurationManager.AppSettings["emailFrom"];
                 string fromName = ConfigurationManager.AppSettings["emailFromName"];
                 string password = "<SMTP_PASSWORD>";
-                mail.From = new MailAddress(fromAddres, fromName);
+                mail.From = new MailAddress(fromAddress, fromName);
 
                 mail.To.Add(userEmail);
                 mail.Subject = subject;
                 mail.Body = emailBody;
                 mail.IsBodyHtml = true;
-                SmtpServer.DeliveryMethod = SmtpDeliveryMethod.Network;
-                SmtpServer.Port = int.Parse(ConfigurationManager.AppSettings["emailPort"]);
-                SmtpServer.EnableSsl = true;
-                SmtpServer.UseDefaultCredentials = false;
-                SmtpServer.Credentials = new NetworkCredential(fromAddres, password);
-                SmtpServer.Send(mail);
+                smtpClient.DeliveryMethod = SmtpDeliveryMethod.Network;
+                smtpClient.Port = int.Parse(ConfigurationManager.AppSettings["emailPort"]);
+                smtpClient.EnableSsl = true;
+                smtpClient.UseDefaultCredentials = false;
+                smtpClient.Credentials = new NetworkCredential(fromAddress, password);
+                smtpClient.Send(mail);
                 
             }
             catch (Exception)

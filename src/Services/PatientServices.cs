@@ -389,8 +389,8 @@ namespace JalneLia.Services
             // Result set is the union of two groups: patients created by this doctor's user who
             // are also members of instituteId, and the patients the repository links to this
             // doctor and institution.
-            ConsultationServices _consultationServices = new ConsultationServices();
-            DoctorServices _doctorServices = new DoctorServices();
+            ConsultationServices consultationServices = new ConsultationServices();
+            DoctorServices doctorServices = new DoctorServices();
             try
             {
                 EnumerationUtils.ResponseCode responseCode = EnumerationUtils.ResponseCode.DataNotFound;
@@ -461,7 +461,7 @@ namespace JalneLia.Services
                                     // The last consultation date wins as the visit date. If there
                                     // has been no consultation, the local update date is used. If
                                     // the lookup fails, LastVisitDate keeps the model default.
-                                    if (_consultationServices.GetLastConsultationDate(eachPatient.Id, out lastConsultationDate) == EnumerationUtils.ResponseCode.Success)
+                                    if (consultationServices.GetLastConsultationDate(eachPatient.Id, out lastConsultationDate) == EnumerationUtils.ResponseCode.Success)
                                     {
                                         if (lastConsultationDate != null)
                                         {
@@ -501,7 +501,7 @@ namespace JalneLia.Services
         /// <returns></returns>
         public EnumerationUtils.ResponseCode GetPatientsByInstitutionId(int instituteId, Guid token, out List<PatientModel> patientList)
         {
-            ConsultationServices _consultationServices = new ConsultationServices();
+            ConsultationServices consultationServices = new ConsultationServices();
             try
             {
                 EnumerationUtils.ResponseCode responseCode = EnumerationUtils.ResponseCode.DataNotFound;
@@ -539,7 +539,7 @@ namespace JalneLia.Services
                                     foreach (var eachPatient in patientList)
                                     {
                                         DateTime? lastConsultationDate = null;
-                                        if (_consultationServices.GetLastConsultationDate(eachPatient.Id, out lastConsultationDate) == EnumerationUtils.ResponseCode.Success)
+                                        if (consultationServices.GetLastConsultationDate(eachPatient.Id, out lastConsultationDate) == EnumerationUtils.ResponseCode.Success)
                                         {
                                             if (lastConsultationDate != null)
                                             {

@@ -111,13 +111,13 @@ namespace JalneLia.Services
             try
             {
                 StringBuilder mailMessage = new StringBuilder();
-                string RequestUrl = ConfigurationManager.AppSettings["PatientWebURL"].ToString() + "/view_report/" + reportCode.ToString();
+                string requestUrl = ConfigurationManager.AppSettings["PatientWebURL"].ToString() + "/view_report/" + reportCode.ToString();
                 //set the mail message
                 mailMessage.Append("<div><table><tbody><tr></tr>");
                 mailMessage.Append("<tr><td style=\"font-size: 17px;\">A request for second opinion has been created by a patient in Talvolix PatientWeb. Please click on the below link to view the report.</td></tr>");
                 // The URL is built from configuration and a Guid, so it is inserted without
                 // encoding.
-                mailMessage.Append("<tr><td style=\"font-size: 17px;\"><a href=\"" + RequestUrl + "\" target=\"_blank\" />" + RequestUrl + "</td></tr>");
+                mailMessage.Append("<tr><td style=\"font-size: 17px;\"><a href=\"" + requestUrl + "\" target=\"_blank\" />" + requestUrl + "</td></tr>");
                 //only add the notes section when second opinion notes are entered
                 if (!string.IsNullOrEmpty(notes))
                 {

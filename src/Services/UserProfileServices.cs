@@ -191,7 +191,7 @@ namespace JalneLia.Services
 
         public ResponseCode GetProfileByUserId(Guid userId, Guid token, out UserModel userDetails)
         {
-            RoleService _roleServices = new RoleService();
+            RoleService roleService = new RoleService();
 
             try
             {
@@ -208,7 +208,7 @@ namespace JalneLia.Services
                     userDetails.Email = userInfo.Email;
                     userDetails.Login = userInfo.Login;
 
-                    if (_roleServices.GetRoleValueByUserId(userDetails.UserId, token) == (int)EnumerationUtils.Role.Patient)  // IF USER IS A PATIENT
+                    if (roleService.GetRoleValueByUserId(userDetails.UserId, token) == (int)EnumerationUtils.Role.Patient)  // IF USER IS A PATIENT
                     {
                         var shareId = _unitOfWork.PatientRepository.FindBy(e => e.USR_ID == userId).FirstOrDefault()?.PAT_ShareId ?? 0;
                         var patientId = _unitOfWork.PatientRepository.FindBy(e => e.USR_ID == userId).FirstOrDefault()?.PAT_Id ?? 0;

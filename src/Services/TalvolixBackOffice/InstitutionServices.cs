@@ -244,7 +244,7 @@ namespace JalneLia.Services.TalvolixBackOffice
         /// </summary>
         public List<Guid> GetPatientListByInstitutionId(int institutionId, Guid token)
         {
-            List<Guid> patient_list = null;
+            List<Guid> patientList = null;
 
             try
             {
@@ -262,7 +262,7 @@ namespace JalneLia.Services.TalvolixBackOffice
                     JObject JsonResponse = JObject.Parse(Response.Content);
                     // Here the ids come from a top-level "Ids" field, not "Body". The response
                     // code is not checked.
-                    patient_list = JsonResponse["Ids"].ToObject<List<Guid>>();
+                    patientList = JsonResponse["Ids"].ToObject<List<Guid>>();
                 }
             }
             catch (Exception e)
@@ -270,7 +270,7 @@ namespace JalneLia.Services.TalvolixBackOffice
                 throw;
             }
 
-            return patient_list; 
+            return patientList; 
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace JalneLia.Services.TalvolixBackOffice
         public int GetRoleValueByUserId(Guid userId, Guid token)
         {
             // -1 is the error sentinel for a non-200 status or a non-zero ResponseCode.
-            int role_val = -1;
+            int roleValue = -1;
 
             try
             {
@@ -44,7 +44,7 @@ namespace JalneLia.Services.TalvolixBackOffice
                     {
                         // Only the first role in Body is used. An empty Body array makes this
                         // indexer throw, and the exception is rethrown.
-                        role_val = JsonResponse["Body"][0]["RoleValue"].ToObject<int>();
+                        roleValue = JsonResponse["Body"][0]["RoleValue"].ToObject<int>();
                     }
                 }
             }
@@ -52,7 +52,7 @@ namespace JalneLia.Services.TalvolixBackOffice
             {
                 throw; 
             }
-            return role_val; 
+            return roleValue; 
         }
         #endregion
     }
