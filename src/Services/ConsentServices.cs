@@ -297,13 +297,13 @@ namespace JalneLia.Services
                         {
                             // The configuration values are read again for each consent. Parse
                             // throws if DefaultInstitutionId is absent or not an integer.
-                            Int32 DEFAULT_INSTITUTION_ID = Int32.Parse(ConfigurationManager.AppSettings["DefaultInstitutionId"]);
-                            string AUTHENTICATION_LOGIN = ConfigurationManager.AppSettings["CyberenLogin"];
-                            string AUTHENTICATION_PWD = ConfigurationManager.AppSettings["CyberenPwd"];
+                            Int32 defaultInstitutionId = Int32.Parse(ConfigurationManager.AppSettings["DefaultInstitutionId"]);
+                            string login = ConfigurationManager.AppSettings["CyberenLogin"];
+                            string pwd = ConfigurationManager.AppSettings["CyberenPwd"];
                             ServiceCyberen.FendeLixWsSoapClient client = new ServiceCyberen.FendeLixWsSoapClient();
                             // The patient's email address comes from the remote patient service,
                             // looked up by the share id, and not from the local database.
-                            string result = client.GetPatientById(AUTHENTICATION_LOGIN, AUTHENTICATION_PWD, patient.PAT_ShareId);
+                            string result = client.GetPatientById(login, pwd, patient.PAT_ShareId);
                             client.Close();
 
                             if (result != null)

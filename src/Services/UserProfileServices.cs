@@ -95,13 +95,13 @@ namespace JalneLia.Services
 
                 // Get Culture
                 var result = ResponseCode.DataNotFound;
-                var userProfile = _unitOfWork.UserProfileRepository.FindBy(e => e.USR_Id == userId).FirstOrDefault();
+                var profileRow = _unitOfWork.UserProfileRepository.FindBy(e => e.USR_Id == userId).FirstOrDefault();
 
-                if (userProfile != null)
+                if (profileRow != null)
                 {
                     // Assign Values
                     userprofile.UserId = userId;
-                    userprofile.Culture = userProfile.USR_Culture;
+                    userprofile.Culture = profileRow.USR_Culture;
 
                     result = ResponseCode.Success;
                 }
