@@ -46,14 +46,14 @@ namespace JalneLia.Services
                 consent = new ConsentModel();
                 // If no consent matches, the returned consent may be null even when the result is
                 // Success.
-                var result = _unitOfWork.ConsentRepository.GetConsentDetail(consentId);
+                var consentRows = _unitOfWork.ConsentRepository.GetConsentDetail(consentId);
                 List<ConsentModel> consentList = new List<ConsentModel>();
-                EnumerationUtils.ResponseCode success = GetConsentDetails(result, token, out consentList);
-                if (success == EnumerationUtils.ResponseCode.Success)
+                EnumerationUtils.ResponseCode responseCode = GetConsentDetails(consentRows, token, out consentList);
+                if (responseCode == EnumerationUtils.ResponseCode.Success)
                 {
                     consent = consentList.FirstOrDefault();
                 }
-                return success;
+                return responseCode;
             }
             catch (Exception ex)
             {
@@ -68,13 +68,13 @@ namespace JalneLia.Services
                 EnumerationUtils.ResponseCode responseCode = EnumerationUtils.ResponseCode.DataNotFound;
                 // Only consents still in status 1 can be approved, so a second approval, or
                 // approving a rejected consent, returns DataNotFound.
-                var consent = _unitOfWork.ConsentRepository.FindBy(e => e.COS_ID == consentId && e.CST_ID == 1).FirstOrDefault();
+                var consent = _unitOfWork.ConsentRepository.FindBy(e => e.COS_ID == consentId && e.CST_ID == (int)EnumerationUtils.ConsentStatus.Open).FirstOrDefault();
 
                 if (consent != null)
                 {
                     // Status 2 is committed together with the moved cases, so a failure leaves
                     // the consent open and every case with the source doctor.
-                    consent.CST_ID = 2;
+                    consent.CST_ID = (int)EnumerationUtils.ConsentStatus.Approved;
                     consent.COS_StatusChangedOn = DateTime.UtcNow;
                     consent.COS_UpdatedBy = userId;
                     consent.COS_Movement_Status = true;
@@ -122,11 +122,11 @@ namespace JalneLia.Services
                 EnumerationUtils.ResponseCode responseCode = EnumerationUtils.ResponseCode.DataNotFound;
                 // As with approval, only status 1 consents can be rejected. Status 3 marks the
                 // rejection and the movement flag stays false.
-                var consent = _unitOfWork.ConsentRepository.FindBy(e => e.COS_ID == consentId && e.CST_ID == 1).FirstOrDefault();
+                var consent = _unitOfWork.ConsentRepository.FindBy(e => e.COS_ID == consentId && e.CST_ID == (int)EnumerationUtils.ConsentStatus.Open).FirstOrDefault();
 
                 if (consent != null)
                 {
-                    consent.CST_ID = 3;
+                    consent.CST_ID = (int)EnumerationUtils.ConsentStatus.Rejected;
                     consent.COS_StatusChangedOn = DateTime.UtcNow;
                     consent.COS_UpdatedBy = userId;
                     consent.COS_Movement_Status = false;
@@ -234,7 +234,7 @@ namespace JalneLia.Services
                                     consent.DES_DOC_ID = destinationDoctorId;
                                     consent.CON_CreatedOn = DateTime.UtcNow;
                                     consent.CON_CreatedBy = userId;
-                                    consent.CST_ID = 1;
+                                    consent.CST_ID = (int)EnumerationUtils.ConsentStatus.Open;
                                     consent.COS_StatusChangedOn = DateTime.UtcNow;
                                     consent.COS_UpdatedBy = userId;
                                     consent.COS_Movement_Status = false;
@@ -297,13 +297,13 @@ namespace JalneLia.Services
                         {
                             // The configuration values are read again for each consent. Parse
                             // throws if DefaultInstitutionId is absent or not an integer.
-                            Int32 DEFAULT_INSTITUTION_ID = Int32.Parse(ConfigurationManager.AppSettings["DefaultInstitutionId"]);
-                            string AUTHENTICATION_LOGIN = ConfigurationManager.AppSettings["CyberenLogin"];
-                            string AUTHENTICATION_PWD = ConfigurationManager.AppSettings["CyberenPwd"];
+                            Int32 defaultInstitutionId = Int32.Parse(ConfigurationManager.AppSettings["DefaultInstitutionId"]);
+                            string login = ConfigurationManager.AppSettings["CyberenLogin"];
+                            string pwd = ConfigurationManager.AppSettings["CyberenPwd"];
                             ServiceCyberen.FendeLixWsSoapClient client = new ServiceCyberen.FendeLixWsSoapClient();
                             // The patient's email address comes from the remote patient service,
                             // looked up by the share id, and not from the local database.
-                            string result = client.GetPatientById(AUTHENTICATION_LOGIN, AUTHENTICATION_PWD, patient.PAT_ShareId);
+                            string result = client.GetPatientById(login, pwd, patient.PAT_ShareId);
                             client.Close();
 
                             if (result != null)
@@ -330,7 +330,7 @@ namespace JalneLia.Services
                                     string encodedDestinationDoctorName = WebUtility.HtmlEncode(destinationDoctorName);
 
                                     emailBody.Append("<p>One of our administrator in Talvolix has initiated a transfer of your personal data from Dr " + encodedSourceDoctorName + " to Dr " + encodedDestinationDoctorName + ". <br />Before transferring your personal data to Dr " + encodedDestinationDoctorName + ", we will need your approval.</p>");
-                                    emailBody.Append("<p>Please take a moment to approve or reject this data transfer inside Talvolix using the link below.<br /><a href=\"" + consentVerifyLink.ToString() + "\" target=\"_blank\">" + consentVerifyLink.ToString() + "</a></p>");
+                                    emailBody.Append("<p>Please take a moment to approve or reject this data transfer inside Talvolix using the link below.<br /><a href=\"" + consentVerifyLink + "\" target=\"_blank\">" + consentVerifyLink + "</a></p>");
                                     emailBody.Append("<p>Best regards, <br />Alex from FendeLix</p>");
                                     emailBody.Append("</div>");
 
@@ -424,23 +424,23 @@ namespace JalneLia.Services
                 if (fullPath != null)
                 {
                     string strUploadedFileName = "";
-                    string[] str = fullPath.Split('\\');
-                    int length = str.Length;
-                    strUploadedFileName = str[length - 1];
+                    string[] pathParts = fullPath.Split('\\');
+                    int length = pathParts.Length;
+                    strUploadedFileName = pathParts[length - 1];
                     // Takes the 17 characters that end 4 before the end of the file name (the 4
                     // being ".pdf"), and turns them into "yyyy-MM-dd HH:mm:ss,fff" by inserting
                     // separators. Example: "...20190312143005123.pdf" gives "2019-03-12
                     // 14:30:05,123". Names shorter than 21 characters, or without that digit run,
                     // throw.
-                    string strUploadedDate = strUploadedFileName.Substring(strUploadedFileName.Length - 21, 17).ToString().Insert(4, "-").Insert(7, "-").Insert(10, " ").Insert(13, ":").Insert(16, ":").Insert(19, ",");
-                    DateTime d1 = DateTime.ParseExact(strUploadedDate, "yyyy-MM-dd HH:mm:ss,fff", CultureInfo.InvariantCulture);
-                    string dateString = string.Format("{0:dd-MMM-yyyy}", d1);
+                    string strUploadedDate = strUploadedFileName.Substring(strUploadedFileName.Length - 21, 17).Insert(4, "-").Insert(7, "-").Insert(10, " ").Insert(13, ":").Insert(16, ":").Insert(19, ",");
+                    DateTime uploadedDate = DateTime.ParseExact(strUploadedDate, "yyyy-MM-dd HH:mm:ss,fff", CultureInfo.InvariantCulture);
+                    string dateString = string.Format("{0:dd-MMM-yyyy}", uploadedDate);
 
 
                     // Keeps the first 11 characters of the stored name, then the day and month
                     // text with dashes removed, then the year. Example: 12 Mar 2019 gives "12Mar"
                     // + "2019", so the result ends in "12Mar2019.pdf".
-                    uploadedFileName = strUploadedFileName.Substring(0, 11) + dateString.Substring(0, 6).Replace("-", "") + d1.Year + ".pdf";
+                    uploadedFileName = strUploadedFileName.Substring(0, 11) + dateString.Substring(0, 6).Replace("-", "") + uploadedDate.Year + ".pdf";
                 }
                 return uploadedFileName;
             }
@@ -499,11 +499,11 @@ namespace JalneLia.Services
                         if (dictInstitution != null)
                         {
                             //GetDoctorName using user id
-                            var sourceDoctorName = _userServices.GetDoctorNames(sourceDictionary.Values.ToList(), token);
-                            if (sourceDoctorName != null)
+                            var sourceDoctorNames = _userServices.GetDoctorNames(sourceDictionary.Values.ToList(), token);
+                            if (sourceDoctorNames != null)
                             {
-                                var destinationDoctorName = _userServices.GetDoctorNames(desDictionary.Values.ToList(), token);
-                                if (destinationDoctorName != null)
+                                var destinationDoctorNames = _userServices.GetDoctorNames(desDictionary.Values.ToList(), token);
+                                if (destinationDoctorNames != null)
                                 {
                                     // The rows are enumerated a second time, so the caller must
                                     // pass a collection that can be read twice; both callers here
@@ -529,8 +529,8 @@ namespace JalneLia.Services
                                         // Indexing throws if the institution or a doctor user id
                                         // is missing from the names returned by the lookups.
                                         consentDetail.InstitutionName = dictInstitution[consent.GetType().GetProperty("INS_ID").GetValue(consent, null)];
-                                        consentDetail.SourceDoctorName = sourceDoctorName[consent.GetType().GetProperty("SOURCE_USR_ID").GetValue(consent, null)];
-                                        consentDetail.DestinationDoctorName = destinationDoctorName[consent.GetType().GetProperty("DESTINATION_USR_ID").GetValue(consent, null)];
+                                        consentDetail.SourceDoctorName = sourceDoctorNames[consent.GetType().GetProperty("SOURCE_USR_ID").GetValue(consent, null)];
+                                        consentDetail.DestinationDoctorName = destinationDoctorNames[consent.GetType().GetProperty("DESTINATION_USR_ID").GetValue(consent, null)];
                                         consentDetail.UpdatedOn = consent.GetType().GetProperty("COS_Updated_On").GetValue(consent, null);
                                         // Every row with a document path must follow the
                                         // timestamped file name pattern, or the whole listing

@@ -389,8 +389,8 @@ namespace JalneLia.Services
             // Result set is the union of two groups: patients created by this doctor's user who
             // are also members of instituteId, and the patients the repository links to this
             // doctor and institution.
-            ConsultationServices _consultationServices = new ConsultationServices();
-            DoctorServices _doctorServices = new DoctorServices();
+            ConsultationServices consultationServices = new ConsultationServices();
+            DoctorServices doctorServices = new DoctorServices();
             try
             {
                 EnumerationUtils.ResponseCode responseCode = EnumerationUtils.ResponseCode.DataNotFound;
@@ -398,14 +398,14 @@ namespace JalneLia.Services
                 DOC_Doctor doctor = _unitOfWork.DoctorRepository.FindBy(e => e.DOC_Id == doctorId).FirstOrDefault();
                 if (doctor != null)
                 {
-                    var patientCreatedByDoctorId = _unitOfWork.PatientRepository.FindBy(e => e.PAT_CreatedBy == doctor.USR_Id).ToList();
+                    var allPatientsCreatedByDoctor = _unitOfWork.PatientRepository.FindBy(e => e.PAT_CreatedBy == doctor.USR_Id).ToList();
                     List<PAT_Patient> patientCreatedByDoctor = new List<PAT_Patient>();
 
-                    if (patientCreatedByDoctorId != null && patientCreatedByDoctorId.Any())
+                    if (allPatientsCreatedByDoctor != null && allPatientsCreatedByDoctor.Any())
                     {
                         List<Guid> patientUserIdList = new List<Guid>();
 
-                        foreach (PAT_Patient eachPatient in patientCreatedByDoctorId)
+                        foreach (PAT_Patient eachPatient in allPatientsCreatedByDoctor)
                         {
                             patientUserIdList.Add(eachPatient.USR_ID);
                         }
@@ -429,19 +429,19 @@ namespace JalneLia.Services
                         }
                     }
 
-                    List<PAT_Patient> patientData2 = _unitOfWork.PatientRepository.GetByDoctorIdInstitutionId(doctorId, instituteId, doctor.USR_Id);
+                    List<PAT_Patient> doctorInstitutionPatients = _unitOfWork.PatientRepository.GetByDoctorIdInstitutionId(doctorId, instituteId, doctor.USR_Id);
 
-                    List<PAT_Patient> patientData1 = new List<PAT_Patient>(patientCreatedByDoctor);
+                    List<PAT_Patient> doctorPatients = new List<PAT_Patient>(patientCreatedByDoctor);
                     // Union by PAT_Id that keeps the order of the doctor-created patients. The All
                     // check makes it O(n*m).
-                    patientData1.AddRange(patientData2.Where(p2 => patientCreatedByDoctor.All(p1 =>  p1.PAT_Id != p2.PAT_Id)));
+                    doctorPatients.AddRange(doctorInstitutionPatients.Where(p2 => patientCreatedByDoctor.All(p1 =>  p1.PAT_Id != p2.PAT_Id)));
                                         
                     // All three maps are keyed by PAT_ShareId and throw if a share id occurs twice
                     // in the union.
-                    Dictionary<int, int> patientDictionary = patientData1.ToDictionary(e => e.PAT_ShareId, e => e.PAT_Id);
+                    Dictionary<int, int> patientDictionary = doctorPatients.ToDictionary(e => e.PAT_ShareId, e => e.PAT_Id);
 
-                    Dictionary<int, Guid> userDictionary = patientData1.ToDictionary(e => e.PAT_ShareId, e => e.USR_ID);
-                    Dictionary<int, DateTime> dateDictionary = patientData1.ToDictionary(e => e.PAT_ShareId, e => e.PAT_UpdatedDate);
+                    Dictionary<int, Guid> userDictionary = doctorPatients.ToDictionary(e => e.PAT_ShareId, e => e.USR_ID);
+                    Dictionary<int, DateTime> dateDictionary = doctorPatients.ToDictionary(e => e.PAT_ShareId, e => e.PAT_UpdatedDate);
                     int defaultInstitutionId = int.Parse(ConfigurationManager.AppSettings["DefaultInstitutionId"]);
                     string login = ConfigurationManager.AppSettings["CyberenLogin"];
                     string pwd = ConfigurationManager.AppSettings["CyberenPwd"];
@@ -461,7 +461,7 @@ namespace JalneLia.Services
                                     // The last consultation date wins as the visit date. If there
                                     // has been no consultation, the local update date is used. If
                                     // the lookup fails, LastVisitDate keeps the model default.
-                                    if (_consultationServices.GetLastConsultationDate(eachPatient.Id, out lastConsultationDate) == EnumerationUtils.ResponseCode.Success)
+                                    if (consultationServices.GetLastConsultationDate(eachPatient.Id, out lastConsultationDate) == EnumerationUtils.ResponseCode.Success)
                                     {
                                         if (lastConsultationDate != null)
                                         {
@@ -501,7 +501,7 @@ namespace JalneLia.Services
         /// <returns></returns>
         public EnumerationUtils.ResponseCode GetPatientsByInstitutionId(int instituteId, Guid token, out List<PatientModel> patientList)
         {
-            ConsultationServices _consultationServices = new ConsultationServices();
+            ConsultationServices consultationServices = new ConsultationServices();
             try
             {
                 EnumerationUtils.ResponseCode responseCode = EnumerationUtils.ResponseCode.DataNotFound;
@@ -539,7 +539,7 @@ namespace JalneLia.Services
                                     foreach (var eachPatient in patientList)
                                     {
                                         DateTime? lastConsultationDate = null;
-                                        if (_consultationServices.GetLastConsultationDate(eachPatient.Id, out lastConsultationDate) == EnumerationUtils.ResponseCode.Success)
+                                        if (consultationServices.GetLastConsultationDate(eachPatient.Id, out lastConsultationDate) == EnumerationUtils.ResponseCode.Success)
                                         {
                                             if (lastConsultationDate != null)
                                             {
@@ -656,7 +656,7 @@ namespace JalneLia.Services
                         IsAD = false,
                         IsAdmin = false,
                         Login = "",
-                        roleValue = 4,
+                        roleValue = (int)EnumerationUtils.Role.Patient,
                         institutions = defaultInstitution
                     };
                     patientUserId = _userServices.SetUserDetails(talvolixUserData, token);
@@ -764,8 +764,8 @@ namespace JalneLia.Services
 
                 // A PAT_ShareId of 0 means no remote record, and nothing is changed. Note the
                 // result is then DataNotFound.
-                int cyberenPatient = patient.PAT_ShareId;
-                if (cyberenPatient != 0)
+                int cyberenPatientId = patient.PAT_ShareId;
+                if (cyberenPatientId != 0)
                 {
                     FendeLixWsSoapClient cyberenService = new FendeLixWsSoapClient();
                     int defaultInstitutionId = int.Parse(ConfigurationManager.AppSettings["DefaultInstitutionId"]);
@@ -776,7 +776,7 @@ namespace JalneLia.Services
                     // when it is -1, and PostalCode to -1 when both zip codes are null.
                     CyberenPatient cyberenPatientRequestData = new CyberenPatient
                     {
-                        IdPatient = cyberenPatient,
+                        IdPatient = cyberenPatientId,
                         Birthdate = patientDetail.DateOfBirth != null ? (DateTime)patientDetail.DateOfBirth : patient.PAT_DateOfBirth,
                         Box = null,
                         City = patientDetail.City == null ? patient.PAT_City : patientDetail.City,
@@ -804,8 +804,7 @@ namespace JalneLia.Services
                     }
 
                     BackOfficeUserModel talvolixUser = _userServices.GetUserByUserId(patientUserId, token);
-                    int talvolixUserSaveResult = 0;
-                    talvolixUserSaveResult = -1;
+                    int talvolixUserSaveResult = -1;
                     if (talvolixUser != null)
                     {
                         // An empty password means keep the current one and is passed as null. A
@@ -830,7 +829,7 @@ namespace JalneLia.Services
                         patient.PAT_UpdatedDate = DateTime.UtcNow;
                         patient.PAT_UpdatedBy = patientDetail.UpdatedBy;
 
-                        if (patientDetail.Pat_SignedUp == (Boolean)(true) )
+                        if (patientDetail.Pat_SignedUp)
                         {
                             patient.PAT_SignedUp = true;
                         }
@@ -864,7 +863,7 @@ namespace JalneLia.Services
 
                         // Signing up removes the patient's security token. The commit below saves
                         // the same changes again even if that removal fails.
-                        if (patientDetail.Pat_SignedUp == (Boolean)(true))
+                        if (patientDetail.Pat_SignedUp)
                         {
                             if ( _userServices.DeleteSecurityToken(userId, patientUserId, token) == 0)
                             {
@@ -903,28 +902,28 @@ namespace JalneLia.Services
                 PAT_Patient patient = _unitOfWork.PatientRepository.GetById(patientId);
                 Guid patientUserId = patient.USR_ID;
 
-                int cyberenPatient = patient.PAT_ShareId;
-                if (cyberenPatient != 0)
+                int cyberenPatientId = patient.PAT_ShareId;
+                if (cyberenPatientId != 0)
                 {
                     {
 
-                        patient.PAT_Address1 = (patientDetail.Address1 != null) ? patientDetail.Address1 : (String)null;
-                        patient.PAT_Address2 = (patientDetail.Address2 != null) ? patientDetail.Address2 : (String)null;
-                        patient.PAT_Address3 = (patientDetail.Address3 != null) ? patientDetail.Address3 : (String)null;
-                        patient.PAT_BirthName = (patientDetail.BirthName != null) ? patientDetail.BirthName : (String)null;
-                        patient.PAT_City = (patientDetail.City != null) ? patientDetail.City : (String)null;
+                        patient.PAT_Address1 = (patientDetail.Address1 != null) ? patientDetail.Address1 : null;
+                        patient.PAT_Address2 = (patientDetail.Address2 != null) ? patientDetail.Address2 : null;
+                        patient.PAT_Address3 = (patientDetail.Address3 != null) ? patientDetail.Address3 : null;
+                        patient.PAT_BirthName = (patientDetail.BirthName != null) ? patientDetail.BirthName : null;
+                        patient.PAT_City = (patientDetail.City != null) ? patientDetail.City : null;
                         // Country -1 clears the name and keeps the country id, as gender -1 keeps its id.
-                        patient.PAT_Country = patientDetail.Country != -1 ? (_unitOfWork.CountryRepository.GetById(patientDetail.Country)).CNT_Name : (String)null;
+                        patient.PAT_Country = patientDetail.Country != -1 ? (_unitOfWork.CountryRepository.GetById(patientDetail.Country)).CNT_Name : null;
                         if (patientDetail.Country != -1) patient.CNT_Id = patientDetail.Country;
                         if (patientDetail.Gender != -1) patient.GEN_Id = patientDetail.Gender;
-                        patient.PAT_DateOfBirth = (patientDetail.DateOfBirth != null) ? patientDetail.DateOfBirth : (DateTime?)null;
-                        patient.PAT_Email = (patientDetail.Email != null) ? patientDetail.Email : (String)null;
-                        patient.PAT_FirstName = (patientDetail.FirstName != null) ? patientDetail.FirstName : (String)null;
-                        patient.PAT_LastName = (patientDetail.LastName != null) ? patientDetail.LastName : (String)null;
-                        patient.PAT_Occupation = (patientDetail.Occupation != null) ? patientDetail.Occupation : (String)null;
-                        patient.PAT_SocialSecurity = (patientDetail.SocialSecurity != null) ? patientDetail.SocialSecurity : (String)null;
-                        patient.PAT_Telephone = (patientDetail.Telephone != null) ? patientDetail.Telephone : (String)null;
-                        patient.PAT_ZipCode = (patientDetail.ZipCode != null) ? patientDetail.ZipCode : (Int32?)null;
+                        patient.PAT_DateOfBirth = (patientDetail.DateOfBirth != null) ? patientDetail.DateOfBirth : null;
+                        patient.PAT_Email = (patientDetail.Email != null) ? patientDetail.Email : null;
+                        patient.PAT_FirstName = (patientDetail.FirstName != null) ? patientDetail.FirstName : null;
+                        patient.PAT_LastName = (patientDetail.LastName != null) ? patientDetail.LastName : null;
+                        patient.PAT_Occupation = (patientDetail.Occupation != null) ? patientDetail.Occupation : null;
+                        patient.PAT_SocialSecurity = (patientDetail.SocialSecurity != null) ? patientDetail.SocialSecurity : null;
+                        patient.PAT_Telephone = (patientDetail.Telephone != null) ? patientDetail.Telephone : null;
+                        patient.PAT_ZipCode = (patientDetail.ZipCode != null) ? patientDetail.ZipCode : null;
 
                         _unitOfWork.PatientRepository.Edit(patient);
                         _unitOfWork.Commit();
@@ -981,12 +980,12 @@ namespace JalneLia.Services
                 }
                 stringBuilder.Append("<div>");
                 stringBuilder.Append("<p>Hi!</p>");
-                stringBuilder.Append("<p>" + doctorLastname.ToString() + " has invited you to join Talvolix</p>");
-                stringBuilder.Append("<p>Please use the link below to complete the registration process and access your personal file<br /><a href=\"" + patientMailURL.ToString() + "\" target=\"_blank\">" + patientMailURL.ToString() + "</a></p>");
+                stringBuilder.Append("<p>" + doctorLastname + " has invited you to join Talvolix</p>");
+                stringBuilder.Append("<p>Please use the link below to complete the registration process and access your personal file<br /><a href=\"" + patientMailURL + "\" target=\"_blank\">" + patientMailURL + "</a></p>");
                 stringBuilder.Append("<p>Have a nice day, <br />Nora from FendeLix</p>");
                 stringBuilder.Append("</div>");
                 // The body is HTML. The doctor's name is inserted without encoding.
-                _mailServices.SendEmail(stringBuilder.ToString(), email, doctorLastname.ToString() + " has invited to join Talvolix");
+                _mailServices.SendEmail(stringBuilder.ToString(), email, doctorLastname + " has invited to join Talvolix");
             }
             catch (Exception)
             {

@@ -63,7 +63,7 @@ namespace JalneLia.Services
                 //set the mail message
                 mailMessage.Append("<p>Hi!</p>");
                 mailMessage.Append("<p>Someone requested to change your password.</p>");
-                mailMessage.Append("<p>Click the link below to choose a new one." + "<br />" + "<a href=\"" + requestUrl.ToString() + "\" target=\"_blank\">" + requestUrl.ToString() + "</a></p>");
+                mailMessage.Append("<p>Click the link below to choose a new one." + "<br />" + "<a href=\"" + requestUrl + "\" target=\"_blank\">" + requestUrl + "</a></p>");
                 mailMessage.Append("<p>PS : if you didn’t request to change your password, you may safely ignore it</p>");
                 mailMessage.Append("<p>Have a nice day, " + "<br />" + "Alex from Example Clinic</p>");
                 _mailServices.SendEmail(mailMessage.ToString(), email, "Request new password for your Talvolix account");
@@ -266,7 +266,7 @@ namespace JalneLia.Services
                         String cyberenPwd = ConfigurationManager.AppSettings["CyberenPwd"];
 
 
-                        var patientFromCyberen = new CyberenPatient()
+                        var cyberenPatient = new CyberenPatient()
                         {
                             IdPatient = shareId,
                             Birthdate = patientDetails.DateOfBirth == null ? patient.PAT_DateOfBirth : patientDetails.DateOfBirth,
@@ -287,11 +287,11 @@ namespace JalneLia.Services
                             Street = patientDetails.Address1 == null ? patient.PAT_Address1 : patientDetails.Address1
                             
                         };
-                        String jsonCyberenReturn = client.SavePatient(cyberenLogin, cyberenPwd, JsonConvert.SerializeObject(patientFromCyberen));
-                        CyberenReturn deserializeJson = JsonConvert.DeserializeObject<CyberenReturn>(jsonCyberenReturn);
+                        String jsonCyberenReturn = client.SavePatient(cyberenLogin, cyberenPwd, JsonConvert.SerializeObject(cyberenPatient));
+                        CyberenReturn cyberenSaveResult = JsonConvert.DeserializeObject<CyberenReturn>(jsonCyberenReturn);
                         // The local changes are made only after the registry accepts the save with
                         // code 200.
-                        if (deserializeJson.Code == 200)
+                        if (cyberenSaveResult.Code == 200)
                         {
                             var userDetails = _userServices.GetUserByUserId(patientUserId);
                             if (userDetails != null)
@@ -392,7 +392,7 @@ namespace JalneLia.Services
                 {
                     // Throws if the expert service returns no default culture. The default is not
                     // saved as a new profile.
-                    var defaultLanguage = ((ICultureBusiness)new CultureBusiness(Talvolix_ExpertAPI, token.ToString())).GetAll().Where(e => e.Default).FirstOrDefault().Culture;
+                    var defaultLanguage = new CultureBusiness(Talvolix_ExpertAPI, token.ToString()).GetAll().Where(e => e.Default).FirstOrDefault().Culture;
                     userProfileDetails.UserId = userId;
                     userProfileDetails.Culture = defaultLanguage;
                 }
