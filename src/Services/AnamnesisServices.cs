@@ -636,14 +636,13 @@ namespace JalneLia.Services
 
                 if (anamnesisData != null)
                 {
-                    int? consultationId = null;
+                    int? caseId = null;
                     COM_ConsultationMapping cmData = _unitOfWork.ConsultationMappingRepository.FindBy(e => e.ANM_ID == anmId).FirstOrDefault();
                     if (cmData != null)
                     {
                         // Assumes the mapped consultation exists. FirstOrDefault().CAS_Id throws
-                        // if the mapping points at a missing consultation. Despite its name,
-                        // consultationId holds the case id.
-                        consultationId = _unitOfWork.ConsultationRepository.FindBy(e => e.CON_Id == cmData.CON_ID).FirstOrDefault().CAS_Id;
+                        // if the mapping points at a missing consultation.
+                        caseId = _unitOfWork.ConsultationRepository.FindBy(e => e.CON_Id == cmData.CON_ID).FirstOrDefault().CAS_Id;
                     }
 
                     // The patient row and the user profile are assumed to exist. A missing row
@@ -870,26 +869,26 @@ namespace JalneLia.Services
                     }
                     // PAT_ShareId is the identifier sent to the external record service's
                     // GetPatientById.
-                    var height = (_unitOfWork.PatientRepository.FindBy(e => e.USR_ID == patientUserId).FirstOrDefault()).PAT_ShareId;
+                    var patientShareId = (_unitOfWork.PatientRepository.FindBy(e => e.USR_ID == patientUserId).FirstOrDefault()).PAT_ShareId;
                     // institutionId is read and parsed, and int.Parse throws if the setting is
                     // missing or not numeric.
                     int institutionId = int.Parse(ConfigurationManager.AppSettings["DefaultInstitutionId"]);
                     string serverLogin = ConfigurationManager.AppSettings["CyberenLogin"];
-                    string passwords = ConfigurationManager.AppSettings["CyberenPwd"];
+                    string password = ConfigurationManager.AppSettings["CyberenPwd"];
                     FendeLixWsSoapClient service = new FendeLixWsSoapClient();
 
-                    var ret = service.GetPatientById(serverLogin, passwords, height);
+                    var serviceResponse = service.GetPatientById(serverLogin, password, patientShareId);
                     // The service returns a JSON envelope whose Message is itself a JSON-encoded
                     // patient. Birth dates in it are parsed as dd/MM/yyyy.
                     CyberenReturn validResponse =
-                        JsonConvert.DeserializeObject<CyberenReturn>(ret);
+                        JsonConvert.DeserializeObject<CyberenReturn>(serviceResponse);
                     var pat = JsonConvert.DeserializeObject<CyberenPatient>(validResponse.Message, new JsonConverter[]{  new IsoDateTimeConverter
                     {
                         DateTimeFormat = "dd/MM/yyyy"
                     }});
-                    if (consultationId != null)
+                    if (caseId != null)
                     {
-                        dict.Add(new SignAttr("Case", "Case"), consultationId.ToString());
+                        dict.Add(new SignAttr("Case", "Case"), caseId.ToString());
                     }
                     dict.Add(new SignAttr("AnamnesisId", "AnamnesisId"), anmId.ToString());
                     dict.Add(new SignAttr("Name", "Name"), pat.Name);
