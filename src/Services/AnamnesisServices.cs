@@ -523,9 +523,9 @@ namespace JalneLia.Services
                         var CurrUser = _userServices.GetUserByUserId((Guid)resultAnamnesis.UpdatedBy);
                         // Role value 4 is treated as a patient, whose name comes from the patient
                         // record. Role value 0 gets the "Dr. " prefix.
-                        if (CurrUser.roleValue != 4)
+                        if (CurrUser.roleValue != (int)EnumerationUtils.Role.Patient)
                         {
-                            if (CurrUser.roleValue == 0)
+                            if (CurrUser.roleValue == (int)EnumerationUtils.Role.Doctor)
                             {
                                 CurrUsername = "Dr. " + CurrUser.FullName;
                             }
@@ -568,9 +568,9 @@ namespace JalneLia.Services
                         // CreatedBy is cast without a null check, so an anamnesis with neither
                         // UpdatedBy nor CreatedBy throws InvalidOperationException.
                         var CurrUser = _userServices.GetUserByUserId((Guid)resultAnamnesis.CreatedBy);
-                        if (CurrUser.roleValue != 4)
+                        if (CurrUser.roleValue != (int)EnumerationUtils.Role.Patient)
                         {
-                            if (CurrUser.roleValue == 0)
+                            if (CurrUser.roleValue == (int)EnumerationUtils.Role.Doctor)
                             {
                                 CurrUsername = "Dr. " + CurrUser.FullName;
                             }
