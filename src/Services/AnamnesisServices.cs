@@ -121,15 +121,15 @@ namespace JalneLia.Services
 
             // A null id becomes 0, which the repository receives as the filter value. A non-empty
             // result is fully materialised before the per-anamnesis lookups run.
-            var entity = _unitOfWork.AnamnesisRepository.GetAnamnesisList(anamnesisId ?? 0, patientId ?? 0)
+            var anamnesisEntities = _unitOfWork.AnamnesisRepository.GetAnamnesisList(anamnesisId ?? 0, patientId ?? 0)
                 .ToList();
-            if (entity.Count == 0)
+            if (anamnesisEntities.Count == 0)
                 return result;
             // The chained projections only carry each child list along. Every anamnesis triggers
             // separate queries for details, surgeries, treatments, prostheses, fractures and
             // sprains, and each child then loads its own sub-entity. The query count grows
             // linearly with the number of anamneses and their children.
-            var output = entity.Select(eachAnamnesis => new
+            var output = anamnesisEntities.Select(eachAnamnesis => new
             {
                 eachAnamnesis,
                 anamnesisDetailsList = GetAnamnesisDetailsByAnmId(eachAnamnesis.ANM_ID),
@@ -214,11 +214,11 @@ namespace JalneLia.Services
             int blobType, string signUniqueId)
         {
             var response = EnumerationUtils.ResponseCode.DataNotFound;
-            var anmId = _unitOfWork.AnamnesisRepository.FindBy(x => x.ANM_ID == anamnesisId).FirstOrDefault();
-            if (anmId == null)
+            var anamnesis = _unitOfWork.AnamnesisRepository.FindBy(x => x.ANM_ID == anamnesisId).FirstOrDefault();
+            if (anamnesis == null)
                 return response;
             var blobPath =
-                await _fileUploadServices.Fileupload(request, anmId.PAT_ID ?? 0);
+                await _fileUploadServices.Fileupload(request, anamnesis.PAT_ID ?? 0);
             if (blobPath == null)
                 return response;
             var anamBlob = new AnamnesisBlobDetails
@@ -603,12 +603,12 @@ namespace JalneLia.Services
 
                 /*Case*/
                 
-                var comassurance = _unitOfWork.ConsultationMappingRepository.FindBy(x => x.ANM_ID == resultAnamnesis.Id).Select(x => new ConsultationMappingModel(x)).FirstOrDefault();
+                var consultationMapping = _unitOfWork.ConsultationMappingRepository.FindBy(x => x.ANM_ID == resultAnamnesis.Id).Select(x => new ConsultationMappingModel(x)).FirstOrDefault();
                 // Only the first consultation mapping is used, and caseId stays unset when there
                 // is no mapping.
-                if (comassurance != null)
+                if (consultationMapping != null)
                 {
-                    var consultation = _unitOfWork.ConsultationRepository.FindBy(x => x.CON_Id == comassurance.ConsultationId).FirstOrDefault();
+                    var consultation = _unitOfWork.ConsultationRepository.FindBy(x => x.CON_Id == consultationMapping.ConsultationId).FirstOrDefault();
                     if (consultation != null) resultAnamnesis.caseId = consultation.CAS_Id;
                 }
             }
