@@ -1002,13 +1002,13 @@ namespace JalneLia.Services
             // DataNotFound.
             var anamVersionId = _unitOfWork.AnamnesisRepository.FindBy(e => e.ANM_ID == anmId).FirstOrDefault().VER_ID;
             Dictionary<string, string> signValueUniqueIds;
-            Array Array = Enum.GetValues(typeof(EnumerationUtils.SF12Signs));
-            int withResult = FetchSignValueUniqueIds(anmId, Array, out signValueUniqueIds);
-            if (withResult == 1)
+            Array signs = Enum.GetValues(typeof(EnumerationUtils.SF12Signs));
+            int checkResult = FetchSignValueUniqueIds(anmId, signs, out signValueUniqueIds);
+            if (checkResult == 1)
             {
                 retVal = EnumerationUtils.ResponseCode.MinimumScoreNotAchieved; //Insufficient data to be able to calculate
             }
-            else if(withResult == 2)
+            else if(checkResult == 2)
             {
                 retVal = EnumerationUtils.ResponseCode.MaximumScoreExceeded;
             }
@@ -1033,13 +1033,13 @@ namespace JalneLia.Services
             result = new Dictionary<string, double>();
             var anamVersionId = _unitOfWork.AnamnesisRepository.FindBy(e => e.ANM_ID == anmId).FirstOrDefault().VER_ID;
             Dictionary<string, string> signValueUniqueIds;
-            Array Array = Enum.GetValues(typeof(EnumerationUtils.FAOSPainSigns));
-            int withResult = FetchSignValueUniqueIds(anmId, Array, out signValueUniqueIds);
-            if (withResult == 1)
+            Array signs = Enum.GetValues(typeof(EnumerationUtils.FAOSPainSigns));
+            int checkResult = FetchSignValueUniqueIds(anmId, signs, out signValueUniqueIds);
+            if (checkResult == 1)
             {
                 retVal = EnumerationUtils.ResponseCode.MinimumScoreNotAchieved;
             }
-            else if (withResult == 2)
+            else if (checkResult == 2)
             {
                 retVal = EnumerationUtils.ResponseCode.MaximumScoreExceeded;
             } else
@@ -1062,13 +1062,13 @@ namespace JalneLia.Services
             result = new Dictionary<string, double>();
             var anamVersionId = _unitOfWork.AnamnesisRepository.FindBy(e => e.ANM_ID == anmId).FirstOrDefault().VER_ID;
             Dictionary<string, string> signValueUniqueIds;
-            Array Array = Enum.GetValues(typeof(EnumerationUtils.FAOSDailyLifeSigns));
-            int withResult = FetchSignValueUniqueIds(anmId, Array, out signValueUniqueIds);
-            if (withResult == 1)
+            Array signs = Enum.GetValues(typeof(EnumerationUtils.FAOSDailyLifeSigns));
+            int checkResult = FetchSignValueUniqueIds(anmId, signs, out signValueUniqueIds);
+            if (checkResult == 1)
             {
                 retVal = EnumerationUtils.ResponseCode.MinimumScoreNotAchieved;
             }
-            else if (withResult == 2)
+            else if (checkResult == 2)
             {
                 retVal = EnumerationUtils.ResponseCode.MaximumScoreExceeded;
             }
@@ -1091,13 +1091,13 @@ namespace JalneLia.Services
             result = new Dictionary<string, double>();
             var anamVersionId = _unitOfWork.AnamnesisRepository.FindBy(e => e.ANM_ID == anmId).FirstOrDefault().VER_ID;
             Dictionary<string, string> signValueUniqueIds;
-            Array Array = Enum.GetValues(typeof(EnumerationUtils.FAOSSportsSigns));
-            int withResult = FetchSignValueUniqueIds(anmId, Array, out signValueUniqueIds);
-            if (withResult == 1)
+            Array signs = Enum.GetValues(typeof(EnumerationUtils.FAOSSportsSigns));
+            int checkResult = FetchSignValueUniqueIds(anmId, signs, out signValueUniqueIds);
+            if (checkResult == 1)
             {
                 retVal = EnumerationUtils.ResponseCode.MinimumScoreNotAchieved;
             }
-            else if (withResult == 2)
+            else if (checkResult == 2)
             {
                 retVal = EnumerationUtils.ResponseCode.MaximumScoreExceeded;
             }
@@ -1120,13 +1120,13 @@ namespace JalneLia.Services
             result = new Dictionary<string, double>();
             var anamVersionId = _unitOfWork.AnamnesisRepository.FindBy(e => e.ANM_ID == anmId).FirstOrDefault().VER_ID;
             Dictionary<string, string> signValueUniqueIds;
-            Array Array = Enum.GetValues(typeof(EnumerationUtils.FAOSQualitySigns));
-            int withResult = FetchSignValueUniqueIds(anmId, Array, out signValueUniqueIds);
-            if (withResult == 1)
+            Array signs = Enum.GetValues(typeof(EnumerationUtils.FAOSQualitySigns));
+            int checkResult = FetchSignValueUniqueIds(anmId, signs, out signValueUniqueIds);
+            if (checkResult == 1)
             {
                 retVal = EnumerationUtils.ResponseCode.MinimumScoreNotAchieved;
             }
-            else if (withResult == 2)
+            else if (checkResult == 2)
             {
                 retVal = EnumerationUtils.ResponseCode.MaximumScoreExceeded;
             }
@@ -1150,13 +1150,13 @@ namespace JalneLia.Services
             result = new Dictionary<string, double>();
             var anamVersionId = _unitOfWork.AnamnesisRepository.FindBy(e => e.ANM_ID == anmId).FirstOrDefault().VER_ID;
             Dictionary<string, string> signValueUniqueIds;
-            Array Array = Enum.GetValues(typeof(EnumerationUtils.FAOSOtherSymptomsSigns));
-            int withResult = FetchSignValueUniqueIds(anmId, Array, out signValueUniqueIds);
-            if (withResult == 1)
+            Array signs = Enum.GetValues(typeof(EnumerationUtils.FAOSOtherSymptomsSigns));
+            int checkResult = FetchSignValueUniqueIds(anmId, signs, out signValueUniqueIds);
+            if (checkResult == 1)
             {
                 retVal = EnumerationUtils.ResponseCode.MinimumScoreNotAchieved;
             }
-            else if (withResult == 2)
+            else if (checkResult == 2)
             {
                 retVal = EnumerationUtils.ResponseCode.MaximumScoreExceeded;
             }
@@ -1178,30 +1178,30 @@ namespace JalneLia.Services
         public EnumerationUtils.ResponseCode GetFAOSScore(long anmId, string token, out Dictionary<string, double> result)
         {
             EnumerationUtils.ResponseCode retVal = EnumerationUtils.ResponseCode.DataNotFound;
-            bool allFOASScoreSuccess = true;
+            bool allFAOSScoresSucceeded = true;
             result = new Dictionary<string, double>();
             Dictionary<string, double> resPain;
             Dictionary<string, double> resDaily;
             Dictionary<string, double> resSports;
             Dictionary<string, double> resQualityLife;
             Dictionary<string, double> resOtherSymptoms;
-            EnumerationUtils.ResponseCode[] withResult = new EnumerationUtils.ResponseCode[5]; 
+            EnumerationUtils.ResponseCode[] subscaleResults = new EnumerationUtils.ResponseCode[5]; 
                 // All five subscales are always computed, even after one has failed. Each one
                 // reads the anamnesis row again and may call the ExpertAPI.
-                withResult[0] = GetFAOSPainScore(anmId, token, out resPain);
-                withResult[1] = GetFAOSDailyLifeScore(anmId, token, out resDaily);
-                withResult[2] = GetFAOSSportsScore(anmId, token, out resSports);
-                withResult[3] = GetFAOSQualityLifeScore(anmId, token, out resQualityLife);
-                withResult[4] = GetFAOSOtherSymptomsScore(anmId, token, out resOtherSymptoms);
+                subscaleResults[0] = GetFAOSPainScore(anmId, token, out resPain);
+                subscaleResults[1] = GetFAOSDailyLifeScore(anmId, token, out resDaily);
+                subscaleResults[2] = GetFAOSSportsScore(anmId, token, out resSports);
+                subscaleResults[3] = GetFAOSQualityLifeScore(anmId, token, out resQualityLife);
+                subscaleResults[4] = GetFAOSOtherSymptomsScore(anmId, token, out resOtherSymptoms);
 
             for (int i = 0; i < 5; i++)
             { 
-                if (withResult[i] != EnumerationUtils.ResponseCode.Success)
+                if (subscaleResults[i] != EnumerationUtils.ResponseCode.Success)
                 {
-                    allFOASScoreSuccess = allFOASScoreSuccess && false;
+                    allFAOSScoresSucceeded = allFAOSScoresSucceeded && false;
                 }
             }
-            if (allFOASScoreSuccess)
+            if (allFAOSScoresSucceeded)
             {
                 // These key names must match the keys that SignValueParameterBusiness puts in each
                 // subscale result. A missing key throws KeyNotFoundException.
