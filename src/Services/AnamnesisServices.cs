@@ -2466,9 +2466,9 @@ namespace JalneLia.Services
         /// from the version reported as current by the ExpertAPI, not from the anamnesis's own
         /// VER_ID. Returns null when there are no ids or the label service returns null.
         /// </summary>
-        private Dictionary<SignAttr, string> GetResultDictionary(String token, string patientCulture, List<string> uniqueIds)
+        private Dictionary<SignAttr, string> GetResultDictionary(String token, string culture, List<string> uniqueIds)
         {
-            Dictionary<string, string> resultDiction = new Dictionary<string, string>();
+            Dictionary<string, string> labels = new Dictionary<string, string>();
             Dictionary<SignAttr, string> dict = new Dictionary<SignAttr, string>();
 
             VersionBusiness vBusiness = new VersionBusiness(ConfigurationManager.AppSettings["ExpertAPI"], token);
@@ -2478,20 +2478,20 @@ namespace JalneLia.Services
 
             if (uniqueIds != null && uniqueIds.Count > 0)
             {
-                resultDiction = signValueBusiness.GetLabelFromUniqueId(uniqueIds, anamVersionId, patientCulture);
+                labels = signValueBusiness.GetLabelFromUniqueId(uniqueIds, anamVersionId, culture);
 
-                if (resultDiction != null)
+                if (labels != null)
                 {
-                    foreach (KeyValuePair<string, string> entry in resultDiction)
+                    foreach (KeyValuePair<string, string> entry in labels)
                     {
                         // Each key is expected to have the form "SignUniqueId@ValueUniqueId". For
                         // example, "A@B" becomes SignAttr("A", "B"). A key without '@' would make
                         // keys[1] throw IndexOutOfRangeException.
                         string[] keys = entry.Key.Split('@');
-                        SignAttr SA = new SignAttr(keys[0], keys[1]);
+                        SignAttr signAttr = new SignAttr(keys[0], keys[1]);
                         // Add throws if the service returns two keys that split into the same
                         // SignAttr.
-                        dict.Add(SA, entry.Value);
+                        dict.Add(signAttr, entry.Value);
                     }
                     return dict;
                 }
@@ -2509,9 +2509,9 @@ namespace JalneLia.Services
         /// before that one. On success it maps each sign name (the enum member's ToString) to that
         /// row's SVA_UniqueID.
         /// </summary>
-        private int FetchSignValueUniqueIds(long anmId, Array signUniqueIds, out Dictionary<string, string> resultDiction)
+        private int FetchSignValueUniqueIds(long anmId, Array signUniqueIds, out Dictionary<string, string> signValueUniqueIds)
         {
-            resultDiction = new Dictionary<string, string>();
+            signValueUniqueIds = new Dictionary<string, string>();
             foreach (var each in signUniqueIds)
             {
                 // The sign is matched by the enum member's name. Renaming a member of the SF-12 or
@@ -2532,7 +2532,7 @@ namespace JalneLia.Services
                     // The indexer is used rather than Add, so a sign listed twice in the enum
                     // overwrites its entry instead of throwing. Because of the Count checks above,
                     // each sign has a single row here.
-                    resultDiction[each.ToString()] = anmDetail.FirstOrDefault().SVA_UniqueID;
+                    signValueUniqueIds[each.ToString()] = anmDetail.FirstOrDefault().SVA_UniqueID;
                 }
             }
             return 0;
