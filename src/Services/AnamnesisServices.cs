@@ -1270,7 +1270,7 @@ namespace JalneLia.Services
             {
                 foreach (var each in _unitOfWork.AnamnesisSprainRepository.FindBy(e => e.ANM_ID == anamensisId)
                     .Select(e => e.ASP_ID)
-                    .ToList().ToList())
+                    .ToList())
                 {
                     DeleteAnamnesisSprain(each);
                 }
@@ -1388,7 +1388,7 @@ namespace JalneLia.Services
                         .ToList();
             var diffIds =
                 _unitOfWork.AnamnesisSprainRepository.FindBy(e => e.ANM_ID == anamensisId).Select(e => e.ASP_ID)
-                    .ToList().ToList()
+                    .ToList()
                     .Except(anmSprain.Select(e => e.Id).ToList())
                     .ToList();
 
@@ -1413,7 +1413,7 @@ namespace JalneLia.Services
                 var toEditSurgeries = anmSprain.FindAll(e => e.Id == each).ToList().Select(e => e.Sprain).FirstOrDefault()
                 .Surgery.ToList();
                 var diffSprainSurgeries =
-                    (_unitOfWork.SurgeryRepository.FindBy(e => e.SUR_SprainEventID == sprainId).Select(e => e.SUR_ID).ToList()).ToList()
+                    _unitOfWork.SurgeryRepository.FindBy(e => e.SUR_SprainEventID == sprainId).Select(e => e.SUR_ID).ToList()
                         .Except(toEditSurgeries.Select(e => e.Id).ToList())
                         .ToList();
                 var sameSprainSurgeries =
@@ -1519,7 +1519,7 @@ namespace JalneLia.Services
             if (anmProsthetic.Count() == 0)
             {
                 foreach (var each in _unitOfWork.AnamnesisProstheticRepository.FindBy(e => e.ANM_ID == anamensisId).Select(e => e.APR_ID)
-                    .ToList().ToList())
+                    .ToList())
                 {
                     DeleteAnamnesisProsthetic(each);
                 }
@@ -1537,8 +1537,7 @@ namespace JalneLia.Services
         {
             //get available details for the prosthetic
             var availableIds = _unitOfWork.ProstheticDetailsRepository.FindBy(e => e.PRO_ID == prostheticId).Select(e => e.PRD_ID)
-                .ToList()
-                        .ToList();
+                .ToList();
 
             // get details to delete
             var diffIds = availableIds.Except(prostheticDetail.Select(e => e.Id).ToList()).ToList();
@@ -1586,7 +1585,7 @@ namespace JalneLia.Services
                     .Intersect(_unitOfWork.AnamnesisProstheticRepository.FindBy(e => e.ANM_ID == anamnesisId)
                         .Select(e => e.APR_ID).ToList()).ToList();
             var diffIn = _unitOfWork.AnamnesisProstheticRepository.FindBy(e => e.ANM_ID == anamnesisId)
-                .Select(e => e.APR_ID).ToList().ToList()
+                .Select(e => e.APR_ID).ToList()
                 .Except(anmProsthetic.Select(e => e.Id).ToList())
                 .ToList();
 
@@ -1704,7 +1703,7 @@ namespace JalneLia.Services
             if (anmFracture.Count() == 0)
             {
                 foreach (var each in _unitOfWork.AnamnesisFractureRepository.FindBy(e => e.ANM_ID == anamensisId).Select(e => e.AFR_ID)
-                    .ToList().ToList())
+                    .ToList())
                 {
                     DeleteAnamnesisFracture(each);
                 }
@@ -1797,7 +1796,7 @@ namespace JalneLia.Services
                         .ToList();
             var diffInAnam = _unitOfWork.AnamnesisFractureRepository.FindBy(e => e.ANM_ID == anamensisId)
                 .Select(e => e.AFR_ID)
-                .ToList().ToList()
+                .ToList()
                 .Except(anmFracture.Select(e => e.Id).ToList())
                 .ToList();
 
@@ -1822,8 +1821,8 @@ namespace JalneLia.Services
                     .Select(e => e.Fracture).FirstOrDefault()
                     .Surgery.ToList();
                 var diffFractureSurgeries =
-                    (_unitOfWork.SurgeryRepository.FindBy(e => e.SUR_FractureEventID == fractureId)
-                        .Select(e => e.SUR_ID).ToList()).ToList()
+                    _unitOfWork.SurgeryRepository.FindBy(e => e.SUR_FractureEventID == fractureId)
+                        .Select(e => e.SUR_ID).ToList()
                         .Except(toEditFractureSurgeries.Select(e => e.Id).ToList())
                         .ToList();
                 var sameFractureSurgeries =
@@ -1955,7 +1954,7 @@ namespace JalneLia.Services
             if (anmTreatments.Count() == 0)
             {
                 foreach (var each in _unitOfWork.AnamnesisTreatmentRepository.FindBy(e => e.ANM_ID == anamensisId).Select(e => e.ATR_ID)
-                    .ToList().ToList())
+                    .ToList())
                 {
                     DeleteAnamnesisConservativeTreatment(each);
                 }
@@ -2029,7 +2028,7 @@ namespace JalneLia.Services
                         .ToList();
             var otherIn =
                 _unitOfWork.AnamnesisTreatmentRepository.FindBy(e => e.ANM_ID == anamnesisId).Select(e => e.ATR_ID)
-                    .ToList().ToList()
+                    .ToList()
                     .Except(anmTreatment.Select(e => e.Id).ToList())
                     .ToList();
 
@@ -2179,7 +2178,7 @@ namespace JalneLia.Services
             if (anmSurgeries.Count() == 0)
             {
                 foreach (var each in _unitOfWork.AnamnesisSurgeryRepository.FindBy(e => e.ANM_ID == anamensisId).Select(e => e.ASU_ID)
-                    .ToList().ToList())
+                    .ToList())
                 {
                     DeleteAnamnesisSurgery(each);
                 }
@@ -2203,7 +2202,7 @@ namespace JalneLia.Services
                         .ToList();
             var otherIn =
                 _unitOfWork.AnamnesisSurgeryRepository.FindBy(e => e.ANM_ID == anamnesisId).Select(e => e.ASU_ID)
-                    .ToList().ToList()
+                    .ToList()
                     .Except(anmSurgeries.Select(e => e.Id).ToList())
                     .ToList();
 
