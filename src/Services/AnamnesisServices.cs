@@ -2093,11 +2093,11 @@ namespace JalneLia.Services
             foreach (var each in sameTreatments)
             {
                 var treatmentId = treatments.FindAll(e => e.Id == each).ToList()
-                        .Select(e => e).FirstOrDefault().Id;
+                        .FirstOrDefault().Id;
                 //update the conservative detail
                 var conservativeDetail =
                     treatments.FindAll(e => e.Id == each).ToList()
-                        .Select(e => e).FirstOrDefault()
+                        .FirstOrDefault()
                         .TreatmentDetails.ToList();
                 UpdateEachConservativeDetails(conservativeDetail, Convert.ToInt64(treatmentId));
             }
@@ -2312,11 +2312,11 @@ namespace JalneLia.Services
             foreach (var each in sameSurgeries)
             {
                 var surgeryId = surgeries.FindAll(e => e.Id == each).ToList()
-                        .Select(e => e).FirstOrDefault().Id;
+                        .FirstOrDefault().Id;
                 //update the surgery detail
                 var surgeryDetail =
                     surgeries.FindAll(e => e.Id == each).ToList()
-                        .Select(e => e).FirstOrDefault()
+                        .FirstOrDefault()
                         .SurgeryDetails.ToList();
                 UpdateEachSurgeryDetails(surgeryDetail, Convert.ToInt64(surgeryId));
             }
