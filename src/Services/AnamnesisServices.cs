@@ -1408,7 +1408,7 @@ namespace JalneLia.Services
                 var sprainDetail =
                     anmSprain.FindAll(e => e.Id == each).ToList().Select(e => e.Sprain).FirstOrDefault()
                         .SprainDetails.ToList();
-                UpdateEachSprainDetails(sprainDetail, Convert.ToInt64(sprainId));
+                UpdateEachSprainDetails(sprainDetail, sprainId);
                 //update the surgery/conservative for the sprain
                 var toEditSurgeries = anmSprain.FindAll(e => e.Id == each).ToList().Select(e => e.Sprain).FirstOrDefault()
                 .Surgery.ToList();
@@ -1604,7 +1604,7 @@ namespace JalneLia.Services
                     anmProsthetic.FindAll(e => e.Id == each).ToList()
                         .Select(e => e.Prosthetic).FirstOrDefault()
                         .ProstheticDetails.ToList();
-                UpdateEachProstheticDetails(prostheticDetail, Convert.ToInt64(prostheticId));
+                UpdateEachProstheticDetails(prostheticDetail, prostheticId);
             }
         }
         /// <summary>
@@ -1815,7 +1815,7 @@ namespace JalneLia.Services
                 var fractureDetail =
                     anmFracture.FindAll(e => e.Id == each).ToList().Select(e => e.Fracture).FirstOrDefault()
                         .FractureDetails.ToList();
-                UpdateEachFractureDetails(fractureDetail, Convert.ToInt64(fractureId));
+                UpdateEachFractureDetails(fractureDetail, fractureId);
                 //update fracture surgery
                 var toEditFractureSurgeries = anmFracture.FindAll(e => e.Id == each).ToList()
                     .Select(e => e.Fracture).FirstOrDefault()
@@ -2047,7 +2047,7 @@ namespace JalneLia.Services
                     anmTreatment.FindAll(e => e.Id == each).ToList()
                         .Select(e => e.ConservativeTreatment).FirstOrDefault()
                         .TreatmentDetails.ToList();
-                UpdateEachConservativeDetails(conservativeDetail, Convert.ToInt64(treatmentId));
+                UpdateEachConservativeDetails(conservativeDetail, treatmentId);
             }
         }
 
@@ -2099,7 +2099,7 @@ namespace JalneLia.Services
                     treatments.FindAll(e => e.Id == each).ToList()
                         .FirstOrDefault()
                         .TreatmentDetails.ToList();
-                UpdateEachConservativeDetails(conservativeDetail, Convert.ToInt64(treatmentId));
+                UpdateEachConservativeDetails(conservativeDetail, treatmentId);
             }
         }
         #endregion Treatment
@@ -2223,7 +2223,7 @@ namespace JalneLia.Services
                 var surgeryDetail =
                     anmSurgeries.FindAll(e => e.Id == each).ToList().Select(e => e.Surgery).FirstOrDefault()
                         .SurgeryDetails.ToList();
-                UpdateEachSurgeryDetails(surgeryDetail, Convert.ToInt64(surgeryId));
+                UpdateEachSurgeryDetails(surgeryDetail, surgeryId);
             }
         }
 
@@ -2318,7 +2318,7 @@ namespace JalneLia.Services
                     surgeries.FindAll(e => e.Id == each).ToList()
                         .FirstOrDefault()
                         .SurgeryDetails.ToList();
-                UpdateEachSurgeryDetails(surgeryDetail, Convert.ToInt64(surgeryId));
+                UpdateEachSurgeryDetails(surgeryDetail, surgeryId);
             }
         }
         #endregion Surgery
