@@ -279,11 +279,11 @@ namespace JalneLia.Services
         {
             ResponseCode res = ResponseCode.DataNotFound;
             organNames = new OrganNames();
-            List<string> name = new List<string>();
+            List<string> organCodes = new List<string>();
             var anmfootmodel = _unitOfWork.AnamnesisFootModelRepository.FindBy(e => e.ANM_ID == anmId && e.AFM_Type == type).FirstOrDefault();
-// A missing record and a record with no fetched output both give DataNotFound, so results must be
-// fetched through a Modified method before organs can be read.
-;            if (anmfootmodel !=null && anmfootmodel.AFM_IntuitimOutput !=null && anmfootmodel.AFM_IntuitimOutput != "")
+            // A missing record and a record with no fetched output both give DataNotFound, so results
+            // must be fetched through a Modified method before organs can be read.
+            if (anmfootmodel !=null && anmfootmodel.AFM_IntuitimOutput !=null && anmfootmodel.AFM_IntuitimOutput != "")
             {
                 // Codes are gathered from every business result's Proximity list in order, so the
                 // first occurrence decides the order in Organs.
@@ -292,13 +292,13 @@ namespace JalneLia.Services
                     foreach(var each in proximity.Select(e => e.code).ToList())
                     {
                         // A code already kept is skipped, so each code is listed once.
-                        if (!name.Contains(each))
+                        if (!organCodes.Contains(each))
                         {
-                            name.Add(each);
+                            organCodes.Add(each);
                         }
                     }
                 }
-                organNames.Organs = name;
+                organNames.Organs = organCodes;
                 res = ResponseCode.Success;
             }
             return res;
