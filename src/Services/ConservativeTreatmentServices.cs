@@ -20,13 +20,13 @@ namespace JalneLia.Services
             // The treatment is committed first so its generated TRE_ID exists before any detail
             // row references it; each detail is then committed on its own, so a failure partway
             // leaves the treatment with only the details saved so far.
-            var stId = SaveTreatment(treatment);
-            foreach (var stm in treatment.TreatmentDetails)
+            var treatmentId = SaveTreatment(treatment);
+            foreach (var detail in treatment.TreatmentDetails)
             {
-                SaveTretmentDetails(stm, stId, treatment.CreatedBy);
+                SaveTretmentDetails(detail, treatmentId, treatment.CreatedBy);
             }
 
-            id = stId;
+            id = treatmentId;
 
             return EnumerationUtils.ResponseCode.Success;
         }
@@ -38,18 +38,18 @@ namespace JalneLia.Services
 
             // The query is materialised before FirstOrDefault, so every row matching the id is
             // loaded, though only the first is used.
-            var sTreatment = _unitOfWork.ConservativeTreatmentRepository.FindBy(e => e.TRE_ID == id).ToList().FirstOrDefault();
-            if (sTreatment == null)
+            var treatment = _unitOfWork.ConservativeTreatmentRepository.FindBy(e => e.TRE_ID == id).ToList().FirstOrDefault();
+            if (treatment == null)
             {
                 return rc;
             }
 
             // A treatment with no detail rows still returns Success, with an empty
             // TreatmentDetails list.
-            var sTreatmentDetails = _unitOfWork.ConservativeTreatmentDetailsRepository.FindBy(e => e.TRE_ID == id).Select(e => new ConservativeTreatmentDetailsModel(e)).ToList();
-            result = new ConservativeTreatmentModel(sTreatment)
+            var treatmentDetails = _unitOfWork.ConservativeTreatmentDetailsRepository.FindBy(e => e.TRE_ID == id).Select(e => new ConservativeTreatmentDetailsModel(e)).ToList();
+            result = new ConservativeTreatmentModel(treatment)
             {
-                TreatmentDetails = sTreatmentDetails
+                TreatmentDetails = treatmentDetails
             };
             rc = EnumerationUtils.ResponseCode.Success;
             return rc;
@@ -58,8 +58,8 @@ namespace JalneLia.Services
         public EnumerationUtils.ResponseCode DeleteTreatment(long id)
         {
             var rc = EnumerationUtils.ResponseCode.DataNotFound;
-            var st = _unitOfWork.ConservativeTreatmentRepository.FindBy(e => e.TRE_ID == id).FirstOrDefault();
-            if (st == null)
+            var treatment = _unitOfWork.ConservativeTreatmentRepository.FindBy(e => e.TRE_ID == id).FirstOrDefault();
+            if (treatment == null)
             {
                 return rc;
             }
@@ -219,7 +219,7 @@ namespace JalneLia.Services
         private long SaveTreatment(ConservativeTreatmentModel treatment)
         {
 
-            var sTreatment = new TRE_Treatment
+            var entity = new TRE_Treatment
             {
                 SIG_UniqueID = treatment.SignUniqueId,
                 TRE_SprainEventID = treatment.SprainId,
@@ -231,9 +231,9 @@ namespace JalneLia.Services
                 AFM_ID = treatment.FootModelId,
                 TRE_EventID = treatment.EventID,
             };
-            var rc = _unitOfWork.ConservativeTreatmentRepository.Add(sTreatment);
+            var savedTreatment = _unitOfWork.ConservativeTreatmentRepository.Add(entity);
             _unitOfWork.Commit();
-            return rc.TRE_ID;
+            return savedTreatment.TRE_ID;
         }
 
         private void SaveTretmentDetails(ConservativeTreatmentDetailsModel details, long id, Guid? userId)
