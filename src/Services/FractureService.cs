@@ -44,11 +44,11 @@ namespace JalneLia.Services
             {
                 return response;
             }
-            var fnc = _unitOfWork.FractureDetailsRepository.FindBy(e => e.FRA_ID == fractureId).Select(
+            var fractureDetails = _unitOfWork.FractureDetailsRepository.FindBy(e => e.FRA_ID == fractureId).Select(
                 e =>
                     new FractureDetailsModel(e))
                 .ToList();
-            fractureResult = new FractureModel(frac) { FractureDetails = fnc };
+            fractureResult = new FractureModel(frac) { FractureDetails = fractureDetails };
             // get surgeries
             _surgeryServices.SurgeriesInFracture(fractureId, out surgeryResult);
             fractureResult.Surgery = surgeryResult;
@@ -135,9 +135,9 @@ namespace JalneLia.Services
                 FRA_UpdatedBy = null,
                 FRA_UpdatedOn = null
             };
-            var id = _unitOfWork.FractureRepository.Add(fra);
+            var savedFracture = _unitOfWork.FractureRepository.Add(fra);
             _unitOfWork.Commit();
-            return id.FRA_ID;
+            return savedFracture.FRA_ID;
         }
 
         private void SaveFractureDetails(FractureDetailsModel details, long id, Guid? createdBy)
@@ -224,34 +224,34 @@ namespace JalneLia.Services
         private List<long> GetSurgeriesForFracture(long? fractureId)
         {
             var surgeries = new List<SurgeryModel>();
-            var surgeryId = new List<long>();
+            var surgeryIds = new List<long>();
             if (fractureId != null && _surgeryServices.SurgeriesInFracture(fractureId.Value, out surgeries) == EnumerationUtils.ResponseCode.Success)
             {
-                surgeryId = surgeries.Select(e => e.Id).ToList();
+                surgeryIds = surgeries.Select(e => e.Id).ToList();
             }
-            return surgeryId;
+            return surgeryIds;
         }
 
         private List<long> GetTreatmentsForFracture(long? fractureId)
         {
             var treatment = new List<ConservativeTreatmentModel>();            
-            var treatId = new List<long>();
+            var treatmentIds = new List<long>();
             if (fractureId != null && _treatServices.TreatmentsInFracture(fractureId.Value, out treatment) == EnumerationUtils.ResponseCode.Success)
             {
-                treatId = treatment.Select(e => e.Id).ToList();
+                treatmentIds = treatment.Select(e => e.Id).ToList();
             }
-            return treatId;
+            return treatmentIds;
         }
 
         private void UpdateFractureValue(FractureDetailsModel detail)
         {
-            var frac = this._unitOfWork.FractureDetailsRepository.FindBy(e => e.FRD_ID == detail.Id).FirstOrDefault();
-            if (frac != null)
+            var fractureDetail = this._unitOfWork.FractureDetailsRepository.FindBy(e => e.FRD_ID == detail.Id).FirstOrDefault();
+            if (fractureDetail != null)
             {
-                frac.FRD_Value = detail.FractureValue;
-                frac.FRD_UpdatedOn = DateTime.UtcNow;
-                frac.FRD_UpdatedBy = detail.UpdatedBy;
-                this._unitOfWork.FractureDetailsRepository.Edit(frac);
+                fractureDetail.FRD_Value = detail.FractureValue;
+                fractureDetail.FRD_UpdatedOn = DateTime.UtcNow;
+                fractureDetail.FRD_UpdatedBy = detail.UpdatedBy;
+                this._unitOfWork.FractureDetailsRepository.Edit(fractureDetail);
             }
             this._unitOfWork.Commit();
         }
