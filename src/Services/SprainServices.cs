@@ -187,8 +187,8 @@ namespace JalneLia.Services
                 DeleteSprainSurgeries(sprainId, null);
             }
 
-            var treeatmentList = GetTreatmentsForSprain(sprainId);
-            if (treeatmentList != null && treeatmentList.Count > 0)
+            var treatmentList = GetTreatmentsForSprain(sprainId);
+            if (treatmentList != null && treatmentList.Count > 0)
             {
                 // A null treatment id selects the branch that deletes every treatment of this
                 // sprain.
@@ -285,8 +285,8 @@ namespace JalneLia.Services
         /// Save Suegery to SUR_Surgery Table
         /// </summary>
         /// <param name="surgeries">Surgery Model</param>
-        /// <param name="sparinId">Sprain Id</param>
-        private void SaveSurgery(List<SurgeryModel> surgeries, long sparinId)
+        /// <param name="sprainId">Sprain Id</param>
+        private void SaveSurgery(List<SurgeryModel> surgeries, long sprainId)
         {
             // The created surgery id is written to this variable but never read; each surgery's
             // own id is not returned to the caller.
@@ -295,7 +295,7 @@ namespace JalneLia.Services
             {
                 // The sprain id is written onto the caller's model objects, so the caller's list
                 // is changed as a side effect.
-                surgery.SprainId = sparinId;
+                surgery.SprainId = sprainId;
                 _surgeryServices.CreateSurgery(surgery, out savedSurId);
             }
         }
@@ -308,12 +308,12 @@ namespace JalneLia.Services
         private void SaveTreatment(List<ConservativeTreatmentModel> treatments, long id)
         {
             long savedTreatId = 0;
-            foreach (var treament in treatments)
+            foreach (var treatment in treatments)
             {
                 // Same as for surgeries: the caller's treatment models get their SprainId set
                 // before each one is saved.
-                treament.SprainId = id;
-                _treatServices.CreateTreatment(treament, out savedTreatId);
+                treatment.SprainId = id;
+                _treatServices.CreateTreatment(treatment, out savedTreatId);
             }
         }
 
@@ -420,13 +420,13 @@ namespace JalneLia.Services
         private void UpdateSprainValue(SprainDetailsModel detail)
         {
             // The row is matched by the detail's primary key, SPD_ID, not by the sprain id.
-            var which = this._unitOfWork.SprainDetailsRepository.FindBy(c => c.SPD_ID == detail.Id).FirstOrDefault();
-            if (which != null)
+            var sprainDetail = this._unitOfWork.SprainDetailsRepository.FindBy(c => c.SPD_ID == detail.Id).FirstOrDefault();
+            if (sprainDetail != null)
             {
-                which.SPD_Value = detail.SprainValue;
-                which.SPD_UpdatedOn = DateTime.UtcNow;
-                which.SPD_UpdatedBy = detail.UpdatedBy;
-                this._unitOfWork.SprainDetailsRepository.Edit(which);
+                sprainDetail.SPD_Value = detail.SprainValue;
+                sprainDetail.SPD_UpdatedOn = DateTime.UtcNow;
+                sprainDetail.SPD_UpdatedBy = detail.UpdatedBy;
+                this._unitOfWork.SprainDetailsRepository.Edit(sprainDetail);
             }
             // Commit runs even when no row matched, in which case it saves nothing.
             this._unitOfWork.Commit();
