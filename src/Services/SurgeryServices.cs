@@ -28,16 +28,16 @@ namespace JalneLia.Services
         {
             // The surgery row is saved and committed first, because its generated SUR_ID is the
             // foreign key for the detail rows.
-            var res = SaveSurgery(surgery);
+            var surgeryId = SaveSurgery(surgery);
 
             // SurgeryDetails is enumerated without a null check, so it must be an empty list, not
             // null, when a surgery has no details.
             foreach (var detail in surgery.SurgeryDetails)
             {
-                SaveSurgeryDetails(detail, res, surgery.CreatedBy);
+                SaveSurgeryDetails(detail, surgeryId, surgery.CreatedBy);
             }
 
-            id = res;
+            id = surgeryId;
             return EnumerationUtils.ResponseCode.Success;
         }
 
