@@ -121,15 +121,15 @@ namespace JalneLia.Services
 
             // A null id becomes 0, which the repository receives as the filter value. A non-empty
             // result is fully materialised before the per-anamnesis lookups run.
-            var entity = _unitOfWork.AnamnesisRepository.GetAnamnesisList(anamnesisId ?? 0, patientId ?? 0)
+            var anamnesisEntities = _unitOfWork.AnamnesisRepository.GetAnamnesisList(anamnesisId ?? 0, patientId ?? 0)
                 .ToList();
-            if (entity.Count == 0)
+            if (anamnesisEntities.Count == 0)
                 return result;
             // The chained projections only carry each child list along. Every anamnesis triggers
             // separate queries for details, surgeries, treatments, prostheses, fractures and
             // sprains, and each child then loads its own sub-entity. The query count grows
             // linearly with the number of anamneses and their children.
-            var output = entity.Select(eachAnamnesis => new
+            var output = anamnesisEntities.Select(eachAnamnesis => new
             {
                 eachAnamnesis,
                 anamnesisDetailsList = GetAnamnesisDetailsByAnmId(eachAnamnesis.ANM_ID),
@@ -214,11 +214,11 @@ namespace JalneLia.Services
             int blobType, string signUniqueId)
         {
             var response = EnumerationUtils.ResponseCode.DataNotFound;
-            var anmId = _unitOfWork.AnamnesisRepository.FindBy(x => x.ANM_ID == anamnesisId).FirstOrDefault();
-            if (anmId == null)
+            var anamnesis = _unitOfWork.AnamnesisRepository.FindBy(x => x.ANM_ID == anamnesisId).FirstOrDefault();
+            if (anamnesis == null)
                 return response;
             var blobPath =
-                await _fileUploadServices.Fileupload(request, anmId.PAT_ID ?? 0);
+                await _fileUploadServices.Fileupload(request, anamnesis.PAT_ID ?? 0);
             if (blobPath == null)
                 return response;
             var anamBlob = new AnamnesisBlobDetails
@@ -523,9 +523,9 @@ namespace JalneLia.Services
                         var CurrUser = _userServices.GetUserByUserId((Guid)resultAnamnesis.UpdatedBy);
                         // Role value 4 is treated as a patient, whose name comes from the patient
                         // record. Role value 0 gets the "Dr. " prefix.
-                        if (CurrUser.roleValue != 4)
+                        if (CurrUser.roleValue != (int)EnumerationUtils.Role.Patient)
                         {
-                            if (CurrUser.roleValue == 0)
+                            if (CurrUser.roleValue == (int)EnumerationUtils.Role.Doctor)
                             {
                                 CurrUsername = "Dr. " + CurrUser.FullName;
                             }
@@ -568,9 +568,9 @@ namespace JalneLia.Services
                         // CreatedBy is cast without a null check, so an anamnesis with neither
                         // UpdatedBy nor CreatedBy throws InvalidOperationException.
                         var CurrUser = _userServices.GetUserByUserId((Guid)resultAnamnesis.CreatedBy);
-                        if (CurrUser.roleValue != 4)
+                        if (CurrUser.roleValue != (int)EnumerationUtils.Role.Patient)
                         {
-                            if (CurrUser.roleValue == 0)
+                            if (CurrUser.roleValue == (int)EnumerationUtils.Role.Doctor)
                             {
                                 CurrUsername = "Dr. " + CurrUser.FullName;
                             }
@@ -603,12 +603,12 @@ namespace JalneLia.Services
 
                 /*Case*/
                 
-                var comassurance = _unitOfWork.ConsultationMappingRepository.FindBy(x => x.ANM_ID == resultAnamnesis.Id).Select(x => new ConsultationMappingModel(x)).FirstOrDefault();
+                var consultationMapping = _unitOfWork.ConsultationMappingRepository.FindBy(x => x.ANM_ID == resultAnamnesis.Id).Select(x => new ConsultationMappingModel(x)).FirstOrDefault();
                 // Only the first consultation mapping is used, and caseId stays unset when there
                 // is no mapping.
-                if (comassurance != null)
+                if (consultationMapping != null)
                 {
-                    var consultation = _unitOfWork.ConsultationRepository.FindBy(x => x.CON_Id == comassurance.ConsultationId).FirstOrDefault();
+                    var consultation = _unitOfWork.ConsultationRepository.FindBy(x => x.CON_Id == consultationMapping.ConsultationId).FirstOrDefault();
                     if (consultation != null) resultAnamnesis.caseId = consultation.CAS_Id;
                 }
             }
@@ -636,14 +636,13 @@ namespace JalneLia.Services
 
                 if (anamnesisData != null)
                 {
-                    int? consultationId = null;
+                    int? caseId = null;
                     COM_ConsultationMapping cmData = _unitOfWork.ConsultationMappingRepository.FindBy(e => e.ANM_ID == anmId).FirstOrDefault();
                     if (cmData != null)
                     {
                         // Assumes the mapped consultation exists. FirstOrDefault().CAS_Id throws
-                        // if the mapping points at a missing consultation. Despite its name,
-                        // consultationId holds the case id.
-                        consultationId = _unitOfWork.ConsultationRepository.FindBy(e => e.CON_Id == cmData.CON_ID).FirstOrDefault().CAS_Id;
+                        // if the mapping points at a missing consultation.
+                        caseId = _unitOfWork.ConsultationRepository.FindBy(e => e.CON_Id == cmData.CON_ID).FirstOrDefault().CAS_Id;
                     }
 
                     // The patient row and the user profile are assumed to exist. A missing row
@@ -870,26 +869,26 @@ namespace JalneLia.Services
                     }
                     // PAT_ShareId is the identifier sent to the external record service's
                     // GetPatientById.
-                    var height = (_unitOfWork.PatientRepository.FindBy(e => e.USR_ID == patientUserId).FirstOrDefault()).PAT_ShareId;
+                    var patientShareId = (_unitOfWork.PatientRepository.FindBy(e => e.USR_ID == patientUserId).FirstOrDefault()).PAT_ShareId;
                     // institutionId is read and parsed, and int.Parse throws if the setting is
                     // missing or not numeric.
                     int institutionId = int.Parse(ConfigurationManager.AppSettings["DefaultInstitutionId"]);
                     string serverLogin = ConfigurationManager.AppSettings["CyberenLogin"];
-                    string passwords = ConfigurationManager.AppSettings["CyberenPwd"];
+                    string password = ConfigurationManager.AppSettings["CyberenPwd"];
                     FendeLixWsSoapClient service = new FendeLixWsSoapClient();
 
-                    var ret = service.GetPatientById(serverLogin, passwords, height);
+                    var serviceResponse = service.GetPatientById(serverLogin, password, patientShareId);
                     // The service returns a JSON envelope whose Message is itself a JSON-encoded
                     // patient. Birth dates in it are parsed as dd/MM/yyyy.
                     CyberenReturn validResponse =
-                        JsonConvert.DeserializeObject<CyberenReturn>(ret);
+                        JsonConvert.DeserializeObject<CyberenReturn>(serviceResponse);
                     var pat = JsonConvert.DeserializeObject<CyberenPatient>(validResponse.Message, new JsonConverter[]{  new IsoDateTimeConverter
                     {
                         DateTimeFormat = "dd/MM/yyyy"
                     }});
-                    if (consultationId != null)
+                    if (caseId != null)
                     {
-                        dict.Add(new SignAttr("Case", "Case"), consultationId.ToString());
+                        dict.Add(new SignAttr("Case", "Case"), caseId.ToString());
                     }
                     dict.Add(new SignAttr("AnamnesisId", "AnamnesisId"), anmId.ToString());
                     dict.Add(new SignAttr("Name", "Name"), pat.Name);
@@ -1003,13 +1002,13 @@ namespace JalneLia.Services
             // DataNotFound.
             var anamVersionId = _unitOfWork.AnamnesisRepository.FindBy(e => e.ANM_ID == anmId).FirstOrDefault().VER_ID;
             Dictionary<string, string> signValueUniqueIds;
-            Array Array = Enum.GetValues(typeof(EnumerationUtils.SF12Signs));
-            int withResult = FetchSignValueUniqueIds(anmId, Array, out signValueUniqueIds);
-            if (withResult == 1)
+            Array signs = Enum.GetValues(typeof(EnumerationUtils.SF12Signs));
+            int checkResult = FetchSignValueUniqueIds(anmId, signs, out signValueUniqueIds);
+            if (checkResult == 1)
             {
                 retVal = EnumerationUtils.ResponseCode.MinimumScoreNotAchieved; //Insufficient data to be able to calculate
             }
-            else if(withResult == 2)
+            else if(checkResult == 2)
             {
                 retVal = EnumerationUtils.ResponseCode.MaximumScoreExceeded;
             }
@@ -1034,13 +1033,13 @@ namespace JalneLia.Services
             result = new Dictionary<string, double>();
             var anamVersionId = _unitOfWork.AnamnesisRepository.FindBy(e => e.ANM_ID == anmId).FirstOrDefault().VER_ID;
             Dictionary<string, string> signValueUniqueIds;
-            Array Array = Enum.GetValues(typeof(EnumerationUtils.FAOSPainSigns));
-            int withResult = FetchSignValueUniqueIds(anmId, Array, out signValueUniqueIds);
-            if (withResult == 1)
+            Array signs = Enum.GetValues(typeof(EnumerationUtils.FAOSPainSigns));
+            int checkResult = FetchSignValueUniqueIds(anmId, signs, out signValueUniqueIds);
+            if (checkResult == 1)
             {
                 retVal = EnumerationUtils.ResponseCode.MinimumScoreNotAchieved;
             }
-            else if (withResult == 2)
+            else if (checkResult == 2)
             {
                 retVal = EnumerationUtils.ResponseCode.MaximumScoreExceeded;
             } else
@@ -1063,13 +1062,13 @@ namespace JalneLia.Services
             result = new Dictionary<string, double>();
             var anamVersionId = _unitOfWork.AnamnesisRepository.FindBy(e => e.ANM_ID == anmId).FirstOrDefault().VER_ID;
             Dictionary<string, string> signValueUniqueIds;
-            Array Array = Enum.GetValues(typeof(EnumerationUtils.FAOSDailyLifeSigns));
-            int withResult = FetchSignValueUniqueIds(anmId, Array, out signValueUniqueIds);
-            if (withResult == 1)
+            Array signs = Enum.GetValues(typeof(EnumerationUtils.FAOSDailyLifeSigns));
+            int checkResult = FetchSignValueUniqueIds(anmId, signs, out signValueUniqueIds);
+            if (checkResult == 1)
             {
                 retVal = EnumerationUtils.ResponseCode.MinimumScoreNotAchieved;
             }
-            else if (withResult == 2)
+            else if (checkResult == 2)
             {
                 retVal = EnumerationUtils.ResponseCode.MaximumScoreExceeded;
             }
@@ -1092,13 +1091,13 @@ namespace JalneLia.Services
             result = new Dictionary<string, double>();
             var anamVersionId = _unitOfWork.AnamnesisRepository.FindBy(e => e.ANM_ID == anmId).FirstOrDefault().VER_ID;
             Dictionary<string, string> signValueUniqueIds;
-            Array Array = Enum.GetValues(typeof(EnumerationUtils.FAOSSportsSigns));
-            int withResult = FetchSignValueUniqueIds(anmId, Array, out signValueUniqueIds);
-            if (withResult == 1)
+            Array signs = Enum.GetValues(typeof(EnumerationUtils.FAOSSportsSigns));
+            int checkResult = FetchSignValueUniqueIds(anmId, signs, out signValueUniqueIds);
+            if (checkResult == 1)
             {
                 retVal = EnumerationUtils.ResponseCode.MinimumScoreNotAchieved;
             }
-            else if (withResult == 2)
+            else if (checkResult == 2)
             {
                 retVal = EnumerationUtils.ResponseCode.MaximumScoreExceeded;
             }
@@ -1121,13 +1120,13 @@ namespace JalneLia.Services
             result = new Dictionary<string, double>();
             var anamVersionId = _unitOfWork.AnamnesisRepository.FindBy(e => e.ANM_ID == anmId).FirstOrDefault().VER_ID;
             Dictionary<string, string> signValueUniqueIds;
-            Array Array = Enum.GetValues(typeof(EnumerationUtils.FAOSQualitySigns));
-            int withResult = FetchSignValueUniqueIds(anmId, Array, out signValueUniqueIds);
-            if (withResult == 1)
+            Array signs = Enum.GetValues(typeof(EnumerationUtils.FAOSQualitySigns));
+            int checkResult = FetchSignValueUniqueIds(anmId, signs, out signValueUniqueIds);
+            if (checkResult == 1)
             {
                 retVal = EnumerationUtils.ResponseCode.MinimumScoreNotAchieved;
             }
-            else if (withResult == 2)
+            else if (checkResult == 2)
             {
                 retVal = EnumerationUtils.ResponseCode.MaximumScoreExceeded;
             }
@@ -1151,13 +1150,13 @@ namespace JalneLia.Services
             result = new Dictionary<string, double>();
             var anamVersionId = _unitOfWork.AnamnesisRepository.FindBy(e => e.ANM_ID == anmId).FirstOrDefault().VER_ID;
             Dictionary<string, string> signValueUniqueIds;
-            Array Array = Enum.GetValues(typeof(EnumerationUtils.FAOSOtherSymptomsSigns));
-            int withResult = FetchSignValueUniqueIds(anmId, Array, out signValueUniqueIds);
-            if (withResult == 1)
+            Array signs = Enum.GetValues(typeof(EnumerationUtils.FAOSOtherSymptomsSigns));
+            int checkResult = FetchSignValueUniqueIds(anmId, signs, out signValueUniqueIds);
+            if (checkResult == 1)
             {
                 retVal = EnumerationUtils.ResponseCode.MinimumScoreNotAchieved;
             }
-            else if (withResult == 2)
+            else if (checkResult == 2)
             {
                 retVal = EnumerationUtils.ResponseCode.MaximumScoreExceeded;
             }
@@ -1179,30 +1178,30 @@ namespace JalneLia.Services
         public EnumerationUtils.ResponseCode GetFAOSScore(long anmId, string token, out Dictionary<string, double> result)
         {
             EnumerationUtils.ResponseCode retVal = EnumerationUtils.ResponseCode.DataNotFound;
-            bool allFOASScoreSuccess = true;
+            bool allFAOSScoresSucceeded = true;
             result = new Dictionary<string, double>();
             Dictionary<string, double> resPain;
             Dictionary<string, double> resDaily;
             Dictionary<string, double> resSports;
             Dictionary<string, double> resQualityLife;
             Dictionary<string, double> resOtherSymptoms;
-            EnumerationUtils.ResponseCode[] withResult = new EnumerationUtils.ResponseCode[5]; 
+            EnumerationUtils.ResponseCode[] subscaleResults = new EnumerationUtils.ResponseCode[5]; 
                 // All five subscales are always computed, even after one has failed. Each one
                 // reads the anamnesis row again and may call the ExpertAPI.
-                withResult[0] = GetFAOSPainScore(anmId, token, out resPain);
-                withResult[1] = GetFAOSDailyLifeScore(anmId, token, out resDaily);
-                withResult[2] = GetFAOSSportsScore(anmId, token, out resSports);
-                withResult[3] = GetFAOSQualityLifeScore(anmId, token, out resQualityLife);
-                withResult[4] = GetFAOSOtherSymptomsScore(anmId, token, out resOtherSymptoms);
+                subscaleResults[0] = GetFAOSPainScore(anmId, token, out resPain);
+                subscaleResults[1] = GetFAOSDailyLifeScore(anmId, token, out resDaily);
+                subscaleResults[2] = GetFAOSSportsScore(anmId, token, out resSports);
+                subscaleResults[3] = GetFAOSQualityLifeScore(anmId, token, out resQualityLife);
+                subscaleResults[4] = GetFAOSOtherSymptomsScore(anmId, token, out resOtherSymptoms);
 
             for (int i = 0; i < 5; i++)
             { 
-                if (withResult[i] != EnumerationUtils.ResponseCode.Success)
+                if (subscaleResults[i] != EnumerationUtils.ResponseCode.Success)
                 {
-                    allFOASScoreSuccess = allFOASScoreSuccess && false;
+                    allFAOSScoresSucceeded = allFAOSScoresSucceeded && false;
                 }
             }
-            if (allFOASScoreSuccess)
+            if (allFAOSScoresSucceeded)
             {
                 // These key names must match the keys that SignValueParameterBusiness puts in each
                 // subscale result. A missing key throws KeyNotFoundException.
@@ -1271,7 +1270,7 @@ namespace JalneLia.Services
             {
                 foreach (var each in _unitOfWork.AnamnesisSprainRepository.FindBy(e => e.ANM_ID == anamensisId)
                     .Select(e => e.ASP_ID)
-                    .ToList().ToList())
+                    .ToList())
                 {
                     DeleteAnamnesisSprain(each);
                 }
@@ -1389,7 +1388,7 @@ namespace JalneLia.Services
                         .ToList();
             var diffIds =
                 _unitOfWork.AnamnesisSprainRepository.FindBy(e => e.ANM_ID == anamensisId).Select(e => e.ASP_ID)
-                    .ToList().ToList()
+                    .ToList()
                     .Except(anmSprain.Select(e => e.Id).ToList())
                     .ToList();
 
@@ -1409,12 +1408,12 @@ namespace JalneLia.Services
                 var sprainDetail =
                     anmSprain.FindAll(e => e.Id == each).ToList().Select(e => e.Sprain).FirstOrDefault()
                         .SprainDetails.ToList();
-                UpdateEachSprainDetails(sprainDetail, Convert.ToInt64(sprainId));
+                UpdateEachSprainDetails(sprainDetail, sprainId);
                 //update the surgery/conservative for the sprain
                 var toEditSurgeries = anmSprain.FindAll(e => e.Id == each).ToList().Select(e => e.Sprain).FirstOrDefault()
                 .Surgery.ToList();
                 var diffSprainSurgeries =
-                    (_unitOfWork.SurgeryRepository.FindBy(e => e.SUR_SprainEventID == sprainId).Select(e => e.SUR_ID).ToList()).ToList()
+                    _unitOfWork.SurgeryRepository.FindBy(e => e.SUR_SprainEventID == sprainId).Select(e => e.SUR_ID).ToList()
                         .Except(toEditSurgeries.Select(e => e.Id).ToList())
                         .ToList();
                 var sameSprainSurgeries =
@@ -1520,7 +1519,7 @@ namespace JalneLia.Services
             if (anmProsthetic.Count() == 0)
             {
                 foreach (var each in _unitOfWork.AnamnesisProstheticRepository.FindBy(e => e.ANM_ID == anamensisId).Select(e => e.APR_ID)
-                    .ToList().ToList())
+                    .ToList())
                 {
                     DeleteAnamnesisProsthetic(each);
                 }
@@ -1538,8 +1537,7 @@ namespace JalneLia.Services
         {
             //get available details for the prosthetic
             var availableIds = _unitOfWork.ProstheticDetailsRepository.FindBy(e => e.PRO_ID == prostheticId).Select(e => e.PRD_ID)
-                .ToList()
-                        .ToList();
+                .ToList();
 
             // get details to delete
             var diffIds = availableIds.Except(prostheticDetail.Select(e => e.Id).ToList()).ToList();
@@ -1587,7 +1585,7 @@ namespace JalneLia.Services
                     .Intersect(_unitOfWork.AnamnesisProstheticRepository.FindBy(e => e.ANM_ID == anamnesisId)
                         .Select(e => e.APR_ID).ToList()).ToList();
             var diffIn = _unitOfWork.AnamnesisProstheticRepository.FindBy(e => e.ANM_ID == anamnesisId)
-                .Select(e => e.APR_ID).ToList().ToList()
+                .Select(e => e.APR_ID).ToList()
                 .Except(anmProsthetic.Select(e => e.Id).ToList())
                 .ToList();
 
@@ -1606,7 +1604,7 @@ namespace JalneLia.Services
                     anmProsthetic.FindAll(e => e.Id == each).ToList()
                         .Select(e => e.Prosthetic).FirstOrDefault()
                         .ProstheticDetails.ToList();
-                UpdateEachProstheticDetails(prostheticDetail, Convert.ToInt64(prostheticId));
+                UpdateEachProstheticDetails(prostheticDetail, prostheticId);
             }
         }
         /// <summary>
@@ -1705,7 +1703,7 @@ namespace JalneLia.Services
             if (anmFracture.Count() == 0)
             {
                 foreach (var each in _unitOfWork.AnamnesisFractureRepository.FindBy(e => e.ANM_ID == anamensisId).Select(e => e.AFR_ID)
-                    .ToList().ToList())
+                    .ToList())
                 {
                     DeleteAnamnesisFracture(each);
                 }
@@ -1798,7 +1796,7 @@ namespace JalneLia.Services
                         .ToList();
             var diffInAnam = _unitOfWork.AnamnesisFractureRepository.FindBy(e => e.ANM_ID == anamensisId)
                 .Select(e => e.AFR_ID)
-                .ToList().ToList()
+                .ToList()
                 .Except(anmFracture.Select(e => e.Id).ToList())
                 .ToList();
 
@@ -1817,14 +1815,14 @@ namespace JalneLia.Services
                 var fractureDetail =
                     anmFracture.FindAll(e => e.Id == each).ToList().Select(e => e.Fracture).FirstOrDefault()
                         .FractureDetails.ToList();
-                UpdateEachFractureDetails(fractureDetail, Convert.ToInt64(fractureId));
+                UpdateEachFractureDetails(fractureDetail, fractureId);
                 //update fracture surgery
                 var toEditFractureSurgeries = anmFracture.FindAll(e => e.Id == each).ToList()
                     .Select(e => e.Fracture).FirstOrDefault()
                     .Surgery.ToList();
                 var diffFractureSurgeries =
-                    (_unitOfWork.SurgeryRepository.FindBy(e => e.SUR_FractureEventID == fractureId)
-                        .Select(e => e.SUR_ID).ToList()).ToList()
+                    _unitOfWork.SurgeryRepository.FindBy(e => e.SUR_FractureEventID == fractureId)
+                        .Select(e => e.SUR_ID).ToList()
                         .Except(toEditFractureSurgeries.Select(e => e.Id).ToList())
                         .ToList();
                 var sameFractureSurgeries =
@@ -1956,7 +1954,7 @@ namespace JalneLia.Services
             if (anmTreatments.Count() == 0)
             {
                 foreach (var each in _unitOfWork.AnamnesisTreatmentRepository.FindBy(e => e.ANM_ID == anamensisId).Select(e => e.ATR_ID)
-                    .ToList().ToList())
+                    .ToList())
                 {
                     DeleteAnamnesisConservativeTreatment(each);
                 }
@@ -2030,7 +2028,7 @@ namespace JalneLia.Services
                         .ToList();
             var otherIn =
                 _unitOfWork.AnamnesisTreatmentRepository.FindBy(e => e.ANM_ID == anamnesisId).Select(e => e.ATR_ID)
-                    .ToList().ToList()
+                    .ToList()
                     .Except(anmTreatment.Select(e => e.Id).ToList())
                     .ToList();
 
@@ -2049,7 +2047,7 @@ namespace JalneLia.Services
                     anmTreatment.FindAll(e => e.Id == each).ToList()
                         .Select(e => e.ConservativeTreatment).FirstOrDefault()
                         .TreatmentDetails.ToList();
-                UpdateEachConservativeDetails(conservativeDetail, Convert.ToInt64(treatmentId));
+                UpdateEachConservativeDetails(conservativeDetail, treatmentId);
             }
         }
 
@@ -2095,13 +2093,13 @@ namespace JalneLia.Services
             foreach (var each in sameTreatments)
             {
                 var treatmentId = treatments.FindAll(e => e.Id == each).ToList()
-                        .Select(e => e).FirstOrDefault().Id;
+                        .FirstOrDefault().Id;
                 //update the conservative detail
                 var conservativeDetail =
                     treatments.FindAll(e => e.Id == each).ToList()
-                        .Select(e => e).FirstOrDefault()
+                        .FirstOrDefault()
                         .TreatmentDetails.ToList();
-                UpdateEachConservativeDetails(conservativeDetail, Convert.ToInt64(treatmentId));
+                UpdateEachConservativeDetails(conservativeDetail, treatmentId);
             }
         }
         #endregion Treatment
@@ -2180,7 +2178,7 @@ namespace JalneLia.Services
             if (anmSurgeries.Count() == 0)
             {
                 foreach (var each in _unitOfWork.AnamnesisSurgeryRepository.FindBy(e => e.ANM_ID == anamensisId).Select(e => e.ASU_ID)
-                    .ToList().ToList())
+                    .ToList())
                 {
                     DeleteAnamnesisSurgery(each);
                 }
@@ -2204,7 +2202,7 @@ namespace JalneLia.Services
                         .ToList();
             var otherIn =
                 _unitOfWork.AnamnesisSurgeryRepository.FindBy(e => e.ANM_ID == anamnesisId).Select(e => e.ASU_ID)
-                    .ToList().ToList()
+                    .ToList()
                     .Except(anmSurgeries.Select(e => e.Id).ToList())
                     .ToList();
 
@@ -2225,7 +2223,7 @@ namespace JalneLia.Services
                 var surgeryDetail =
                     anmSurgeries.FindAll(e => e.Id == each).ToList().Select(e => e.Surgery).FirstOrDefault()
                         .SurgeryDetails.ToList();
-                UpdateEachSurgeryDetails(surgeryDetail, Convert.ToInt64(surgeryId));
+                UpdateEachSurgeryDetails(surgeryDetail, surgeryId);
             }
         }
 
@@ -2314,13 +2312,13 @@ namespace JalneLia.Services
             foreach (var each in sameSurgeries)
             {
                 var surgeryId = surgeries.FindAll(e => e.Id == each).ToList()
-                        .Select(e => e).FirstOrDefault().Id;
+                        .FirstOrDefault().Id;
                 //update the surgery detail
                 var surgeryDetail =
                     surgeries.FindAll(e => e.Id == each).ToList()
-                        .Select(e => e).FirstOrDefault()
+                        .FirstOrDefault()
                         .SurgeryDetails.ToList();
-                UpdateEachSurgeryDetails(surgeryDetail, Convert.ToInt64(surgeryId));
+                UpdateEachSurgeryDetails(surgeryDetail, surgeryId);
             }
         }
         #endregion Surgery
@@ -2467,9 +2465,9 @@ namespace JalneLia.Services
         /// from the version reported as current by the ExpertAPI, not from the anamnesis's own
         /// VER_ID. Returns null when there are no ids or the label service returns null.
         /// </summary>
-        private Dictionary<SignAttr, string> GetResultDictionary(String token, string patientCulture, List<string> uniqueIds)
+        private Dictionary<SignAttr, string> GetResultDictionary(String token, string culture, List<string> uniqueIds)
         {
-            Dictionary<string, string> resultDiction = new Dictionary<string, string>();
+            Dictionary<string, string> labels = new Dictionary<string, string>();
             Dictionary<SignAttr, string> dict = new Dictionary<SignAttr, string>();
 
             VersionBusiness vBusiness = new VersionBusiness(ConfigurationManager.AppSettings["ExpertAPI"], token);
@@ -2479,20 +2477,20 @@ namespace JalneLia.Services
 
             if (uniqueIds != null && uniqueIds.Count > 0)
             {
-                resultDiction = signValueBusiness.GetLabelFromUniqueId(uniqueIds, anamVersionId, patientCulture);
+                labels = signValueBusiness.GetLabelFromUniqueId(uniqueIds, anamVersionId, culture);
 
-                if (resultDiction != null)
+                if (labels != null)
                 {
-                    foreach (KeyValuePair<string, string> entry in resultDiction)
+                    foreach (KeyValuePair<string, string> entry in labels)
                     {
                         // Each key is expected to have the form "SignUniqueId@ValueUniqueId". For
                         // example, "A@B" becomes SignAttr("A", "B"). A key without '@' would make
                         // keys[1] throw IndexOutOfRangeException.
                         string[] keys = entry.Key.Split('@');
-                        SignAttr SA = new SignAttr(keys[0], keys[1]);
+                        SignAttr signAttr = new SignAttr(keys[0], keys[1]);
                         // Add throws if the service returns two keys that split into the same
                         // SignAttr.
-                        dict.Add(SA, entry.Value);
+                        dict.Add(signAttr, entry.Value);
                     }
                     return dict;
                 }
@@ -2510,9 +2508,9 @@ namespace JalneLia.Services
         /// before that one. On success it maps each sign name (the enum member's ToString) to that
         /// row's SVA_UniqueID.
         /// </summary>
-        private int FetchSignValueUniqueIds(long anmId, Array signUniqueIds, out Dictionary<string, string> resultDiction)
+        private int FetchSignValueUniqueIds(long anmId, Array signUniqueIds, out Dictionary<string, string> signValueUniqueIds)
         {
-            resultDiction = new Dictionary<string, string>();
+            signValueUniqueIds = new Dictionary<string, string>();
             foreach (var each in signUniqueIds)
             {
                 // The sign is matched by the enum member's name. Renaming a member of the SF-12 or
@@ -2533,7 +2531,7 @@ namespace JalneLia.Services
                     // The indexer is used rather than Add, so a sign listed twice in the enum
                     // overwrites its entry instead of throwing. Because of the Count checks above,
                     // each sign has a single row here.
-                    resultDiction[each.ToString()] = anmDetail.FirstOrDefault().SVA_UniqueID;
+                    signValueUniqueIds[each.ToString()] = anmDetail.FirstOrDefault().SVA_UniqueID;
                 }
             }
             return 0;
