@@ -158,7 +158,7 @@ namespace JalneLia.Services
 
                         // Status 3 is the only one that loads the medical snapshot stored when a
                         // case closes.
-                        if (e.StatusId == 3)
+                        if (e.StatusId == (int)EnumerationUtils.CaseStatus.Closed)
                         {
                             e.MedicalDetails = new CaseMedicalDetailsModel(this._unitOfWork.CaseMedicalDetailsRepository.GetByCaseId(e.Id));
                         }

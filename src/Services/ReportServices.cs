@@ -160,7 +160,7 @@ namespace JalneLia.Services
                             report.DoctorName = usrDic[(Guid)userId_doctor[0]];
                         // Status 3 is reported as Closed, and every other status as New.
                         // Diagnostics are added only for closed cases.
-                        if (oCase.STS_Id == 3)
+                        if (oCase.STS_Id == (int)EnumerationUtils.CaseStatus.Closed)
                         {
                             report.Status = EnumerationUtils.CaseStatus.Closed.ToString();
                             IDiagnosticBusiness DiagBusiness = new DiagnosticBusiness(Talvolix_ExpertAPI, token.ToString());
