@@ -58,26 +58,26 @@ namespace JalneLia.Services
         private string GetUserLanguage(Guid token, Guid userId)
         {
             var profile = _unitOfWork.UserProfileRepository.GetById(userId);
-            ICultureBusiness culture = new CultureBusiness(Talvolix_ExpertAPI, token.ToString());
+            ICultureBusiness cultureBusiness = new CultureBusiness(Talvolix_ExpertAPI, token.ToString());
 
-            string CultureUser;
+            string userCulture;
 
             if (profile != null)
             {
-                var cult = profile.USR_Culture;
+                var profileCulture = profile.USR_Culture;
 
-                if (culture.GetByCulture(cult).Active)
-                    CultureUser = cult;
+                if (cultureBusiness.GetByCulture(profileCulture).Active)
+                    userCulture = profileCulture;
                 else
-                    CultureUser = culture.GetAll().Where(e => e.Default).FirstOrDefault().Culture;
+                    userCulture = cultureBusiness.GetAll().Where(e => e.Default).FirstOrDefault().Culture;
             }
             else
             {
-                CultureUser = culture.GetAll().Where(e => e.Default && e.Active).FirstOrDefault().Culture;
-                _unitOfWork.UserProfileRepository.Add(new USR_UserProfile { USR_Id = userId, USR_Culture = CultureUser });
+                userCulture = cultureBusiness.GetAll().Where(e => e.Default && e.Active).FirstOrDefault().Culture;
+                _unitOfWork.UserProfileRepository.Add(new USR_UserProfile { USR_Id = userId, USR_Culture = userCulture });
             }
 
-            return CultureUser;
+            return userCulture;
         }
 
         /// <summary>
@@ -93,8 +93,8 @@ namespace JalneLia.Services
 
                 report = new ReportModel();
                 // The value -1 means the case has no consultation, so no expert version applies.
-                int Eversion = -1;
-                string CultureCode = GetUserLanguage(token, userId);
+                int expertVersion = -1;
+                string cultureCode = GetUserLanguage(token, userId);
 
                 var oCase = _unitOfWork.CaseRepository.FindBy(e => e.CAS_Id == caseId).FirstOrDefault();
                 if (oCase != null)
@@ -110,62 +110,62 @@ namespace JalneLia.Services
                     {
                         // The last consultation is the latest updated one, the highest CON_Id on a
                         // tie. Its expert version then drives the diagnostic and attribute lookups.
-                        var LastConsultation = caseConsultations.OrderByDescending(d => d.CON_UpdatedDate).ThenByDescending(e => e.CON_Id).FirstOrDefault();
-                        caseDetailsModel.LastConsultationDate = LastConsultation.CON_UpdatedDate;
-                        Eversion = LastConsultation.CON_ExpertVersion;
+                        var lastConsultation = caseConsultations.OrderByDescending(d => d.CON_UpdatedDate).ThenByDescending(e => e.CON_Id).FirstOrDefault();
+                        caseDetailsModel.LastConsultationDate = lastConsultation.CON_UpdatedDate;
+                        expertVersion = lastConsultation.CON_ExpertVersion;
                         // This cast throws if the chosen consultation has no update date.
-                        report.LastConsultationDate = (DateTime)LastConsultation.CON_UpdatedDate;
+                        report.LastConsultationDate = (DateTime)lastConsultation.CON_UpdatedDate;
                     }
 
-                    int DefaultInstId = int.Parse(ConfigurationManager.AppSettings["DefaultInstitutionId"]);
+                    int defaultInstitutionId = int.Parse(ConfigurationManager.AppSettings["DefaultInstitutionId"]);
 
-                    string Cyberen_Login = ConfigurationManager.AppSettings["CyberenLogin"];
-                    string Cyberen_Pwd = ConfigurationManager.AppSettings["CyberenPwd"];
+                    string cyberenLogin = ConfigurationManager.AppSettings["CyberenLogin"];
+                    string cyberenPassword = ConfigurationManager.AppSettings["CyberenPwd"];
 
-                    var cyberen_client = new ServiceCyberen.FendeLixWsSoapClient();
+                    var cyberenClient = new ServiceCyberen.FendeLixWsSoapClient();
                     // The patient service returns a JSON envelope whose Message field holds the
                     // patient JSON. First() throws if the case's patient row is missing.
-                    var CyberenReturn = JsonConvert.DeserializeObject<CyberenReturn>(cyberen_client.GetPatientById(Cyberen_Login, Cyberen_Pwd, _unitOfWork.PatientRepository.FindBy(e => e.PAT_Id == oCase.PAT_Id).First().PAT_ShareId));
-                    if (CyberenReturn.success)
+                    var cyberenResponse = JsonConvert.DeserializeObject<CyberenReturn>(cyberenClient.GetPatientById(cyberenLogin, cyberenPassword, _unitOfWork.PatientRepository.FindBy(e => e.PAT_Id == oCase.PAT_Id).First().PAT_ShareId));
+                    if (cyberenResponse.success)
                     {
           
                         // Dates in the patient payload arrive as day/month/year, for example
                         // 05/03/2020 for 5 March.
-                        var eonPat = JsonConvert.DeserializeObject<CyberenPatient>(CyberenReturn.Message,
+                        var cyberenPatient = JsonConvert.DeserializeObject<CyberenPatient>(cyberenResponse.Message,
                         new IsoDateTimeConverter { DateTimeFormat = "dd/MM/yyyy" });
 
 
                         report.CaseId = caseId;
-                        report.PatientName = eonPat.Firstname + " " + eonPat.Name;
+                        report.PatientName = cyberenPatient.Firstname + " " + cyberenPatient.Name;
 
                         // A case without an institution or doctor gets no name for it.
-                        List<int> LisIds = new List<int>();
+                        List<int> institutionIds = new List<int>();
                         if (oCase.INS_Id != null)
-                            LisIds.Add((int)oCase.INS_Id);
-                        var DTO_list = new Dictionary<int, string>();
-                        _institutionServices.GetInstitutionNameByIds(LisIds, token, out DTO_list);
-                        if (DTO_list != null && oCase.INS_Id != null)
+                            institutionIds.Add((int)oCase.INS_Id);
+                        var institutionNames = new Dictionary<int, string>();
+                        _institutionServices.GetInstitutionNameByIds(institutionIds, token, out institutionNames);
+                        if (institutionNames != null && oCase.INS_Id != null)
                         {
                             // Throws a KeyNotFoundException if the service returned a dictionary
                             // without this institution.
-                            report.InstitutionName = DTO_list[(int)oCase.INS_Id];
+                            report.InstitutionName = institutionNames[(int)oCase.INS_Id];
                         }
 
-                        var userId_doctor = new List<Guid>();
+                        var doctorUserIds = new List<Guid>();
                         if (oCase.DOC_Id != null)
-                            userId_doctor.Add(_unitOfWork.DoctorRepository.FindBy(e => e.DOC_Id == oCase.DOC_Id).First().USR_Id);
-                        var usrDic = _userServices.GetDoctorNames(userId_doctor, token);
+                            doctorUserIds.Add(_unitOfWork.DoctorRepository.FindBy(e => e.DOC_Id == oCase.DOC_Id).First().USR_Id);
+                        var doctorNames = _userServices.GetDoctorNames(doctorUserIds, token);
 
                         if (oCase.DOC_Id != null)
-                            report.DoctorName = usrDic[(Guid)userId_doctor[0]];
+                            report.DoctorName = doctorNames[doctorUserIds[0]];
                         // Status 3 is reported as Closed, and every other status as New.
                         // Diagnostics are added only for closed cases.
                         if (oCase.STS_Id == (int)EnumerationUtils.CaseStatus.Closed)
                         {
                             report.Status = EnumerationUtils.CaseStatus.Closed.ToString();
-                            IDiagnosticBusiness DiagBusiness = new DiagnosticBusiness(Talvolix_ExpertAPI, token.ToString());
+                            IDiagnosticBusiness diagnosticBusiness = new DiagnosticBusiness(Talvolix_ExpertAPI, token.ToString());
                             var lsTherapyEntities = _unitOfWork.CaseTherapeuticEntityRepository.FindBy(e => e.CAS_Id == caseId).ToList().ConvertAll(e => new CaseTherapeuticEntityModel(e));
-                            List<DiagnosticEntityModel> lsResultDiagnostic = DiagBusiness.GetDiagnosticsFromEntitiesIds(lsTherapyEntities.Select(e => e.TherapeuticEntityId).ToList(), Eversion);
+                            List<DiagnosticEntityModel> lsResultDiagnostic = diagnosticBusiness.GetDiagnosticsFromEntitiesIds(lsTherapyEntities.Select(e => e.TherapeuticEntityId).ToList(), expertVersion);
                             var chosenTMRepo = _unitOfWork.ChosenTreatmentMethodRepository;
 
                             foreach (var therapyEntity in lsTherapyEntities)
@@ -181,12 +181,12 @@ namespace JalneLia.Services
                                 // since the de response will contain all the diag is necesserly that the de first entry is the selected diagnostic
                                 lsResultDiagnostic[i].Selected = lsTherapyEntities[i].Accepted;
 
-                                foreach (var mthod in lsResultDiagnostic[i].Methods)
+                                foreach (var method in lsResultDiagnostic[i].Methods)
                                 {
                                     // Marks each method the user chose for this entity. An entity
                                     // with no chosen treatments leaves all its methods unselected.
-                                    if (lsTherapyEntities[i].SelectedTreatments != null && lsTherapyEntities[i].SelectedTreatments.Contains(mthod.Id))
-                                        mthod.Selected = true;
+                                    if (lsTherapyEntities[i].SelectedTreatments != null && lsTherapyEntities[i].SelectedTreatments.Contains(method.Id))
+                                        method.Selected = true;
                                 }
                             }
 
@@ -202,36 +202,36 @@ namespace JalneLia.Services
                         if (caseConsultations != null)
                         {
                             List<ThemeExpertModel> lsThemes = new List<ThemeExpertModel>();
-                            List<ThemeExpertModel> lsThemes_v = new List<ThemeExpertModel>();
-                            List<VersionModel> VersionModel_list = new List<VersionModel>();
-                            VersionBusiness VersionBusi = new VersionBusiness(Talvolix_ExpertAPI, token.ToString());
+                            List<ThemeExpertModel> versionThemes = new List<ThemeExpertModel>();
+                            List<VersionModel> versions = new List<VersionModel>();
+                            VersionBusiness versionBusiness = new VersionBusiness(Talvolix_ExpertAPI, token.ToString());
                             ThemeExpertBusiness ThemeBusi = new ThemeExpertBusiness(Talvolix_ExpertAPI, token.ToString());
 
-                            List<ConsultationModel> consultationsModels_list = new List<ConsultationModel>();
+                            List<ConsultationModel> consultationModels = new List<ConsultationModel>();
 
                             foreach (var consult in caseConsultations)
                             {
-                                consultationsModels_list.Add(new ConsultationModel(consult));
+                                consultationModels.Add(new ConsultationModel(consult));
                             }
 
                             // Looks up each distinct expert version once and collects the themes
                             // of all these versions in the user's culture.
-                            foreach (var id_version in consultationsModels_list.GroupBy(a => a.ExpertVersion).ToList().Select(a => a.Key))
+                            foreach (var versionId in consultationModels.GroupBy(a => a.ExpertVersion).ToList().Select(a => a.Key))
                             {
-                                var version = VersionBusi.GetVersion(id_version);
-                                VersionModel_list.Add(version);
-                                var tmplthms = new ThemeExpertBusiness(Talvolix_ExpertAPI, token.ToString()).GetAllThemeExpert(CultureCode, id_version.ToString());
-                                lsThemes_v.AddRange(tmplthms);
+                                var version = versionBusiness.GetVersion(versionId);
+                                versions.Add(version);
+                                var themesOfVersion = new ThemeExpertBusiness(Talvolix_ExpertAPI, token.ToString()).GetAllThemeExpert(cultureCode, versionId.ToString());
+                                versionThemes.AddRange(themesOfVersion);
                             }
 
-                            List<int> LIST_SignId = new List<int>();
+                            List<int> signIds = new List<int>();
 
-                            foreach (var cons in consultationsModels_list)
+                            foreach (var cons in consultationModels)
                             {
-                                VersionModel v = VersionModel_list.Where(a => a.Id == cons.ExpertVersion).FirstOrDefault();
+                                VersionModel consultationVersion = versions.Where(a => a.Id == cons.ExpertVersion).FirstOrDefault();
                                 // Throws if a consultation's version was not returned by the
                                 // version lookup.
-                                cons.ExpertVersionStr = v.Name;
+                                cons.ExpertVersionStr = consultationVersion.Name;
 
                                 var addOnce = false;
 
@@ -240,47 +240,47 @@ namespace JalneLia.Services
                                 var semioticDataBusiness = new SemioticBusiness(Talvolix_ExpertAPI, token.ToString());
 
 
-                                var enumer = consultationAttributes.Select(e => new ConsultationAttributeModel(e)).ToList();
-                                List<ConsultationAttributeModel> lsc = new List<ConsultationAttributeModel>();
-                                foreach (var att in enumer)
+                                var attributeModels = consultationAttributes.Select(e => new ConsultationAttributeModel(e)).ToList();
+                                List<ConsultationAttributeModel> resolvedAttributes = new List<ConsultationAttributeModel>();
+                                foreach (var att in attributeModels)
                                 {
                                     // An attribute whose sign mapping or semiotic lookup fails is
                                     // dropped from the report instead of failing the whole report.
                                     try
                                     {
                                         SemioticSignMappingExtendedModel semSignMappingExtendedModel = null;
-                                        if (Eversion != -1)
+                                        if (expertVersion != -1)
                                         {
-                                            semSignMappingExtendedModel = semioticSignMappingExtendedDataBusiness.GetBySemAndSigId(att.SignId, att.AttributeId, CultureCode, Eversion);
+                                            semSignMappingExtendedModel = semioticSignMappingExtendedDataBusiness.GetBySemAndSigId(att.SignId, att.AttributeId, cultureCode, expertVersion);
                                         }
                                         else
                                         {
-                                            semSignMappingExtendedModel = semioticSignMappingExtendedDataBusiness.GetBySemAndSigId(att.SignId, att.AttributeId, CultureCode, -1);
+                                            semSignMappingExtendedModel = semioticSignMappingExtendedDataBusiness.GetBySemAndSigId(att.SignId, att.AttributeId, cultureCode, -1);
                                         }
 
                                         att.Attribute = semSignMappingExtendedModel.Sign;
                                         att.From = att.Attribute.From;
                                         att.To = att.Attribute.To;
 
-                                        var semiotics = semioticDataBusiness.GetByListId(new List<int> { att.SignId }, CultureCode).FirstOrDefault();
+                                        var semiotics = semioticDataBusiness.GetByListId(new List<int> { att.SignId }, cultureCode).FirstOrDefault();
                                         att.SignName = semiotics.Name;
                                         att.SignParentsLabel = semiotics.ParentsLabel;
 
                                         att.Values = semSignMappingExtendedModel.Values;
 
-                                        lsc.Add(att);
+                                        resolvedAttributes.Add(att);
                                     }
                                     catch (Exception ex)
                                     {
                                     }
                                 }
 
-                                cons.attributes = lsc;
+                                cons.attributes = resolvedAttributes;
 
                                 // Adds each theme used by this consultation's attributes once, by
                                 // Id, taking it from the version themes collected above. Null
                                 // theme ids are skipped.
-                                if (!addOnce && lsc.Count > 0)
+                                if (!addOnce && resolvedAttributes.Count > 0)
                                 {
                                     foreach (var themeId in cons.attributes.GroupBy(a => a.ThemeExpertId)
                                         .ToList()
@@ -288,9 +288,9 @@ namespace JalneLia.Services
                                     {
                                         if (lsThemes.Where(a => a.Id == themeId).FirstOrDefault() == null && themeId != null)
                                         {
-                                            var temp = lsThemes_v.Where(a => a.Id == themeId).FirstOrDefault();
-                                            if (temp != null)
-                                                lsThemes.Add(temp);
+                                            var theme = versionThemes.Where(a => a.Id == themeId).FirstOrDefault();
+                                            if (theme != null)
+                                                lsThemes.Add(theme);
                                         }
                                     }
 
@@ -300,27 +300,27 @@ namespace JalneLia.Services
 
                                 // Gathers the distinct sign ids across all consultations for the
                                 // single picture request below.
-                                var lIds = cons.attributes.GroupBy(e => e.SignId).Select(e => e.Key).ToList();
-                                foreach (var Id_sign in lIds)
+                                var consultationSignIds = cons.attributes.GroupBy(e => e.SignId).Select(e => e.Key).ToList();
+                                foreach (var signId in consultationSignIds)
                                 {
-                                    if (!LIST_SignId.Contains(Id_sign))
-                                        LIST_SignId.Add(Id_sign);
+                                    if (!signIds.Contains(signId))
+                                        signIds.Add(signId);
                                 }
                             }
 
                             var semioticBusiness = new SemioticBusiness(Talvolix_ExpertAPI, token.ToString());
                             // This picture result is not placed on the report. The report pictures
                             // come from the theme ids of every version theme.
-                            var lsPictures = semioticBusiness.GetPicturesByIdList(LIST_SignId);
+                            var lsPictures = semioticBusiness.GetPicturesByIdList(signIds);
 
 
-                            caseDetailsModel.ListConsultation = consultationsModels_list;
+                            caseDetailsModel.ListConsultation = consultationModels;
 
 
 
-                            var lSignIds = lsThemes_v.Select(e => e.Id).ToList();
+                            var themeIds = versionThemes.Select(e => e.Id).ToList();
                             var themeExpertBusiness = new ThemeExpertBusiness(Talvolix_ExpertAPI, token.ToString());
-                            report.ThemePictures = themeExpertBusiness.GetPicturesByIdList(lSignIds);
+                            report.ThemePictures = themeExpertBusiness.GetPicturesByIdList(themeIds);
 
 
                             report.CaseDetails = caseDetailsModel;
