@@ -77,12 +77,12 @@ namespace JalneLia.Services
                     // Picks the most recent token (highest APT_ID) issued by this institution on
                     // the same calendar day. An empty string is passed on when this is the first
                     // appointment of that day. The next token is derived from it.
-                    var appointmentCheck = _unitOfWork.AppointmentRepository.FindBy(e => e.INS_ID == appointment.InstitutionId && EntityFunctions.TruncateTime(e.APT_Date) == appointmentDate).OrderByDescending(e => e.APT_ID).FirstOrDefault();
+                    var lastAppointmentOfDay = _unitOfWork.AppointmentRepository.FindBy(e => e.INS_ID == appointment.InstitutionId && EntityFunctions.TruncateTime(e.APT_Date) == appointmentDate).OrderByDescending(e => e.APT_ID).FirstOrDefault();
                     string appointmentToken;
-                    if (appointmentCheck == null)
+                    if (lastAppointmentOfDay == null)
                         appointmentToken = "";
                     else
-                        appointmentToken = appointmentCheck.APT_TOKEN;
+                        appointmentToken = lastAppointmentOfDay.APT_TOKEN;
                     string newToken = AppointmentToken.GenerateToken(appointmentToken, appointment.InstitutionId, token, appointment.AppointmentDate);
                     var appointmentRecord = new APT_Appointments
                     {
@@ -445,15 +445,15 @@ namespace JalneLia.Services
                         }
                     }
                     Dictionary<int, string> institutionNames = new Dictionary<int, string>();
-                    var fetchInstitutionNames = _institutionServices.GetInstitutionNameByIds(institutionIds, token, out institutionNames);
+                    var institutionNamesResponse = _institutionServices.GetInstitutionNameByIds(institutionIds, token, out institutionNames);
                     // If the institution or doctor name lookup fails, the method still returns
                     // Success but with an empty list.
-                    if (fetchInstitutionNames == EnumerationUtils.ResponseCode.Success && institutionNames != null)
+                    if (institutionNamesResponse == EnumerationUtils.ResponseCode.Success && institutionNames != null)
                     {
                         var doctorNames = _userServices.GetDoctorNames(doctorUserIds.Values.ToList(), token);
                         if (doctorNames != null)
                         {
-                            var fetchPatientsNames = _patientServices.GetPatientName(patientIds);
+                            var patientNames = _patientServices.GetPatientName(patientIds);
                             foreach (var eachAppointment in appointmentList)
                             {
                                 var fetchAppointment = new AppointmentModel();
@@ -477,7 +477,7 @@ namespace JalneLia.Services
                                 // return a name for an id in the list.
                                 fetchAppointment.InstitutionName = institutionNames[fetchAppointment.InstitutionId];
                                 fetchAppointment.DoctorName = doctorNames[eachAppointment.GetType().GetProperty("Doc_UserId").GetValue(eachAppointment, null)];
-                                fetchAppointment.PatientName = fetchPatientsNames[eachAppointment.GetType().GetProperty("PAT_ID").GetValue(eachAppointment, null)];
+                                fetchAppointment.PatientName = patientNames[eachAppointment.GetType().GetProperty("PAT_ID").GetValue(eachAppointment, null)];
                                 resultAppointments.Add(fetchAppointment);
                             }
                         }
@@ -522,15 +522,15 @@ namespace JalneLia.Services
                     // The offset is expected as "hours:minutes" with at least two parts, otherwise
                     // indexing throws. A leading minus selects subtraction. Example: "+02:00"
                     // turns 10:00 into 12:00.
-                    string[] timeOffsetDet = timeDifference.Split(':');
+                    string[] timeOffsetParts = timeDifference.Split(':');
                     DateTime appointmentTime = new DateTime();
                     if (timeDifference.Contains("-"))
                     {
-                        appointmentTime = appointmentDateTime.Subtract(new System.TimeSpan(Convert.ToInt16(timeOffsetDet[0].TrimStart('-')), Convert.ToInt16(timeOffsetDet[1]), 0));
+                        appointmentTime = appointmentDateTime.Subtract(new System.TimeSpan(Convert.ToInt16(timeOffsetParts[0].TrimStart('-')), Convert.ToInt16(timeOffsetParts[1]), 0));
                     }
                     else
                     {
-                        appointmentTime = appointmentDateTime.Add(new System.TimeSpan(Convert.ToInt16(timeOffsetDet[0]), Convert.ToInt16(timeOffsetDet[1]), 0));
+                        appointmentTime = appointmentDateTime.Add(new System.TimeSpan(Convert.ToInt16(timeOffsetParts[0]), Convert.ToInt16(timeOffsetParts[1]), 0));
                     }
                     // The format uses a 12-hour clock with an AM/PM marker, and day-month-year
                     // order.
@@ -542,9 +542,9 @@ namespace JalneLia.Services
                     templateText.Append("<div>");
                     templateText.Append("<p>Hi !</p>");
                     templateText.Append("<p>Doctor " + doctorName.ToString() + " requests an appointment with you. <br />Would you please take a moment to accept/refuse the calendar proposal?</p>");
-                    templateText.Append("<p>Appointment proposal:<br />" + time.ToString() + "</p>");
+                    templateText.Append("<p>Appointment proposal:<br />" + time + "</p>");
                     templateText.Append("<p>Once a date has been chosen, you will get a reminder email 2 days before it.</p>");
-                    templateText.Append("<p>You can accept or reject the proposals directly inside the application at <br /><a href=\"" + patientWeb.ToString() + "\" target=\"_blank\">" + patientWeb.ToString() + "</a></p>");
+                    templateText.Append("<p>You can accept or reject the proposals directly inside the application at <br /><a href=\"" + patientWeb + "\" target=\"_blank\">" + patientWeb + "</a></p>");
                     templateText.Append("<p>Have a nice day, <br /> Elisa from Bayview Care</p>");
                     templateText.Append("</div>");
 
@@ -587,9 +587,9 @@ namespace JalneLia.Services
                     templateText.Append("<div>");
                     templateText.Append("<p>Hi !</p>");
                     templateText.Append("<p>Doctor " + doctorName.ToString() + " requests an appointment with you. <br />Would you please take a moment to accept/refuse the calendar proposal?</p>");
-                    templateText.Append("<p>Appointment proposal:<br />" + time.ToString() + "</p>");
+                    templateText.Append("<p>Appointment proposal:<br />" + time + "</p>");
                     templateText.Append("<p>Once a date has been chosen, you will get a reminder email 2 days before it.</p>");
-                    templateText.Append("<p>You can accept or reject the proposals directly inside the application at <br /><a href=\"" + patientWeb.ToString() + "\" target=\"_blank\">" + patientWeb.ToString() + "</a></p>");
+                    templateText.Append("<p>You can accept or reject the proposals directly inside the application at <br /><a href=\"" + patientWeb + "\" target=\"_blank\">" + patientWeb + "</a></p>");
                     templateText.Append("<p>Have a nice day, <br /> Elisa from Bayview Care</p>");
                     templateText.Append("</div>");
 
