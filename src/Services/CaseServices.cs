@@ -30,8 +30,7 @@ namespace JalneLia.Services
             try
             {
                 caseList = new List<CAS_Case>();
-                var result = this._unitOfWork.CaseRepository.FindBy(e => e.PAT_Id == patientId).ToList();
-                caseList = result;
+                caseList = this._unitOfWork.CaseRepository.FindBy(e => e.PAT_Id == patientId).ToList();
                 return EnumerationUtils.ResponseCode.Success;
                
             }
@@ -248,13 +247,13 @@ namespace JalneLia.Services
                 caseId = caseEntity.CAS_Id;
                 // The first commit must run before this point, because the external case is
                 // created with the database-generated CAS_Id.
-                string tokenInt = IntuitimUtils.GenerateToken();
-                string computedInt = IntuitimUtils.CreateCase(caseId, tokenInt);
+                string intuitimToken = IntuitimUtils.GenerateToken();
+                string intuitimComputed = IntuitimUtils.CreateCase(caseId, intuitimToken);
                 // The case is reloaded and updated in a second commit, so a failure in the
                 // external call leaves a saved case with no token or computed value.
                 CAS_Case cas = this._unitOfWork.CaseRepository.FindBy(e => e.CAS_Id == caseEntity.CAS_Id).FirstOrDefault();
-                cas.CAS_IntuitimComputed = computedInt;
-                cas.CAS_IntuitimToken = tokenInt;
+                cas.CAS_IntuitimComputed = intuitimComputed;
+                cas.CAS_IntuitimToken = intuitimToken;
                 cas.CAS_Id = caseId;
                 _unitOfWork.CaseRepository.Edit(cas);
                 _unitOfWork.Commit();

@@ -32,14 +32,14 @@ namespace JalneLia.Services
             {
                 return EnumerationUtils.ResponseCode.DataAlreadyExists;
             }
-            string tokenInt = IntuitimUtils.GenerateToken();
+            string intuitimToken = IntuitimUtils.GenerateToken();
             // The generated suffix makes the external id differ for each call, even for the same
             // clinical sign.
             string uniqueId = footModel.ClsId + IntuitimUtils.GenerateUniqueIdToken();
-            string computedInt = IntuitimUtils.CreateFootModel(uniqueId, tokenInt);
+            string intuitimComputed = IntuitimUtils.CreateFootModel(uniqueId, intuitimToken);
             // An empty result means the external call failed: nothing is saved and the method
             // returns ServiceUnavailable with clsFootModelId left at 0.
-            if (!string.IsNullOrEmpty(computedInt))
+            if (!string.IsNullOrEmpty(intuitimComputed))
             {
                 CFM_ClinicalSignFootModel entity = this._unitOfWork.ClinicalSignsFootModelRepository.Add(new CFM_ClinicalSignFootModel
                 {
@@ -48,8 +48,8 @@ namespace JalneLia.Services
                     CFM_Type = footModel.Type,
                     CFM_CreatedOn = DateTime.Now,
                     CFM_CreatedBy = footModel.CreatedBy,
-                    CFM_IntuitimComputed = computedInt,
-                    CFM_IntuitimToken = tokenInt,
+                    CFM_IntuitimComputed = intuitimComputed,
+                    CFM_IntuitimToken = intuitimToken,
                     CFM_UniqueId = uniqueId
                 });
                 _unitOfWork.Commit();
@@ -87,10 +87,10 @@ namespace JalneLia.Services
         public EnumerationUtils.ResponseCode CreateTreatmentIntuitim(ClinicalSignsFootModel footModel, out Int64 clsFootModelId)
         {
             clsFootModelId = 0;
-            string tokenInt = IntuitimUtils.GenerateToken();
+            string intuitimToken = IntuitimUtils.GenerateToken();
             string uniqueId = footModel.ClsId + IntuitimUtils.GenerateUniqueIdToken();
-            string computedInt = IntuitimUtils.CreateFootModel(uniqueId, tokenInt);
-            if (!string.IsNullOrEmpty(computedInt))
+            string intuitimComputed = IntuitimUtils.CreateFootModel(uniqueId, intuitimToken);
+            if (!string.IsNullOrEmpty(intuitimComputed))
             {
                 CFM_ClinicalSignFootModel entity = this._unitOfWork.ClinicalSignsFootModelRepository.Add(new CFM_ClinicalSignFootModel
                 {
@@ -98,8 +98,8 @@ namespace JalneLia.Services
                     CFM_Type = footModel.Type,
                     CFM_CreatedOn = DateTime.Now,
                     CFM_CreatedBy = footModel.CreatedBy,
-                    CFM_IntuitimComputed = computedInt,
-                    CFM_IntuitimToken = tokenInt,
+                    CFM_IntuitimComputed = intuitimComputed,
+                    CFM_IntuitimToken = intuitimToken,
                     CFM_UniqueId = uniqueId
                 });
                 _unitOfWork.Commit();
@@ -172,8 +172,7 @@ namespace JalneLia.Services
             {
                 // The output is fetched again from the external service on each call and
                 // overwrites any stored output.
-                string intuitimOutput = IntuitimUtils.GetDataStringFromIntuitim(item.CFM_IntuitimComputed);
-                item.CFM_IntuitimOutput = intuitimOutput;
+                item.CFM_IntuitimOutput = IntuitimUtils.GetDataStringFromIntuitim(item.CFM_IntuitimComputed);
                 item.CFM_UpdatedBy = footModel.UpdatedBy;
                 item.CFM_UpdatedOn = DateTime.Now;
                 _unitOfWork.ClinicalSignsFootModelRepository.Edit(item);
@@ -196,8 +195,7 @@ namespace JalneLia.Services
             var item = _unitOfWork.ClinicalSignsFootModelRepository.FindBy(e => e.CFM_ID == footModel.Id).FirstOrDefault();
             if (item != null)
             {
-                string intuitimOutput = IntuitimUtils.GetDataStringFromIntuitim(item.CFM_IntuitimComputed);
-                item.CFM_IntuitimOutput = intuitimOutput;
+                item.CFM_IntuitimOutput = IntuitimUtils.GetDataStringFromIntuitim(item.CFM_IntuitimComputed);
                 item.CFM_UpdatedBy = footModel.UpdatedBy;
                 item.CFM_UpdatedOn = DateTime.Now;
                 _unitOfWork.ClinicalSignsFootModelRepository.Edit(item);
@@ -231,7 +229,7 @@ namespace JalneLia.Services
         {
             var status = EnumerationUtils.ResponseCode.DataNotFound;
             organNames = new OrganNames();
-            List<string> lst = new List<string>();
+            List<string> organCodes = new List<string>();
 
             var item = _unitOfWork.ClinicalSignsFootModelRepository.FindBy(e => e.CLS_ID == clsId && e.CFM_Type == type).FirstOrDefault();
             // A null or empty output means the viewer has not been saved yet, and the method
@@ -239,8 +237,8 @@ namespace JalneLia.Services
             if (item != null && item.CFM_IntuitimOutput != null && item.CFM_IntuitimOutput != "")
             {
                 var intuitimResult = JsonConvert.DeserializeObject<IntuitimOrganModel>(item.CFM_IntuitimOutput);
-                var resultList = intuitimResult.business.Select(a => a.result).ToList();
-                var outputList = resultList.Select(b => b.Proximity).ToList();
+                var resultList = intuitimResult.business.Select(detail => detail.result).ToList();
+                var outputList = resultList.Select(resultData => resultData.Proximity).ToList();
 
                 foreach (var organList in outputList)
                 {
@@ -248,13 +246,13 @@ namespace JalneLia.Services
                     foreach (var each in result)
                     {
                         // A code is kept once, however many jobs list it.
-                        if (!lst.Contains(each))
+                        if (!organCodes.Contains(each))
                         {
-                            lst.Add(each);
+                            organCodes.Add(each);
                         }
                     }                    
                 }
-                organNames.Organs = lst;
+                organNames.Organs = organCodes;
                 status = EnumerationUtils.ResponseCode.Success;
             }
             return status;
