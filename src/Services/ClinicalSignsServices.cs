@@ -28,7 +28,7 @@ namespace JalneLia.Services
         public ResponseCode CreateClinicalSigns(ClinicalSignsModel clinicalSignsModel, out long clinicalSignsId)
         {
             // Create clinical sign.
-            CLS_ClinicalSigns cls_ClinicalSigns = new CLS_ClinicalSigns
+            CLS_ClinicalSigns newClinicalSigns = new CLS_ClinicalSigns
             {
                 CAS_ID = clinicalSignsModel.CaseId,
                 PAT_ID = clinicalSignsModel.PatientId,
@@ -38,13 +38,13 @@ namespace JalneLia.Services
             };
 
             // Add clinical signs.
-            CLS_ClinicalSigns cLS_ClinicalSigns = _unitOfWork.ClinicalSignsRepository.Add(cls_ClinicalSigns);
+            CLS_ClinicalSigns addedClinicalSigns = _unitOfWork.ClinicalSignsRepository.Add(newClinicalSigns);
             // Commit.
             _unitOfWork.Commit();
 
             // The first commit is needed so the store assigns CLS_ID. The details below cannot
             // reference the sign until it has that id.
-            clinicalSignsId = cLS_ClinicalSigns.CLS_ID;
+            clinicalSignsId = addedClinicalSigns.CLS_ID;
 
             // Add clinical sign details.
             if (clinicalSignsModel.ClinicalSignDetailsList != null)
@@ -53,7 +53,7 @@ namespace JalneLia.Services
                 // later detail insert fails, because it was committed first.
                 foreach (var clinicalSign in clinicalSignsModel.ClinicalSignDetailsList)
                 {
-                    CLD_ClinicalSign_Details cID_ClinicalSign_Details = new CLD_ClinicalSign_Details
+                    CLD_ClinicalSign_Details newDetails = new CLD_ClinicalSign_Details
                     {
                         CLS_ID = clinicalSignsId,
                         CLD_Value = clinicalSign.Value,
@@ -65,7 +65,7 @@ namespace JalneLia.Services
                     };
                     // The details are only tracked here. They are all written together by the
                     // commit that follows the loop.
-                    _unitOfWork.ClinicalSignDetailsRepository.Add(cID_ClinicalSign_Details);
+                    _unitOfWork.ClinicalSignDetailsRepository.Add(newDetails);
                 }
             }
 
@@ -84,28 +84,28 @@ namespace JalneLia.Services
         public ResponseCode GetClinicalSign(int caseId, out List<ClinicalSignsModel> clinicalSignsList)
         {
             clinicalSignsList = null;
-            List<ClinicalSignsModel> clinicalSignListtt = new List<ClinicalSignsModel>();
+            List<ClinicalSignsModel> clinicalSignModels = new List<ClinicalSignsModel>();
             ResponseCode responseCode = ResponseCode.DataNotFound;
 
             // A case may have several sign rows. All of them are returned, each with its own
             // details.
-            List<CLS_ClinicalSigns> cLS_ClinicalSignsList = _unitOfWork.ClinicalSignsRepository.FindBy(x => x.CAS_ID == caseId).ToList();
+            List<CLS_ClinicalSigns> clinicalSignRows = _unitOfWork.ClinicalSignsRepository.FindBy(x => x.CAS_ID == caseId).ToList();
 
             // Return response if response list is empty.
-            if (cLS_ClinicalSignsList.Count == 0)
+            if (clinicalSignRows.Count == 0)
             {
                 // On this path the out list stays null rather than empty, so callers must check
                 // the response code first.
                 return responseCode;
             }
 
-            foreach (var eachClinicalSign in cLS_ClinicalSignsList)
+            foreach (var eachClinicalSign in clinicalSignRows)
             {
-                var clinicalsigndb = _unitOfWork.ClinicalSignDetailsRepository.FindBy(e => e.CLS_ID == eachClinicalSign.CLS_ID).ToList();
+                var detailRows = _unitOfWork.ClinicalSignDetailsRepository.FindBy(e => e.CLS_ID == eachClinicalSign.CLS_ID).ToList();
                 // Details are ordered by Id, which follows insertion order only as far as the
                 // store assigns ids in ascending order.
-                List<ClinicalSignDetailsModel> listclinicalsing = clinicalsigndb.Select(e => new ClinicalSignDetailsModel(e)).OrderBy(e => e.Id).ToList();
-                clinicalSignListtt.Add(new ClinicalSignsModel
+                List<ClinicalSignDetailsModel> detailModels = detailRows.Select(e => new ClinicalSignDetailsModel(e)).OrderBy(e => e.Id).ToList();
+                clinicalSignModels.Add(new ClinicalSignsModel
                 {
                     Id = eachClinicalSign.CLS_ID,
                     PatientId = eachClinicalSign.PAT_ID,
@@ -115,12 +115,12 @@ namespace JalneLia.Services
                     UpdatedOn = eachClinicalSign.CLS_UpdatedOn,
                     UpdatedBy = eachClinicalSign.CLS_UpdatedBy,
                     VersionId = eachClinicalSign.VER_ID,
-                    ClinicalSignDetailsList = listclinicalsing
+                    ClinicalSignDetailsList = detailModels
                 });
             }
 
             responseCode = ResponseCode.Success;
-            clinicalSignsList = clinicalSignListtt;
+            clinicalSignsList = clinicalSignModels;
 
             return responseCode;
         }
@@ -213,8 +213,8 @@ namespace JalneLia.Services
         /// </summary>
         /// <param name="detail">The clinical sign details.</param>
         /// <param name="clinicalSignId">The clinical sign id.</param>
-        /// <param name="sameId">The list of id which are same in request and database.</param>
-        private void UpdateClinicalSignDetails(ClinicalSignDetailsModel detail, long clinicalSignId, List<long> sameId)
+        /// <param name="existingIds">The list of id which are same in request and database.</param>
+        private void UpdateClinicalSignDetails(ClinicalSignDetailsModel detail, long clinicalSignId, List<long> existingIds)
         {
             //// Adding case.
             if (detail.Id == 0)
@@ -222,13 +222,13 @@ namespace JalneLia.Services
                 // An Id of 0 marks a new detail.
                 this.AddClinicalSignDetails(detail, clinicalSignId);
             }
-            else if (sameId.Contains(detail.Id))
+            else if (existingIds.Contains(detail.Id))
             {
                 //// Update value if the value is changed in the request.
-                CLD_ClinicalSign_Details cID_ClinicalSign_Details = this._unitOfWork.ClinicalSignDetailsRepository.FindBy(e => e.CLD_ID == detail.Id).FirstOrDefault();
+                CLD_ClinicalSign_Details storedDetails = this._unitOfWork.ClinicalSignDetailsRepository.FindBy(e => e.CLD_ID == detail.Id).FirstOrDefault();
                 // The row is written only when the value differs. Sign and unit ids sent for an
                 // existing detail are not applied.
-                if (cID_ClinicalSign_Details != null && cID_ClinicalSign_Details.CLD_Value != detail.Value)
+                if (storedDetails != null && storedDetails.CLD_Value != detail.Value)
                 {
                     this.UpdateClinicalSignValue(detail);
                 }
@@ -242,7 +242,7 @@ namespace JalneLia.Services
         /// <param name="clinicalSignId">The clinical sign id.</param>
         private void AddClinicalSignDetails(ClinicalSignDetailsModel detail, long clinicalSignId)
         {
-            CLD_ClinicalSign_Details cID_ClinicalSign_Details = new CLD_ClinicalSign_Details
+            CLD_ClinicalSign_Details newDetails = new CLD_ClinicalSign_Details
             {
                 CLS_ID = clinicalSignId,
                 CLD_Value = detail.Value,
@@ -254,7 +254,7 @@ namespace JalneLia.Services
                 CLD_UpdatedOn = System.DateTime.UtcNow,
                 CLD_UpdatedBy = detail.UpdatedBy
             };
-            _unitOfWork.ClinicalSignDetailsRepository.Add(cID_ClinicalSign_Details);
+            _unitOfWork.ClinicalSignDetailsRepository.Add(newDetails);
             _unitOfWork.Commit();
         }
 
@@ -289,11 +289,11 @@ namespace JalneLia.Services
             ResponseCode responseCode = ResponseCode.DataNotFound;
             // As in EditClinicalSigns, only the first sign row for the case is reported, and the
             // id is 0 when there is none.
-            CLS_ClinicalSigns cLS_ClinicalSigns = _unitOfWork.ClinicalSignsRepository.FindBy(e => e.CAS_ID == caseId).FirstOrDefault();
+            CLS_ClinicalSigns clinicalSigns = _unitOfWork.ClinicalSignsRepository.FindBy(e => e.CAS_ID == caseId).FirstOrDefault();
             clinicalSignId = 0;
-            if (cLS_ClinicalSigns != null)
+            if (clinicalSigns != null)
             {
-                clinicalSignId = cLS_ClinicalSigns.CLS_ID;
+                clinicalSignId = clinicalSigns.CLS_ID;
                 responseCode = ResponseCode.Success;
             }
 
