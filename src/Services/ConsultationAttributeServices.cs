@@ -78,7 +78,7 @@ namespace JalneLia.Services
                 // Attributes are filtered by both consultation and theme.
                 var values = _unitOfWork.ConsultationAttributeRepository.FindBy(c => c.CON_Id == consultationId && c.COA_ThemeExpertId == themeId);
                 var semioticBusiness = new Repositories.TalvolixExpert.SemioticSignMappingExtendedBusiness(Talvolix_ExpertAPI, token.ToString());
-                var semTbl = new Repositories.TalvolixExpert.SemioticBusiness(Talvolix_ExpertAPI, token.ToString());
+                var semioticDataBusiness = new Repositories.TalvolixExpert.SemioticBusiness(Talvolix_ExpertAPI, token.ToString());
                 List<ConsultationAttributeModel> attributeModel = values.Select(e => new ConsultationAttributeModel(e)).ToList();
                 consultationAttributeList = new List<ConsultationAttributeModel>();
                 foreach (var att in attributeModel)
@@ -102,9 +102,9 @@ namespace JalneLia.Services
 
                                 att.From = att.Attribute.From;
                                 att.To = att.Attribute.To;
-                                var semantic = semTbl.GetByListId(new List<int>() { att.SignId }, userCulture).FirstOrDefault();
-                                att.SignName = semantic.Name;
-                                att.SignParentsLabel = semantic.ParentsLabel;
+                                var semiotic = semioticDataBusiness.GetByListId(new List<int>() { att.SignId }, userCulture).FirstOrDefault();
+                                att.SignName = semiotic.Name;
+                                att.SignParentsLabel = semiotic.ParentsLabel;
                                 att.Values = semExtendedObj.Values;
                                 consultationAttributeList.Add(att);
                             }
@@ -159,7 +159,7 @@ namespace JalneLia.Services
                 // at 0.
                 if (!orphanValue)
                 {
-                    var sTreatment = _unitOfWork.ConsultationAttributeRepository.Add(
+                    var addedAttribute = _unitOfWork.ConsultationAttributeRepository.Add(
                        new COA_ConsultationAttribute
                        {
                            CON_Id = consultationAttribute.ConsultationId,
@@ -173,7 +173,7 @@ namespace JalneLia.Services
 
                        });
                     _unitOfWork.Commit();
-                    consultationAttributeId = sTreatment.COA_Id;
+                    consultationAttributeId = addedAttribute.COA_Id;
                 }
 
                 return EnumerationUtils.ResponseCode.Success;

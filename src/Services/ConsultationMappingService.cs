@@ -94,7 +94,7 @@ namespace JalneLia.Services
             // empty id list returns DataNotFound with an empty list.
             try
             {
-                EnumerationUtils.ResponseCode rslt = EnumerationUtils.ResponseCode.DataNotFound;
+                EnumerationUtils.ResponseCode responseCode = EnumerationUtils.ResponseCode.DataNotFound;
 
                 consultationMappingList = new List<ConsultationMappingModel>();
 
@@ -109,14 +109,14 @@ namespace JalneLia.Services
 
                     // Only the first mapping of each consultation is kept; further mappings for
                     // the same consultation are dropped from the result.
-                    var consultation = conmapList.FirstOrDefault();
-                    if (consultation != null)
-                        consultationMappingList.Add(consultation);
+                    var firstMapping = conmapList.FirstOrDefault();
+                    if (firstMapping != null)
+                        consultationMappingList.Add(firstMapping);
 
-                    rslt = EnumerationUtils.ResponseCode.Success;
+                    responseCode = EnumerationUtils.ResponseCode.Success;
                 }
 
-                return rslt;
+                return responseCode;
             }
             catch (Exception)
             {

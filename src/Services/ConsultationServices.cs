@@ -97,8 +97,8 @@ namespace JalneLia.Services
             {
                 // The expert version is fetched from the remote service before anything is
                 // written, so a failed call leaves no consultation behind.
-                VersionBusiness _eVersionBusiness = new VersionBusiness(Talvolix_ExpertAPI, token.ToString());
-                int currentVersion = _eVersionBusiness.GetCurrentVersionId();
+                VersionBusiness versionBusiness = new VersionBusiness(Talvolix_ExpertAPI, token.ToString());
+                int currentVersion = versionBusiness.GetCurrentVersionId();
 
                 CON_Consultation con = _unitOfWork.ConsultationRepository.Add(new CON_Consultation
                 {
@@ -115,15 +115,15 @@ namespace JalneLia.Services
                 consultationId = con.CON_Id;
 
                 //add consultation mapping
-                ConsultationMappingModel cons = new ConsultationMappingModel
+                ConsultationMappingModel consultationMapping = new ConsultationMappingModel
                 {
                     ConsultationId = consultationId,
                     UpdatedBy = consultation.UpdatedBy
                 };
-                long comId = 0;
+                long consultationMappingId = 0;
                 // The mapping is committed separately; if it fails the consultation row already
                 // exists and the exception still reaches the caller.
-                _consultationMappingService.CreateConsultationMapping(cons, out comId);
+                _consultationMappingService.CreateConsultationMapping(consultationMapping, out consultationMappingId);
 
                 return EnumerationUtils.ResponseCode.Success;
             }
@@ -188,21 +188,21 @@ namespace JalneLia.Services
                 {
                     foreach (COA_ConsultationAttribute item in consultationAttr)
                     {
-                        COA_ConsultationAttribute cons = new COA_ConsultationAttribute();
-                        cons.CON_Id = newConsultation.CON_Id;
-                        cons.COA_GeneralHealthFlag = item.COA_GeneralHealthFlag;
+                        COA_ConsultationAttribute attributeCopy = new COA_ConsultationAttribute();
+                        attributeCopy.CON_Id = newConsultation.CON_Id;
+                        attributeCopy.COA_GeneralHealthFlag = item.COA_GeneralHealthFlag;
                         // The source COA_Id is carried over onto the copy rather than left for the
                         // database to assign.
-                        cons.COA_Id = item.COA_Id;
-                        cons.COA_Order = item.COA_Order;
-                        cons.COA_ThemeExpertId = item.COA_ThemeExpertId;
-                        cons.COA_UpdatedBy = userId;
-                        cons.COA_UpdatedDate = DateTime.UtcNow;
-                        cons.COA_Value = item.COA_Value;
-                        cons.SEM_Id = item.SEM_Id;
-                        cons.SIG_Id = item.SIG_Id;
+                        attributeCopy.COA_Id = item.COA_Id;
+                        attributeCopy.COA_Order = item.COA_Order;
+                        attributeCopy.COA_ThemeExpertId = item.COA_ThemeExpertId;
+                        attributeCopy.COA_UpdatedBy = userId;
+                        attributeCopy.COA_UpdatedDate = DateTime.UtcNow;
+                        attributeCopy.COA_Value = item.COA_Value;
+                        attributeCopy.SEM_Id = item.SEM_Id;
+                        attributeCopy.SIG_Id = item.SIG_Id;
 
-                        _unitOfWork.ConsultationAttributeRepository.Add(cons);
+                        _unitOfWork.ConsultationAttributeRepository.Add(attributeCopy);
                         // Each copied attribute is committed on its own, so a failure partway
                         // through leaves a partial copy.
                         _unitOfWork.Commit();
