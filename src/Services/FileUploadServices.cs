@@ -35,7 +35,7 @@ namespace JalneLia.Services
             string newFileName = GetTimestamp(DateTime.Now);
             // Only the first uploaded file is handled. Any others stay in App_Data under their
             // generated names.
-            Trace.WriteLine((provider.FileData.First().Headers.ContentDisposition.FileName));
+            Trace.WriteLine(provider.FileData.First().Headers.ContentDisposition.FileName);
             Trace.WriteLine("Server file path: " + provider.FileData.First().LocalFileName);
             // The client file name may arrive wrapped in quotes. They are trimmed before the
             // extension is taken.
@@ -66,24 +66,23 @@ namespace JalneLia.Services
             // Only the last path segment of the provider's file is kept, and it is rebuilt under
             // the same root.
             string[] nameList = oldName.Split('\\', '/');
-            int nameCount = nameList.Length;
             string rootFolder = System.Web.HttpContext.Current.Server.MapPath("~/App_Data");
-            string fileLocalFolder = rootFolder +"\\" + nameList[nameCount - 1];
-            string changedString = rootFolder +"\\" +folderName + "\\" + newName + extension;
+            string uploadedFilePath = rootFolder +"\\" + nameList[nameList.Length - 1];
+            string newFilePath = rootFolder +"\\" +folderName + "\\" + newName + extension;
             // The per-patient folder is created on first upload. Both branches then move the file
             // into it.
             if (Directory.Exists(rootFolder + "\\" + folderName))
             {
-                File.Move(fileLocalFolder, changedString);
+                File.Move(uploadedFilePath, newFilePath);
             }
             else
             {
                 Directory.CreateDirectory(rootFolder + "\\" + folderName);
                 DateTime dateCreated = Directory.GetCreationTime(rootFolder + "\\" + folderName);
-                File.Move(fileLocalFolder, changedString);
+                File.Move(uploadedFilePath, newFilePath);
             }
             // Returns the full server path of the renamed file.
-            return changedString;
+            return newFilePath;
         }
     }
 }

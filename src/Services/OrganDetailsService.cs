@@ -46,24 +46,24 @@ namespace JalneLia.Services
                 ord.CLS_ID = details.ClinicalSignId;
                 if (details.DoctorOrganDetails.Count > 0)
                 {
-                    foreach (var x in details.DoctorOrganDetails)
+                    foreach (var organDetail in details.DoctorOrganDetails)
                     {
-                        ord.ORD_CreatorRole = x.ByWhom;
-                        ord.ORD_CreatedBy = x.CreatedBy;
-                        ord.ORD_Type = x.Type;
-                        ord.THE_ID = x.ThesaurusId;
+                        ord.ORD_CreatorRole = organDetail.ByWhom;
+                        ord.ORD_CreatedBy = organDetail.CreatedBy;
+                        ord.ORD_Type = organDetail.Type;
+                        ord.THE_ID = organDetail.ThesaurusId;
                         _unitOfWork.OrganDetailsRepository.Add(ord);
                         _unitOfWork.Commit();
                     }
                 }
                 if (details.PatientOrganDetails.Count > 0)
                 {
-                    foreach (var x in details.PatientOrganDetails)
+                    foreach (var organDetail in details.PatientOrganDetails)
                     {
-                        ord.ORD_CreatorRole = x.ByWhom;
-                        ord.ORD_CreatedBy = x.CreatedBy;
-                        ord.ORD_Type = x.Type;
-                        ord.THE_ID = x.ThesaurusId;
+                        ord.ORD_CreatorRole = organDetail.ByWhom;
+                        ord.ORD_CreatedBy = organDetail.CreatedBy;
+                        ord.ORD_Type = organDetail.Type;
+                        ord.THE_ID = organDetail.ThesaurusId;
                         _unitOfWork.OrganDetailsRepository.Add(ord);
                         _unitOfWork.Commit();
                     }
