@@ -80,12 +80,12 @@ namespace JalneLia.Services
             {
                 string userLanguage = GetUserLanguage(token, userId);
 
-                CAS_Case _case = _unitOfWork.CaseRepository.FindBy(e => e.CAS_Id == caseId).FirstOrDefault();
+                CAS_Case caseEntity = _unitOfWork.CaseRepository.FindBy(e => e.CAS_Id == caseId).FirstOrDefault();
                 diagonticEntity = new List<DiagnosticEntityModel>();
 
-                if (_case != null)
+                if (caseEntity != null)
                 {
-                    int patientId = _case.PAT_Id;
+                    int patientId = caseEntity.PAT_Id;
 
                     // Sign values are stored as text and parsed with the current culture; a null
                     // value becomes 0.0 and a non-numeric value throws.

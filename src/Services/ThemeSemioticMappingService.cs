@@ -35,20 +35,20 @@ namespace JalneLia.Services
         private string GetUserLanguage(Guid token, Guid userId)
         {
             USR_UserProfile userProfile = _unitOfWork.UserProfileRepository.GetById(userId);
-            ICultureBusiness _iCultureBusiness = new CultureBusiness(Talvolix_ExpertAPI, token.ToString());
+            ICultureBusiness cultureBusiness = new CultureBusiness(Talvolix_ExpertAPI, token.ToString());
             string culture;
 
             if (userProfile != null)
             {
                 culture = userProfile.USR_Culture;
-                if (!_iCultureBusiness.GetByCulture(culture).Active)
+                if (!cultureBusiness.GetByCulture(culture).Active)
                 {
-                    culture = _iCultureBusiness.GetAll().Where(e => e.Default).FirstOrDefault().Culture;
+                    culture = cultureBusiness.GetAll().Where(e => e.Default).FirstOrDefault().Culture;
                 }
             }
             else
             {
-                culture = _iCultureBusiness.GetAll().Where(e => e.Default && e.Active).FirstOrDefault().Culture;
+                culture = cultureBusiness.GetAll().Where(e => e.Default && e.Active).FirstOrDefault().Culture;
                 _unitOfWork.UserProfileRepository.Add(new USR_UserProfile() { USR_Id = userId, USR_Culture = culture });
             }
 

@@ -52,10 +52,10 @@ namespace JalneLia.Services
             {
                 // A new business object is built on every call, with the token passed as its
                 // string form.
-                IVersionBusiness BO = new VersionBusiness(Talvolix_ExpertAPI, token.ToString());
+                IVersionBusiness versionBusiness = new VersionBusiness(Talvolix_ExpertAPI, token.ToString());
                 // Only the success code is ever returned. Any failure propagates as an exception,
                 // so callers never receive a non-success code from this method.
-                versionId = BO.GetCurrentVersionId();
+                versionId = versionBusiness.GetCurrentVersionId();
 
                 return EnumerationUtils.ResponseCode.Success;
             }
@@ -78,10 +78,10 @@ namespace JalneLia.Services
         {
             try
             {
-                IVersionBusiness BO = new VersionBusiness(Talvolix_ExpertAPI, token.ToString());
+                IVersionBusiness versionBusiness = new VersionBusiness(Talvolix_ExpertAPI, token.ToString());
                 // The version is passed through as the business object returns it, without a null
                 // check.
-                version = BO.GetVersion(versionId);
+                version = versionBusiness.GetVersion(versionId);
 
                 return EnumerationUtils.ResponseCode.Success;
             }
