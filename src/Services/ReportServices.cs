@@ -205,7 +205,7 @@ namespace JalneLia.Services
                             List<ThemeExpertModel> versionThemes = new List<ThemeExpertModel>();
                             List<VersionModel> versions = new List<VersionModel>();
                             VersionBusiness versionBusiness = new VersionBusiness(Talvolix_ExpertAPI, token.ToString());
-                            ThemeExpertBusiness ThemeBusi = new ThemeExpertBusiness(Talvolix_ExpertAPI, token.ToString());
+                            ThemeExpertBusiness themeBusiness = new ThemeExpertBusiness(Talvolix_ExpertAPI, token.ToString());
 
                             List<ConsultationModel> consultationModels = new List<ConsultationModel>();
 
